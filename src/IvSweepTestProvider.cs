@@ -38,7 +38,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
         }
         
         //Implements IPrimitiveTestProvider.CreateSetup(PrimitiveTestSetup)
-        public override PrimitiveTestSetup CreateSetup(PrimitiveTestSetup package)
+        public override PrimitiveTestSetup CreateSetup(Agilent.B1500.Transport.PrimitiveTestSetup package)
         {
             Throw.ForNull(package);
             // A package from another test type is not an error here; returning null lets the

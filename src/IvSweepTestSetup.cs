@@ -183,7 +183,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
         
         
         //Implements IPrimitiveTestSetup.Import
-        public override void Import(PrimitiveTestSetup package)
+        public override void Import(Agilent.B1500.Transport.PrimitiveTestSetup package)
         {
             Throw.ForNull(package);
             
@@ -252,9 +252,9 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
         
         
         //Implements IPrimitiveTestSetup.Export
-        public override void Export(out PrimitiveTestSetup package)
+        public override void Export(out Agilent.B1500.Transport.PrimitiveTestSetup package)
         {
-            package = new PrimitiveTestSetup(IvSweepTestProfile.Name);
+            package = new Agilent.B1500.Transport.PrimitiveTestSetup(IvSweepTestProfile.Name);
             
             IParameterPack parameters = package.CreateTestParameterPack();
             // The mainframe model is written so that a later import can pick the matching
