@@ -11,6 +11,7 @@ using Agilent.B1500.Transport;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Functions;
+using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 
 using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
 using Ag = Agilent.B1500.Instrumentation.Models.ValraNix;
@@ -639,7 +640,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
             Hashtable updates = new Hashtable();
             foreach (IvSweepChannelAssignment asgn in assignments)
             {
-                AgService.ResourceDescriptor old = asgn.Port.ResDscr;
+                ResourceDescriptor old = asgn.Port.ResDscr;
                 asgn.SyncPortScript();
                 if (!asgn.Port.ResDscr.Equals(old))
                     updates[old] = asgn.Port.ResDscr;
@@ -654,7 +655,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 asgn.Verify();
                 // All units are checked against the context before any of them is evaluated. An
                 // invalid descriptor therefore throws before any assignment has changed.
-                AgService.ResourceDescriptor dscr = asgn.TestUnit(context);
+                ResourceDescriptor dscr = asgn.TestUnit(context);
                 if (ResDscrsInCtxt.IndexOf(dscr) < 0)
                     throw new AgService.InvalidResourceDescriptorException(dscr);
             }
@@ -676,7 +677,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
             Hashtable updates = new Hashtable();
             foreach (IvSweepChannelAssignment asgn in assignments)
             {
-                AgService.ResourceDescriptor old = asgn.Port.ResDscr;
+                ResourceDescriptor old = asgn.Port.ResDscr;
                 asgn.SyncPortScript();
                 if (!asgn.Port.ResDscr.Equals(old))
                     updates[old] = asgn.Port.ResDscr;
@@ -744,7 +745,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
             {
                 AgPrim.ChannelUnitBiasSetup setup = seq[index];
                 if (setup != null && updates.ContainsKey(setup.ResDscr))
-                    setup.ResDscr = updates[setup.ResDscr] as AgService.ResourceDescriptor;
+                    setup.ResDscr = updates[setup.ResDscr] as ResourceDescriptor;
             }
             // After remapping, two bias setups can point at the same unit. The later duplicates
             // are removed, and the first occurrence is kept.
@@ -856,7 +857,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
             for (int index = 0; index < assignments.Count; index++)
             {
                 IvSweepChannelAssignment asgn = (IvSweepChannelAssignment) assignments[index];
-                AgService.ResourceDescriptor unit = asgn.Unit;
+                ResourceDescriptor unit = asgn.Unit;
                 int index1 = portSequence.IndexOf(unit);
                 if (index1 < 0)
                     portSequence.Insert(index, unit);

@@ -1,35 +1,36 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Library
 {
+    /// <summary>
+    /// Names the code module, the data module and the profile that make up a function module, and
+    /// whether the host may modify it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public class FunctionModuleAttribute : Attribute
     {
-        public FunctionModuleAttribute(Type code, Type data, Type profile) { }
+        // --- CONSTRUCTORS ---
+
+        public FunctionModuleAttribute(Type code, Type data, Type profile)
+        {
+            CodeModule = code;
+            DataModule = data;
+            Profile = profile;
+            ModificationControl = true;
+        }
+
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public Type CodeModule { get; private set; }
+
+        public Type DataModule { get; private set; }
+
+        public Type Profile { get; private set; }
+
+        /// <summary>
+        /// True (the default) when the host controls modification of the module.
+        /// </summary>
         public bool ModificationControl { get; set; }
     }
 }

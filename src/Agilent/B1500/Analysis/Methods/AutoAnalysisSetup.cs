@@ -1,35 +1,124 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
+using System.Collections.Generic;
+
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
 using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Analysis.Methods
 {
-    public class AutoAnalysisSetup
+    /// <summary>
+    /// The automatic analysis of a test setup: the statements run on the measured data, held by
+    /// the binding the setup is bound to.
+    /// </summary>
+    public class AutoAnalysisSetup : ICloneable
     {
-        public class Binding { }
-        public Binding Bound { get; }
+        private Binding bound;
+
+
+        // --- CONSTRUCTORS ---
+
+        public AutoAnalysisSetup()
+        {
+            bound = new Binding();
+        }
+
+
+        protected AutoAnalysisSetup(AutoAnalysisSetup x)
+        {
+            Throw.ForNull(x);
+            bound = new Binding(x.bound);
+        }
+
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The binding in use; never null.
+        /// </summary>
+        public Binding Bound
+        {
+            get { return bound; }
+            set
+            {
+                Throw.ForNull(value);
+                bound = value;
+            }
+        }
+
+
+        // --- PUBLISHED METHODS ---
+
+        public object Clone()
+        {
+            return new AutoAnalysisSetup(this);
+        }
+
+
+        /// <summary>
+        /// The analysis statements, in order, packed under a key prefix.
+        /// </summary>
+        public class Binding
+        {
+            private readonly List<string> statements;
+
+
+            // --- CONSTRUCTORS ---
+
+            public Binding()
+            {
+                statements = new List<string>();
+            }
+
+
+            public Binding(Binding x)
+            {
+                Throw.ForNull(x);
+                statements = new List<string>(x.statements);
+            }
+
+
+            // --- PUBLISHED PROPERTIES ---
+
+            public IList<string> Statements
+            {
+                get { return statements; }
+            }
+
+
+            // --- PUBLISHED METHODS ---
+
+            /// <summary>
+            /// Adds one parameter "prefix.Statement" per statement, indexed from 0.
+            /// </summary>
+            public void Pack(IParameterPack pack, string prefix)
+            {
+                Throw.ForNullArgs(pack, prefix);
+                for (int i = 0; i < statements.Count; ++i)
+                {
+                    pack.AddParameter(prefix + ".Statement", i, statements[i]);
+                }
+            }
+
+
+            /// <summary>
+            /// Replaces the statements by those packed under the prefix; none packed gives none.
+            /// </summary>
+            public void Unpack(IParameterPack pack, string prefix)
+            {
+                Throw.ForNullArgs(pack, prefix);
+                statements.Clear();
+                for (int i = 0; ; ++i)
+                {
+                    Parameter parameter = pack.Parameters[prefix + ".Statement", i];
+                    if (parameter == null)
+                    {
+                        break;
+                    }
+                    string statement = null;
+                    parameter.GetValue(ref statement);
+                    statements.Add(statement ?? string.Empty);
+                }
+            }
+        }
     }
 }

@@ -1,36 +1,45 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest
 {
-    public class PrimitiveTestProvider
+    /// <summary>
+    /// Creates the setups of one test type, new or imported from a package.
+    /// </summary>
+    public abstract class PrimitiveTestProvider : ICloneable
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
-        public virtual PrimitiveTestSetup CreateSetup() { throw new NotImplementedException(); }
-        public virtual PrimitiveTestSetup CreateSetup(Agilent.B1500.Transport.PrimitiveTestSetup package) { throw new NotImplementedException(); }
+        private readonly PrimitiveTestProfile profile;
+
+
+        // --- CONSTRUCTORS ---
+
+        protected PrimitiveTestProvider(PrimitiveTestProfile profile)
+        {
+            Throw.ForNull(profile);
+            this.profile = profile;
+        }
+
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public PrimitiveTestProfile Profile
+        {
+            get { return profile; }
+        }
+
+
+        // --- PUBLISHED METHODS ---
+
+        public abstract object Clone();
+
+        /// <summary>
+        /// Creates a new setup from the configured instrument.
+        /// </summary>
+        public abstract PrimitiveTestSetup CreateSetup();
+
+        /// <summary>
+        /// Creates a setup imported from the package, or returns null when the package belongs to
+        /// another test type.
+        /// </summary>
+        public abstract PrimitiveTestSetup CreateSetup(Agilent.B1500.Transport.PrimitiveTestSetup package);
     }
 }

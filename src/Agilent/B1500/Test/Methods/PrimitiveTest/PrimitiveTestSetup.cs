@@ -1,29 +1,304 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Xml;
+
 using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Test.Methods;
+using Agilent.B1500.Scripting;
+using Agilent.B1500.Transport;
 using Agilent.B1500.Transport.ServiceInterface;
+
 using SPF = Agilent.B1500.Instrumentation.Models.Spa.Functions;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest
 {
-    public abstract class PrimitiveTestSetup
+    /// <summary>
+    /// Base of the test setups: holds the output, data process and auto analysis definitions and
+    /// the internal context of the measured data, runs the setup on an instrument through the hooks
+    /// that the subclasses override, and writes and reads the package image.
+    /// </summary>
+    public abstract class PrimitiveTestSetup : ICloneable
     {
-        protected PrimitiveTestSetup(PrimitiveTestSetupProfile profile) { }
-        protected virtual SPF.IMeasurementFunction BoundFunction { get { return null; } }
-        public virtual AutoAnalysisSetup.Binding AutoAnalysisBinding { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
-        public virtual void Preset() { }
-        public virtual void Evaluate(IScriptContext context) { }
-        public virtual void Import(Agilent.B1500.Transport.PrimitiveTestSetup package) { }
-        public virtual void Export(out Agilent.B1500.Transport.PrimitiveTestSetup package) { package = null; }
-        public virtual ResourceLabelTable CreateResourceLabels() { throw new NotImplementedException(); }
-        protected virtual void OnSave() { }
-        protected virtual void AssignChannels() { }
-        protected virtual TestDataStream CreateTestDataStream() { throw new NotImplementedException(); }
-        protected virtual void AddChannelDataToInternalContext(TestDataChunk chunk, DatumDescriptorSet mask) { }
-        public virtual void GetSetupInfo(ref SetupInfo info) { }
-        protected virtual void PostCollectDataReference(DatumDescriptorSet data) { }
+        private readonly PrimitiveTestSetupProfile profile;
+
+        protected OutputDefinition output;
+        protected DataProcessDefinition dataProcessDefinition;
+        protected AutoAnalysisSetup autoAnalysis;
+
+        /// <summary>
+        /// The measured vectors of the last run, by datum name.
+        /// </summary>
+        protected IScriptContext internalContext;
+
+
+        // --- CONSTRUCTORS ---
+
+        protected PrimitiveTestSetup(PrimitiveTestSetupProfile profile)
+        {
+            Throw.ForNull(profile);
+            this.profile = profile;
+            output = new OutputDefinition();
+            dataProcessDefinition = new DataProcessDefinition();
+            autoAnalysis = new AutoAnalysisSetup();
+            internalContext = CreateInternalContext();
+        }
+
+
+        /// <summary>
+        /// A deep copy of the definitions; the measured data of the source are not copied.
+        /// </summary>
+        protected PrimitiveTestSetup(PrimitiveTestSetup x)
+        {
+            Throw.ForNull(x);
+            profile = (PrimitiveTestSetupProfile)x.profile.Clone();
+            output = (OutputDefinition)x.output.Clone();
+            dataProcessDefinition = (DataProcessDefinition)x.dataProcessDefinition.Clone();
+            autoAnalysis = (AutoAnalysisSetup)x.autoAnalysis.Clone();
+            internalContext = CreateInternalContext();
+        }
+
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public PrimitiveTestSetupProfile Profile
+        {
+            get { return profile; }
+        }
+
+
+        public virtual AutoAnalysisSetup.Binding AutoAnalysisBinding
+        {
+            get { return autoAnalysis.Bound; }
+            set { autoAnalysis.Bound = value; }
+        }
+
+
+        // --- PROTECTED PROPERTIES ---
+
+        /// <summary>
+        /// The measurement function whose data the run collects.
+        /// </summary>
+        protected abstract SPF.IMeasurementFunction BoundFunction { get; }
+
+
+        // --- PUBLISHED METHODS ---
+
+        public abstract object Clone();
+
+
+        /// <summary>
+        /// Resets the output, data process and auto analysis definitions.
+        /// </summary>
+        public virtual void Preset()
+        {
+            output = new OutputDefinition();
+            dataProcessDefinition = new DataProcessDefinition();
+            autoAnalysis = new AutoAnalysisSetup();
+        }
+
+
+        /// <summary>
+        /// Resolves every script of the setup against the context.
+        /// </summary>
+        public abstract void Evaluate(IScriptContext context);
+
+
+        public abstract void Import(Agilent.B1500.Transport.PrimitiveTestSetup package);
+
+
+        public abstract void Export(out Agilent.B1500.Transport.PrimitiveTestSetup package);
+
+
+        public abstract ResourceLabelTable CreateResourceLabels();
+
+
+        /// <summary>
+        /// Leaves the info unchanged: a setup without a secondary sweep.
+        /// </summary>
+        public virtual void GetSetupInfo(ref SetupInfo info)
+        {
+        }
+
+
+        /// <summary>
+        /// Runs the setup: assigns the channels, evaluates the scripts against the context,
+        /// collects the data of the bound function, creates the data stream and hands it to the
+        /// instrument, which writes samples until the stream ends (its sample count or its stop
+        /// condition); then turns the measured samples into named vectors. Returns the filled
+        /// stream.
+        /// </summary>
+        public TestDataStream Run(IScriptContext context, Action<TestDataStream> instrument)
+        {
+            Throw.ForNullArgs(context, instrument);
+
+            AssignChannels();
+            Evaluate(context);
+
+            DatumDescriptorSet data = BoundFunction.CollectData();
+            PostCollectDataReference(data);
+
+            TestDataStream stream = CreateTestDataStream();
+            instrument(stream);
+
+            internalContext = CreateInternalContext();
+            AddChannelDataToInternalContext(stream.CreateChunk(), new DatumDescriptorSet());
+            return stream;
+        }
+
+
+        /// <summary>
+        /// Saves the setup: OnSave, then the package image to the stream.
+        /// </summary>
+        public void Save(Stream stream)
+        {
+            Throw.ForNull(stream);
+            OnSave();
+            WritePackageImage(stream);
+        }
+
+
+        // --- PROTECTED METHODS ---
+
+        /// <summary>
+        /// Called by Save before the setup is written.
+        /// </summary>
+        protected virtual void OnSave()
+        {
+        }
+
+
+        protected abstract void AssignChannels();
+
+
+        /// <summary>
+        /// The stream that the instrument fills in a run.
+        /// </summary>
+        protected abstract TestDataStream CreateTestDataStream();
+
+
+        /// <summary>
+        /// Turns the measured samples into vectors of the internal context (and named vectors);
+        /// data in the mask are already there and are skipped.
+        /// </summary>
+        protected abstract void AddChannelDataToInternalContext(TestDataChunk chunk, DatumDescriptorSet mask);
+
+
+        /// <summary>
+        /// Called with the data collected from the bound function before the stream is created,
+        /// to add the data that the setup refers to besides them.
+        /// </summary>
+        protected virtual void PostCollectDataReference(DatumDescriptorSet data)
+        {
+        }
+
+
+        /// <summary>
+        /// A new, empty script context.
+        /// </summary>
+        protected IScriptContext CreateInternalContext()
+        {
+            return new ScriptContext();
+        }
+
+
+        /// <summary>
+        /// Exports the setup and writes the package as XML:
+        /// &lt;Package Name="..."&gt;&lt;Parameter Key="..." Index="0" String="..."/&gt; or
+        /// Number="..."&lt;/Package&gt;.
+        /// </summary>
+        protected void WritePackageImage(Stream stream)
+        {
+            Throw.ForNull(stream);
+            Agilent.B1500.Transport.PrimitiveTestSetup package;
+            Export(out package);
+            IParameterPack pack = package.CreateTestParameterPack();
+
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.Indent = true;
+            settings.CloseOutput = false;
+            using (XmlWriter writer = XmlWriter.Create(stream, settings))
+            {
+                writer.WriteStartElement(PackageElement);
+                writer.WriteAttributeString(NameAttribute, package.Name);
+                for (int i = 0; i < pack.Parameters.Count; ++i)
+                {
+                    Parameter parameter = pack.Parameters[i];
+                    writer.WriteStartElement(ParameterElement);
+                    writer.WriteAttributeString(KeyAttribute, parameter.Key);
+                    writer.WriteAttributeString(IndexAttribute, parameter.Index.ToString(CultureInfo.InvariantCulture));
+                    string text = null;
+                    parameter.GetValue(ref text);
+                    if (text != null)
+                    {
+                        writer.WriteAttributeString(StringAttribute, text);
+                    }
+                    else
+                    {
+                        double number = double.NaN;
+                        parameter.GetValue(ref number);
+                        writer.WriteAttributeString(NumberAttribute, number.ToString("R", CultureInfo.InvariantCulture));
+                    }
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndElement();
+            }
+        }
+
+
+        /// <summary>
+        /// Reads a package written by WritePackageImage and imports it; a package of another test
+        /// type or a bad parameter throws PackageImportFailureException, and XML that is no package
+        /// throws XmlException.
+        /// </summary>
+        protected void ReadPackageImage(Stream stream)
+        {
+            Throw.ForNull(stream);
+            XmlDocument document = new XmlDocument();
+            document.Load(stream);
+            XmlElement root = document.DocumentElement;
+            if (root.Name != PackageElement)
+            {
+                throw new XmlException("The root element is not " + PackageElement + ".");
+            }
+
+            Agilent.B1500.Transport.PrimitiveTestSetup package =
+                new Agilent.B1500.Transport.PrimitiveTestSetup(root.GetAttribute(NameAttribute));
+            IParameterPack pack = package.CreateTestParameterPack();
+            foreach (XmlNode node in root.ChildNodes)
+            {
+                XmlElement element = node as XmlElement;
+                if (element == null || element.Name != ParameterElement)
+                {
+                    continue;
+                }
+                string key = element.GetAttribute(KeyAttribute);
+                int index = int.Parse(element.GetAttribute(IndexAttribute), CultureInfo.InvariantCulture);
+                if (element.HasAttribute(StringAttribute))
+                {
+                    pack.AddParameter(key, index, element.GetAttribute(StringAttribute));
+                }
+                else
+                {
+                    pack.AddParameter(key, index,
+                                      double.Parse(element.GetAttribute(NumberAttribute), CultureInfo.InvariantCulture));
+                }
+            }
+            Import(package);
+        }
+
+
+        // --- PRIVATE CONSTANTS ---
+
+        private const string PackageElement = "Package";
+        private const string ParameterElement = "Parameter";
+        private const string NameAttribute = "Name";
+        private const string KeyAttribute = "Key";
+        private const string IndexAttribute = "Index";
+        private const string StringAttribute = "String";
+        private const string NumberAttribute = "Number";
     }
 }

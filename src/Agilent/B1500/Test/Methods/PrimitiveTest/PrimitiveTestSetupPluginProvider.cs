@@ -1,37 +1,49 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
+
 using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest
 {
-    public class PrimitiveTestSetupPluginProvider
+    /// <summary>
+    /// Creates the test setup plug-ins of one test type and recognises them.
+    /// </summary>
+    public abstract class PrimitiveTestSetupPluginProvider : ICloneable
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
-        public virtual ITestSetupPlugin CreateTestSetupPlugin() { throw new NotImplementedException(); }
-        public virtual bool CanCreate(ITestSetupPlugin plugin) { throw new NotImplementedException(); }
-        protected virtual TestProfile GetTestProfile() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+
+        protected PrimitiveTestSetupPluginProvider()
+        {
+        }
+
+
+        protected PrimitiveTestSetupPluginProvider(PrimitiveTestSetupPluginProvider x)
+        {
+            Throw.ForNull(x);
+        }
+
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public TestProfile TestProfile
+        {
+            get { return GetTestProfile(); }
+        }
+
+
+        // --- PUBLISHED METHODS ---
+
+        public abstract object Clone();
+
+        public abstract ITestSetupPlugin CreateTestSetupPlugin();
+
+        /// <summary>
+        /// True when the plug-in holds a setup of this provider's test type.
+        /// </summary>
+        public abstract bool CanCreate(ITestSetupPlugin plugin);
+
+
+        // --- PROTECTED METHODS ---
+
+        protected abstract TestProfile GetTestProfile();
     }
 }

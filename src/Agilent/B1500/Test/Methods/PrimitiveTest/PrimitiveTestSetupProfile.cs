@@ -1,34 +1,44 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest
 {
-    public class PrimitiveTestSetupProfile
+    /// <summary>
+    /// Ties a test setup to the profile of its test type.
+    /// </summary>
+    public abstract class PrimitiveTestSetupProfile : ICloneable
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        private readonly PrimitiveTestProfile testProfile;
+
+
+        // --- CONSTRUCTORS ---
+
+        protected PrimitiveTestSetupProfile(PrimitiveTestProfile testProfile)
+        {
+            Throw.ForNull(testProfile);
+            this.testProfile = testProfile;
+        }
+
+
+        /// <summary>
+        /// The copy shares the test profile, which holds no state.
+        /// </summary>
+        protected PrimitiveTestSetupProfile(PrimitiveTestSetupProfile x)
+        {
+            Throw.ForNull(x);
+            this.testProfile = x.testProfile;
+        }
+
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public PrimitiveTestProfile TestProfile
+        {
+            get { return testProfile; }
+        }
+
+
+        // --- PUBLISHED METHODS ---
+
+        public abstract object Clone();
     }
 }

@@ -1,32 +1,72 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
+
 namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
 {
-    public class SmuRanging
+    /// <summary>
+    /// The options of SMU measurement ranging: the ranging mode and the current range rating.
+    /// </summary>
+    public static class SmuRanging
     {
+        // --- NESTED TYPES ---
+
+        /// <summary>
+        /// Ranging modes: auto (any range), limited (auto, not below the boundary) and fixed
+        /// (the boundary range only).
+        /// </summary>
+        public static class Mode
+        {
+            public static readonly IDescriptor Auto = new Descriptor("AUTO");
+            public static readonly IDescriptor Limited = new Descriptor("LIMITED");
+            public static readonly IDescriptor Fixed = new Descriptor("FIXED");
+
+            public static readonly IDescriptorSet Set = CreateSet(Auto, Limited, Fixed);
+
+            /// <summary>
+            /// The member of Set named by the text (exact match), or null.
+            /// </summary>
+            public static IDescriptor FindInSet(string text)
+            {
+                return Find(Set, text);
+            }
+        }
+
+        /// <summary>
+        /// Current range ratings: net (the range changes as the current requires), or a range
+        /// change up or down at the rating coefficient (in percent of the range).
+        /// </summary>
+        public static class IRating
+        {
+            public static readonly IDescriptor Net = new Descriptor("NET");
+            public static readonly IDescriptor Up = new Descriptor("UP");
+            public static readonly IDescriptor Down = new Descriptor("DOWN");
+
+            public static readonly IDescriptorSet Set = CreateSet(Net, Up, Down);
+
+            /// <summary>
+            /// The member of Set named by the text (exact match), or null.
+            /// </summary>
+            public static IDescriptor FindInSet(string text)
+            {
+                return Find(Set, text);
+            }
+        }
+
+        // --- PRIVATE METHODS ---
+
+        private static IDescriptorSet CreateSet(params IDescriptor[] members)
+        {
+            DescriptorSet set = new DescriptorSet();
+            foreach (IDescriptor member in members)
+                set.Add(member);
+            return set;
+        }
+
+        private static IDescriptor Find(IDescriptorSet set, string text)
+        {
+            for (int index = 0; index < set.Count; index++)
+                if (set[index].ToString() == text)
+                    return set[index];
+            return null;
+        }
     }
 }

@@ -1,32 +1,40 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
+
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
 {
-    public class SamplingStepMode
+    /// <summary>
+    /// How the sampling sources start their output: all at once or one after another.
+    /// </summary>
+    public static class SamplingStepMode
     {
+        // --- PUBLISHED FIELDS ---
+
+        public static readonly IDescriptor Simultaneous = new Descriptor("SIMULTANEOUS");
+        public static readonly IDescriptor Sequential = new Descriptor("SEQUENTIAL");
+
+        public static readonly IDescriptorSet Set = CreateSet(Simultaneous, Sequential);
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// The member of Set named by the text (exact match), or null.
+        /// </summary>
+        public static IDescriptor FindInSet(string text)
+        {
+            for (int index = 0; index < Set.Count; index++)
+                if (Set[index].ToString() == text)
+                    return Set[index];
+            return null;
+        }
+
+        // --- PRIVATE METHODS ---
+
+        private static IDescriptorSet CreateSet(params IDescriptor[] members)
+        {
+            DescriptorSet set = new DescriptorSet();
+            foreach (IDescriptor member in members)
+                set.Add(member);
+            return set;
+        }
     }
 }

@@ -1,34 +1,50 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class AdcSetup
+    /// <summary>
+    /// Converter settings: the high-resolution and the high-speed converter.
+    /// </summary>
+    public class AdcSetup : Setup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+        public AdcSetup(ISetupContext context, HrAdcSetup hrAdc, HsAdcSetupStub hsAdc)
+            : base(context)
+        {
+            Throw.ForNullArgs(hrAdc, hsAdc);
+            this.hrAdc = hrAdc;
+            this.hsAdc = hsAdc;
+        }
+
+        /// <summary>
+        /// Copy constructor: both converters are cloned.
+        /// </summary>
+        protected AdcSetup(AdcSetup x)
+            : base(x)
+        {
+            hrAdc = (HrAdcSetup) x.hrAdc.Clone();
+            hsAdc = (HsAdcSetupStub) x.hsAdc.Clone();
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+        public HrAdcSetup HrAdc
+        {
+            get { return hrAdc; }
+        }
+
+        public HsAdcSetupStub HsAdc
+        {
+            get { return hsAdc; }
+        }
+
+        // --- PUBLISHED METHODS ---
+        public override object Clone()
+        {
+            return new AdcSetup(this);
+        }
+
+        // --- PRIVATE FIELDS ---
+        private readonly HrAdcSetup hrAdc;
+        private readonly HsAdcSetupStub hsAdc;
     }
 }

@@ -1,34 +1,66 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class BiasSetupSequence
+    /// <summary>
+    /// The bias setups of the channel units, in channel order; a new entry for a unit is made by
+    /// the provider set, which picks the provider of the unit's kind (a unit of no provider's
+    /// kind raises ArgumentException).
+    /// </summary>
+    public class BiasSetupSequence : SetupSequence
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+        public BiasSetupSequence(ChannelUnitBiasSetupProviderSet providers)
+            : base(new NullSetupContext())
+        {
+            Throw.ForNull(providers);
+            this.providers = providers;
+        }
+
+        /// <summary>
+        /// A sequence holding the given setups, in order; a null array or entry throws.
+        /// </summary>
+        public BiasSetupSequence(ChannelUnitBiasSetup[] setups, ChannelUnitBiasSetupProviderSet providers)
+            : base(new NullSetupContext(), setups)
+        {
+            Throw.ForNull(providers);
+            this.providers = providers;
+        }
+
+        /// <summary>
+        /// Copy constructor: every entry is cloned; the provider set is shared.
+        /// </summary>
+        protected BiasSetupSequence(BiasSetupSequence x)
+            : base(x)
+        {
+            providers = x.providers;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+        public new ChannelUnitBiasSetup this[int index]
+        {
+            get { return (ChannelUnitBiasSetup) base[index]; }
+        }
+
+        // --- PUBLISHED METHODS ---
+        public override object Clone()
+        {
+            return new BiasSetupSequence(this);
+        }
+
+        // --- PROTECTED METHODS ---
+        protected override object CreateEntry(ResourceDescriptor unit)
+        {
+            return providers.Create(Context, unit);
+        }
+
+        protected override IResourceDescriptor UnitOf(object entry)
+        {
+            return ((ChannelUnitBiasSetup) entry).ResDscr;
+        }
+
+        // --- PRIVATE FIELDS ---
+        private readonly ChannelUnitBiasSetupProviderSet providers;
     }
 }

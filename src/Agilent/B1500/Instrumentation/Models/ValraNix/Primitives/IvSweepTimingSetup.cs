@@ -1,36 +1,58 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class IvSweepTimingSetup
+    /// <summary>
+    /// The timing of an I/V sweep: the hold time before the first step (0..655.35 s) and the
+    /// delay before each measurement (0..65.535 s), both 0 by default.
+    /// </summary>
+    public class IvSweepTimingSetup : Setup
     {
-        public virtual IQualifiedDouble HoldTime { get; set; }
-        public virtual IQualifiedDouble DelayTime { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTANTS ---
+
+        public const double MaxHoldTime = 655.35;
+        public const double MaxDelayTime = 65.535;
+
+        // --- PRIVATE FIELDS ---
+
+        private IQualifiedDouble holdTime;
+        private IQualifiedDouble delayTime;
+
+        // --- CONSTRUCTORS ---
+
+        public IvSweepTimingSetup(ISetupContext context)
+            : base(context)
+        {
+            holdTime = new FullScaleQualifiedDouble(0.0);
+            delayTime = new FullScaleQualifiedDouble(0.0);
+        }
+
+        protected IvSweepTimingSetup(IvSweepTimingSetup x)
+            : base(x)
+        {
+            holdTime = x.holdTime;
+            delayTime = x.delayTime;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public virtual IQualifiedDouble HoldTime
+        {
+            get { return holdTime; }
+            set { holdTime = SmuSetup.CheckRange(value, 0.0, MaxHoldTime, "Hold time", "Timing"); }
+        }
+
+        public virtual IQualifiedDouble DelayTime
+        {
+            get { return delayTime; }
+            set { delayTime = SmuSetup.CheckRange(value, 0.0, MaxDelayTime, "Delay time", "Timing"); }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new IvSweepTimingSetup(this);
+        }
     }
 }

@@ -1,34 +1,91 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
+using System.Collections.Generic;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class MultiChannelSpguSetup
+    /// <summary>
+    /// The SPGU part of a measurement function: run control, pulse output and output impedance.
+    /// The SPGU channels are those of the SPGU bias setups (see Align).
+    /// </summary>
+    public class MultiChannelSpguSetup : Setup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- FIELDS ---
+
+        private SpguRunControlSetup runControl;
+        private MultiChannelSpguPulseSetup pulse;
+        private MultiChannelSpguOutputImpedanceSetup outputImpedance;
+
+        // --- CONSTRUCTORS ---
+
+        public MultiChannelSpguSetup(ISetupContext context)
+            : this(context, new SpguRunControlSetup(context), new MultiChannelSpguPulseSetup(context),
+                   new MultiChannelSpguOutputImpedanceSetup(context))
+        {
+        }
+
+        public MultiChannelSpguSetup(ISetupContext context, SpguRunControlSetup runControl,
+                                     MultiChannelSpguPulseSetup pulse, MultiChannelSpguOutputImpedanceSetup outputImpedance)
+            : base(context)
+        {
+            Throw.ForNullArgs(runControl, pulse, outputImpedance);
+            this.runControl = runControl;
+            this.pulse = pulse;
+            this.outputImpedance = outputImpedance;
+        }
+
+        protected MultiChannelSpguSetup(MultiChannelSpguSetup x)
+            : base(x)
+        {
+            runControl = (SpguRunControlSetup)x.runControl.Clone();
+            pulse = (MultiChannelSpguPulseSetup)x.pulse.Clone();
+            outputImpedance = (MultiChannelSpguOutputImpedanceSetup)x.outputImpedance.Clone();
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public SpguRunControlSetup RunControl
+        {
+            get { return runControl; }
+        }
+
+        public MultiChannelSpguPulseSetup Pulse
+        {
+            get { return pulse; }
+        }
+
+        public MultiChannelSpguOutputImpedanceSetup OutputImpedance
+        {
+            get { return outputImpedance; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new MultiChannelSpguSetup(this);
+        }
+
+        /// <summary>
+        /// Makes the pulse and output impedance sequences hold one setup for each SPGU bias setup
+        /// of the given bias, in the bias order: existing setups are kept, missing ones created,
+        /// and those of SPGUs no longer biased dropped.
+        /// </summary>
+        public void Align(MultiChannelBiasSetup bias)
+        {
+            Throw.ForNull(bias);
+            List<SpguDescriptor> units = new List<SpguDescriptor>();
+            BiasSetupSequence sequence = bias.Sequence;
+            for (int i = 0; i < sequence.Count; i++)
+            {
+                SpguVBiasSetup spguBias = sequence[i] as SpguVBiasSetup;
+                if (spguBias != null)
+                {
+                    units.Add(spguBias.SpguDscr);
+                }
+            }
+            pulse.Sequence.Align(Context, units.ToArray());
+            outputImpedance.Sequence.Align(Context, units.ToArray());
+        }
     }
 }

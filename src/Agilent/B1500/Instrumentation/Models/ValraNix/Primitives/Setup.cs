@@ -1,35 +1,97 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class Setup
+    /// <summary>
+    /// The base of every setup: the context (instrument configuration) it is made in, copying
+    /// and the set-up hook. Also holds the global context, which the host sets to the configured
+    /// instrument, and picks the parameter translators for a mainframe model.
+    /// </summary>
+    public abstract class Setup : ICloneable
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
-        public virtual void SetUp() { }
+        // --- PRIVATE FIELDS ---
+
+        private static ISetupContext globalContext = new NullSetupContext();
+
+        private readonly ISetupContext context;
+
+        // --- CONSTRUCTORS ---
+
+        protected Setup(ISetupContext context)
+        {
+            Throw.ForNull(context);
+            this.context = context;
+        }
+
+        /// <summary>
+        /// Copy constructor; the copy shares the context.
+        /// </summary>
+        protected Setup(Setup x)
+        {
+            Throw.ForNull(x);
+            context = x.context;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The context of the configured instrument; a NullSetupContext (no unit installed) until
+        /// the host sets it.
+        /// </summary>
+        public static ISetupContext GlobalContext
+        {
+            get { return globalContext; }
+            set
+            {
+                Throw.ForNull(value);
+                globalContext = value;
+            }
+        }
+
+        public ISetupContext Context
+        {
+            get { return context; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// The translators of package values written on a mainframe of the given model (an empty
+        /// name when the package names none). Every model writes the units, ranges and modes
+        /// under the same names, so each gets the default set.
+        /// </summary>
+        public static IParameterTranslatorSet GetTranslatorSetFrom(string modelName)
+        {
+            Throw.ForNull(modelName);
+            return new DefaultParameterTranslatorSet();
+        }
+
+        /// <summary>
+        /// A shallow copy; setups holding other setups override it to copy those too.
+        /// </summary>
+        public virtual object Clone()
+        {
+            return MemberwiseClone();
+        }
+
+        /// <summary>
+        /// Brings the setup into a consistent state; nothing to do here.
+        /// </summary>
+        public virtual void SetUp()
+        {
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        /// <summary>
+        /// Every unit installed in the context's instrument (a new set on each call).
+        /// </summary>
+        protected ResourceDescriptorSet ResDscrsInCtxt
+        {
+            get { return context.Configuration.Map.GetResourceDescriptors(); }
+        }
     }
 }

@@ -1,37 +1,72 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuIBiasSetup
+    /// <summary>
+    /// A constant current output: 0 A source and base, 2 V compliance by default; currents
+    /// within +-1 A, compliance within +-200 V.
+    /// </summary>
+    public class SmuIBiasSetup : SmuBiasSetup, ISmuBiasSetup
     {
-        public virtual IQualifiedDouble Base { get; set; }
-        public virtual IQualifiedDouble Source { get; set; }
-        public virtual IQualifiedDouble Compliance { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTANTS ---
+
+        public const double MaxVoltage = 200.0;
+        public const double MaxCurrent = 1.0;
+        public const double DefaultCompliance = 2.0;
+
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A bias of a virtual SMU without context.
+        /// </summary>
+        public SmuIBiasSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuIBiasSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr, DefaultCompliance)
+        {
+        }
+
+        protected SmuIBiasSetup(SmuIBiasSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The current pulse whose timing a pulsed bias uses; null if none.
+        /// </summary>
+        public SmuIPulseSetup Pulse
+        {
+            get { return (SmuIPulseSetup)AssociatedPulse; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuIBiasSetup(this);
+        }
+
+        public void Associate(SmuIPulseSetup pulse)
+        {
+            AssociatePulse(pulse);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override double SourceLimit
+        {
+            get { return MaxCurrent; }
+        }
+
+        protected override double ComplianceLimit
+        {
+            get { return MaxVoltage; }
+        }
     }
 }

@@ -1,38 +1,113 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
+using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuIMonitorSetup
+    /// <summary>
+    /// The current measurement ranging of an SMU: ranges 1pA..1A (100mA by default) and the
+    /// range rating, net by default, whose coefficient (an integer 1..99, 50 by default) applies
+    /// to the other ratings.
+    /// </summary>
+    public class SmuIMonitorSetup : SmuMonitorSetup, ISmuMonitorSetup
     {
-        public virtual IDescriptor RangingMode { get; set; }
-        public virtual IDescriptor RangeBoundary { get; set; }
-        public virtual IDescriptor RangeRating { get; set; }
-        public virtual IQualifiedDouble RangeRatingCoeff { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTANTS ---
+
+        /// <summary>
+        /// The current ranges, from the lowest up.
+        /// </summary>
+        public static readonly IDescriptorSet Ranges = CreateSet("1pA", "10pA", "100pA", "1nA", "10nA",
+            "100nA", "1uA", "10uA", "100uA", "1mA", "10mA", "100mA", "1A");
+
+        public const int MinRangeRatingCoeff = 1;
+        public const int MaxRangeRatingCoeff = 99;
+
+        // --- PRIVATE FIELDS ---
+
+        private IDescriptor rangeRating;
+        private IQualifiedDouble rangeRatingCoeff;
+
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A monitor of a virtual SMU without context.
+        /// </summary>
+        public SmuIMonitorSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuIMonitorSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr, "100mA")
+        {
+            rangeRating = SmuRanging.IRating.Net;
+            rangeRatingCoeff = new IntegralQualifiedDouble(50.0);
+        }
+
+        protected SmuIMonitorSetup(SmuIMonitorSetup x)
+            : base(x)
+        {
+            rangeRating = x.rangeRating;
+            rangeRatingCoeff = x.rangeRatingCoeff;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public override IDescriptorSet RangeBoundaries
+        {
+            get { return Ranges; }
+        }
+
+        /// <summary>
+        /// The allowed range ratings.
+        /// </summary>
+        public IDescriptorSet RangeRatings
+        {
+            get { return SmuRanging.IRating.Set; }
+        }
+
+        public virtual IDescriptor RangeRating
+        {
+            get { return rangeRating; }
+            set { rangeRating = CheckOption(value, RangeRatings, "Range rating"); }
+        }
+
+        /// <summary>
+        /// The rating coefficient, a whole number in 1..99; a fraction is rounded.
+        /// </summary>
+        public virtual IQualifiedDouble RangeRatingCoeff
+        {
+            get { return rangeRatingCoeff; }
+            set
+            {
+                Check(value, MinRangeRatingCoeff, MaxRangeRatingCoeff, "Range rating coefficient");
+                rangeRatingCoeff = new IntegralQualifiedDouble(System.Math.Round(value.Value));
+            }
+        }
+
+        /// <summary>
+        /// The rating coefficient as an integer.
+        /// </summary>
+        public int RangeRatingCoeffValue
+        {
+            get { return (int)rangeRatingCoeff.Value; }
+            set { RangeRatingCoeff = new IntegralQualifiedDouble(value); }
+        }
+
+        /// <summary>
+        /// The I name of the SMU.
+        /// </summary>
+        public override string DatumName
+        {
+            get { return IName; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuIMonitorSetup(this);
+        }
     }
 }

@@ -1,34 +1,108 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuIvMonitorSetup
+    /// <summary>
+    /// The monitor of one SMU: a current and a voltage monitor on the same unit, of which Monitor
+    /// is the active one (the current monitor at first).
+    /// </summary>
+    public class SmuIvMonitorSetup : ChannelUnitMonitorSetup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+        public SmuIvMonitorSetup(ISetupContext context, SmuDescriptor smuDscr,
+            SmuIMonitorSetup iMonitor, SmuVMonitorSetup vMonitor)
+            : base(context)
+        {
+            Throw.ForNullArgs(smuDscr, iMonitor, vMonitor);
+            this.iMonitor = iMonitor;
+            this.vMonitor = vMonitor;
+            iMonitor.SmuDscr = smuDscr;
+            vMonitor.SmuDscr = smuDscr;
+            monitor = iMonitor;
+        }
+
+        /// <summary>
+        /// Copy constructor: both monitors are cloned and the clone of the active one is active.
+        /// </summary>
+        protected SmuIvMonitorSetup(SmuIvMonitorSetup x)
+            : base(x)
+        {
+            iMonitor = (SmuIMonitorSetup) x.iMonitor.Clone();
+            vMonitor = (SmuVMonitorSetup) x.vMonitor.Clone();
+            monitor = ReferenceEquals(x.monitor, x.vMonitor) ? (SmuMonitorSetup) vMonitor : iMonitor;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+        /// <summary>
+        /// The SMU of both monitors; setting it sets both. Null is refused.
+        /// </summary>
+        public SmuDescriptor SmuDscr
+        {
+            get { return iMonitor.SmuDscr; }
+            set
+            {
+                Throw.ForNull(value);
+                iMonitor.SmuDscr = value;
+                vMonitor.SmuDscr = value;
+            }
+        }
+
+        /// <summary>
+        /// The SMU as a resource; only an SmuDescriptor is taken (ArgumentException otherwise).
+        /// </summary>
+        public override ResourceDescriptor ResDscr
+        {
+            get { return SmuDscr; }
+            set
+            {
+                Throw.ForNull(value);
+                SmuDescriptor smuDscr = value as SmuDescriptor;
+                if (smuDscr == null)
+                {
+                    throw new ArgumentException();
+                }
+                SmuDscr = smuDscr;
+            }
+        }
+
+        /// <summary>
+        /// The active monitor, IMonitor or VMonitor; any other object raises ArgumentException.
+        /// </summary>
+        public SmuMonitorSetup Monitor
+        {
+            get { return monitor; }
+            set
+            {
+                if (!ReferenceEquals(value, iMonitor) && !ReferenceEquals(value, vMonitor))
+                {
+                    throw new ArgumentException();
+                }
+                monitor = value;
+            }
+        }
+
+        public SmuIMonitorSetup IMonitor
+        {
+            get { return iMonitor; }
+        }
+
+        public SmuVMonitorSetup VMonitor
+        {
+            get { return vMonitor; }
+        }
+
+        // --- PUBLISHED METHODS ---
+        public override object Clone()
+        {
+            return new SmuIvMonitorSetup(this);
+        }
+
+        // --- PRIVATE FIELDS ---
+        private readonly SmuIMonitorSetup iMonitor;
+        private readonly SmuVMonitorSetup vMonitor;
+        private SmuMonitorSetup monitor;
     }
 }

@@ -1,34 +1,84 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuIvPulseSetup
+    /// <summary>
+    /// The pulse of the pulsed SMU: a current and a voltage pulse, of which Pulse is the active one
+    /// (the current pulse at first).
+    /// </summary>
+    public class SmuIvPulseSetup : Setup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+        public SmuIvPulseSetup(ISetupContext context, SmuDescriptor smuDscr,
+            SmuIPulseSetup iPulse, SmuVPulseSetup vPulse)
+            : base(context)
+        {
+            Throw.ForNullArgs(smuDscr, iPulse, vPulse);
+            this.iPulse = iPulse;
+            this.vPulse = vPulse;
+            iPulse.SmuDscr = smuDscr;
+            vPulse.SmuDscr = smuDscr;
+            pulse = iPulse;
+        }
+
+        /// <summary>
+        /// Copy constructor: both pulses are cloned and the clone of the active one is active.
+        /// </summary>
+        protected SmuIvPulseSetup(SmuIvPulseSetup x)
+            : base(x)
+        {
+            iPulse = (SmuIPulseSetup) x.iPulse.Clone();
+            vPulse = (SmuVPulseSetup) x.vPulse.Clone();
+            pulse = ReferenceEquals(x.pulse, x.vPulse) ? (SmuPulseSetup) vPulse : iPulse;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+        /// <summary>
+        /// The active pulse, IPulse or VPulse; any other object raises ArgumentException.
+        /// </summary>
+        public SmuPulseSetup Pulse
+        {
+            get { return pulse; }
+            set
+            {
+                if (!ReferenceEquals(value, iPulse) && !ReferenceEquals(value, vPulse))
+                {
+                    throw new ArgumentException();
+                }
+                pulse = value;
+            }
+        }
+
+        public SmuIPulseSetup IPulse
+        {
+            get { return iPulse; }
+        }
+
+        public SmuVPulseSetup VPulse
+        {
+            get { return vPulse; }
+        }
+
+        // --- PUBLISHED METHODS ---
+        /// <summary>
+        /// Disables both pulses, so no SMU is pulsed.
+        /// </summary>
+        public void Disable()
+        {
+            iPulse.Enabled = false;
+            vPulse.Enabled = false;
+        }
+
+        public override object Clone()
+        {
+            return new SmuIvPulseSetup(this);
+        }
+
+        // --- PRIVATE FIELDS ---
+        private readonly SmuIPulseSetup iPulse;
+        private readonly SmuVPulseSetup vPulse;
+        private SmuPulseSetup pulse;
     }
 }

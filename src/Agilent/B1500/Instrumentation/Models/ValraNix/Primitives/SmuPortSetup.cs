@@ -1,35 +1,101 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
+using Agilent.B1500.Test.Methods.PrimitiveTest;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuPortSetup
+    /// <summary>
+    /// The port of one SMU: the unit, its series resistor (none at first) and its output filter
+    /// (off at first). Null values are refused.
+    /// </summary>
+    public class SmuPortSetup : ChannelUnitPortSetup
     {
-        public virtual SmuDescriptor SmuDscr { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+        public SmuPortSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context)
+        {
+            Throw.ForNull(smuDscr);
+            this.smuDscr = smuDscr;
+            seriesResistor = Resistor.None;
+            filter = Switch.Off;
+        }
+
+        protected SmuPortSetup(SmuPortSetup x)
+            : base(x)
+        {
+            smuDscr = x.smuDscr;
+            seriesResistor = x.seriesResistor;
+            filter = x.filter;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+        public virtual SmuDescriptor SmuDscr
+        {
+            get { return smuDscr; }
+            set
+            {
+                Throw.ForNull(value);
+                smuDscr = value;
+            }
+        }
+
+        /// <summary>
+        /// The SMU as a resource; only an SmuDescriptor is taken (ArgumentException otherwise).
+        /// </summary>
+        public override ResourceDescriptor ResDscr
+        {
+            get { return SmuDscr; }
+            set
+            {
+                Throw.ForNull(value);
+                SmuDescriptor dscr = value as SmuDescriptor;
+                if (dscr == null)
+                {
+                    throw new ArgumentException();
+                }
+                SmuDscr = dscr;
+            }
+        }
+
+        /// <summary>
+        /// The series resistor, one of Resistor.Set.
+        /// </summary>
+        public IDescriptor SeriesResistor
+        {
+            get { return seriesResistor; }
+            set
+            {
+                Throw.ForNull(value);
+                seriesResistor = value;
+            }
+        }
+
+        /// <summary>
+        /// The output filter, a Switch.
+        /// </summary>
+        public IDescriptor Filter
+        {
+            get { return filter; }
+            set
+            {
+                Throw.ForNull(value);
+                filter = value;
+            }
+        }
+
+        // --- PUBLISHED METHODS ---
+        public override object Clone()
+        {
+            return new SmuPortSetup(this);
+        }
+
+        // --- PRIVATE FIELDS ---
+        private SmuDescriptor smuDscr;
+        private IDescriptor seriesResistor;
+        private IDescriptor filter;
     }
 }

@@ -1,43 +1,72 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuPrimaryISweepSetup
+    /// <summary>
+    /// The primary current sweep of an SMU; by default 0 A to 1 mA in 10 uA steps, 2 V compliance.
+    /// </summary>
+    public class SmuPrimaryISweepSetup : SmuPrimarySweepSetup
     {
-        public virtual IDescriptor Locus { get; set; }
-        public virtual IDescriptor Scale { get; set; }
-        public virtual IQualifiedDouble Start { get; set; }
-        public virtual IQualifiedDouble Stop { get; set; }
-        public virtual IQualifiedDouble StepWidth { get; set; }
-        public virtual IQualifiedDouble StepCount { get; }
-        public virtual IQualifiedDouble Compliance { get; set; }
-        public virtual IQualifiedDouble PowerCompliance { get; set; }
-        public virtual bool PowerCompliant { get; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+
+        public SmuPrimaryISweepSetup(ISetupContext context, SmuDescriptor smuDscr, SmuSynchronousISweepSetup synchronous)
+            : base(context, smuDscr, synchronous, 1e-3, 1e-5)
+        {
+        }
+
+        protected SmuPrimaryISweepSetup(SmuPrimaryISweepSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The I name of the SMU.
+        /// </summary>
+        public override string DatumName
+        {
+            get { return IName; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuPrimaryISweepSetup(this);
+        }
+
+        /// <summary>
+        /// Makes the bias follow the start and compliance of this sweep.
+        /// </summary>
+        public void Associate(SmuIBiasSetup bias)
+        {
+            AssociateBias(bias);
+        }
+
+        /// <summary>
+        /// Makes this sweep output pulses with the timing of the given pulse.
+        /// </summary>
+        public void Associate(SmuIPulseSetup pulse)
+        {
+            AssociatePulse(pulse);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override double SourceLimit
+        {
+            get { return SmuIBiasSetup.MaxCurrent; }
+        }
+
+        protected override double ComplianceLimit
+        {
+            get { return SmuIBiasSetup.MaxVoltage; }
+        }
+
+        protected override double DefaultCompliance
+        {
+            get { return SmuIBiasSetup.DefaultCompliance; }
+        }
     }
 }

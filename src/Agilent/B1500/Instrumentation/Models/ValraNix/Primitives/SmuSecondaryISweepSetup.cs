@@ -1,40 +1,80 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuSecondaryISweepSetup
+    /// <summary>
+    /// The secondary current sweep of an SMU; by default from 0 A, one step of 100 uA.
+    /// </summary>
+    public class SmuSecondaryISweepSetup : SmuSecondarySweepSetup
     {
-        public virtual IQualifiedDouble Start { get; set; }
-        public virtual IQualifiedDouble Stop { get; }
-        public virtual IQualifiedDouble StepWidth { get; set; }
-        public virtual IQualifiedDouble StepCount { get; set; }
-        public virtual IQualifiedDouble Compliance { get; set; }
-        public virtual IQualifiedDouble PowerCompliance { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A sweep of a virtual SMU without context.
+        /// </summary>
+        public SmuSecondaryISweepSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuSecondaryISweepSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr, 1e-4)
+        {
+        }
+
+        protected SmuSecondaryISweepSetup(SmuSecondaryISweepSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The I name of the SMU.
+        /// </summary>
+        public override string DatumName
+        {
+            get { return IName; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuSecondaryISweepSetup(this);
+        }
+
+        /// <summary>
+        /// Makes the bias follow the start and compliance of this sweep.
+        /// </summary>
+        public void Associate(SmuIBiasSetup bias)
+        {
+            AssociateBias(bias);
+        }
+
+        /// <summary>
+        /// Makes this sweep output pulses with the timing of the given pulse.
+        /// </summary>
+        public void Associate(SmuIPulseSetup pulse)
+        {
+            AssociatePulse(pulse);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override double SourceLimit
+        {
+            get { return SmuIBiasSetup.MaxCurrent; }
+        }
+
+        protected override double ComplianceLimit
+        {
+            get { return SmuIBiasSetup.MaxVoltage; }
+        }
+
+        protected override double DefaultCompliance
+        {
+            get { return SmuIBiasSetup.DefaultCompliance; }
+        }
     }
 }

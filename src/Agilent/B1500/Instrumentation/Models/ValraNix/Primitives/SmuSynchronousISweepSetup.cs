@@ -1,39 +1,72 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuSynchronousISweepSetup
+    /// <summary>
+    /// A current sweep of an SMU that follows the primary sweep.
+    /// </summary>
+    public class SmuSynchronousISweepSetup : SmuSynchronousSweepSetup, Spa.Primitives.ServiceInterface.ISmuSynchronousSweepSetup
     {
-        public virtual IQualifiedDouble Offset { get; set; }
-        public virtual IQualifiedDouble Ratio { get; set; }
-        public virtual IQualifiedDouble Compliance { get; set; }
-        public virtual IQualifiedDouble PowerCompliance { get; set; }
-        public virtual bool PowerCompliant { get; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A sweep of a virtual SMU without context.
+        /// </summary>
+        public SmuSynchronousISweepSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuSynchronousISweepSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr)
+        {
+        }
+
+        protected SmuSynchronousISweepSetup(SmuSynchronousISweepSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The I name of the SMU.
+        /// </summary>
+        public override string DatumName
+        {
+            get { return IName; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuSynchronousISweepSetup(this);
+        }
+
+        /// <summary>
+        /// Makes the bias follow the first value and compliance of this sweep.
+        /// </summary>
+        public void Associate(SmuIBiasSetup bias)
+        {
+            AssociateBias(bias);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override double SourceLimit
+        {
+            get { return SmuIBiasSetup.MaxCurrent; }
+        }
+
+        protected override double ComplianceLimit
+        {
+            get { return SmuIBiasSetup.MaxVoltage; }
+        }
+
+        protected override double DefaultCompliance
+        {
+            get { return SmuIBiasSetup.DefaultCompliance; }
+        }
     }
 }

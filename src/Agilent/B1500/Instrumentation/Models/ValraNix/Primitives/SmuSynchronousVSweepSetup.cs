@@ -1,39 +1,72 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuSynchronousVSweepSetup
+    /// <summary>
+    /// A voltage sweep of an SMU that follows the primary sweep.
+    /// </summary>
+    public class SmuSynchronousVSweepSetup : SmuSynchronousSweepSetup, Spa.Primitives.ServiceInterface.ISmuSynchronousVSweepSetup
     {
-        public virtual IQualifiedDouble Offset { get; set; }
-        public virtual IQualifiedDouble Ratio { get; set; }
-        public virtual IQualifiedDouble Compliance { get; set; }
-        public virtual IQualifiedDouble PowerCompliance { get; set; }
-        public virtual bool PowerCompliant { get; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A sweep of a virtual SMU without context.
+        /// </summary>
+        public SmuSynchronousVSweepSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuSynchronousVSweepSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr)
+        {
+        }
+
+        protected SmuSynchronousVSweepSetup(SmuSynchronousVSweepSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The V name of the SMU.
+        /// </summary>
+        public override string DatumName
+        {
+            get { return VName; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuSynchronousVSweepSetup(this);
+        }
+
+        /// <summary>
+        /// Makes the bias follow the first value and compliance of this sweep.
+        /// </summary>
+        public void Associate(SmuVBiasSetup bias)
+        {
+            AssociateBias(bias);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override double SourceLimit
+        {
+            get { return SmuVBiasSetup.MaxVoltage; }
+        }
+
+        protected override double ComplianceLimit
+        {
+            get { return SmuVBiasSetup.MaxCurrent; }
+        }
+
+        protected override double DefaultCompliance
+        {
+            get { return SmuVBiasSetup.DefaultCompliance; }
+        }
     }
 }

@@ -1,37 +1,72 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuVBiasSetup
+    /// <summary>
+    /// A constant voltage output: 0 V source and base, 100 mA compliance by default; voltages
+    /// within +-200 V, compliance within +-1 A.
+    /// </summary>
+    public class SmuVBiasSetup : SmuBiasSetup, ISmuVBiasSetup
     {
-        public virtual IQualifiedDouble Base { get; set; }
-        public virtual IQualifiedDouble Source { get; set; }
-        public virtual IQualifiedDouble Compliance { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTANTS ---
+
+        public const double MaxVoltage = 200.0;
+        public const double MaxCurrent = 1.0;
+        public const double DefaultCompliance = 0.1;
+
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A bias of a virtual SMU without context.
+        /// </summary>
+        public SmuVBiasSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuVBiasSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr, DefaultCompliance)
+        {
+        }
+
+        protected SmuVBiasSetup(SmuVBiasSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The voltage pulse whose timing a pulsed bias uses; null if none.
+        /// </summary>
+        public SmuVPulseSetup Pulse
+        {
+            get { return (SmuVPulseSetup)AssociatedPulse; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuVBiasSetup(this);
+        }
+
+        public void Associate(SmuVPulseSetup pulse)
+        {
+            AssociatePulse(pulse);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override double SourceLimit
+        {
+            get { return MaxVoltage; }
+        }
+
+        protected override double ComplianceLimit
+        {
+            get { return MaxCurrent; }
+        }
     }
 }

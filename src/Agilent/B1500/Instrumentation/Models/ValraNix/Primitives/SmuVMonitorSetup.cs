@@ -1,36 +1,61 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SmuVMonitorSetup
+    /// <summary>
+    /// The voltage measurement ranging of an SMU; ranges 0.5V..200V, 20V by default.
+    /// </summary>
+    public class SmuVMonitorSetup : SmuMonitorSetup, ISmuVMonitorSetup
     {
-        public virtual IDescriptor RangingMode { get; set; }
-        public virtual IDescriptor RangeBoundary { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTANTS ---
+
+        /// <summary>
+        /// The voltage ranges, from the lowest up.
+        /// </summary>
+        public static readonly IDescriptorSet Ranges = CreateSet("0.5V", "2V", "5V", "20V", "40V", "100V", "200V");
+
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// A monitor of a virtual SMU without context.
+        /// </summary>
+        public SmuVMonitorSetup()
+            : this(new NullSetupContext(), SmuDescriptor.CreateVirtual())
+        {
+        }
+
+        public SmuVMonitorSetup(ISetupContext context, SmuDescriptor smuDscr)
+            : base(context, smuDscr, "20V")
+        {
+        }
+
+        protected SmuVMonitorSetup(SmuVMonitorSetup x)
+            : base(x)
+        {
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public override IDescriptorSet RangeBoundaries
+        {
+            get { return Ranges; }
+        }
+
+        /// <summary>
+        /// The V name of the SMU.
+        /// </summary>
+        public override string DatumName
+        {
+            get { return VName; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SmuVMonitorSetup(this);
+        }
     }
 }

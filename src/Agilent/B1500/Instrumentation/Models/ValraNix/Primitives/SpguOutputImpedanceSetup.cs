@@ -1,35 +1,100 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SpguOutputImpedanceSetup
+    /// <summary>
+    /// The output impedance of one SPGU channel: 50 ohm (the default) or open, i.e. a high
+    /// impedance load.
+    /// </summary>
+    public class SpguOutputImpedanceSetup : Setup
     {
-        public virtual IDescriptor Impedance { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- NESTED TYPES ---
+
+        /// <summary>
+        /// The impedance modes, named 50OHM and OPEN.
+        /// </summary>
+        public static class OutputImpedanceMode
+        {
+            public static readonly IDescriptor Low;
+            public static readonly IDescriptor Open;
+            public static readonly IDescriptorSet Set;
+
+            static OutputImpedanceMode()
+            {
+                DescriptorSet set = new DescriptorSet();
+                set.Add(Low = new Descriptor("50OHM"));
+                set.Add(Open = new Descriptor("OPEN"));
+                Set = set;
+            }
+
+            /// <summary>
+            /// The mode whose name is the given text, or null.
+            /// </summary>
+            public static IDescriptor FindInSet(string value)
+            {
+                for (int i = 0; i < Set.Count; i++)
+                {
+                    if (Set[i].ToString() == value) return Set[i];
+                }
+                return null;
+            }
+        }
+
+        // --- FIELDS ---
+
+        private SpguDescriptor spguDscr;
+        private IDescriptor impedance;
+
+        // --- CONSTRUCTORS ---
+
+        public SpguOutputImpedanceSetup(ISetupContext context, SpguDescriptor spguDscr)
+            : base(context)
+        {
+            Throw.ForNull(spguDscr);
+            this.spguDscr = spguDscr;
+            impedance = OutputImpedanceMode.Low;
+        }
+
+        protected SpguOutputImpedanceSetup(SpguOutputImpedanceSetup x)
+            : base(x)
+        {
+            spguDscr = x.spguDscr;
+            impedance = x.impedance;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public virtual SpguDescriptor SpguDscr
+        {
+            get { return spguDscr; }
+            set { Throw.ForNull(value); spguDscr = value; }
+        }
+
+        /// <summary>
+        /// One of OutputImpedanceMode.Set; another descriptor raises ArgumentException.
+        /// </summary>
+        public virtual IDescriptor Impedance
+        {
+            get { return impedance; }
+            set
+            {
+                Throw.ForNull(value);
+                int index = OutputImpedanceMode.Set.IndexOf(value);
+                if (index < 0)
+                {
+                    throw new System.ArgumentException();
+                }
+                impedance = OutputImpedanceMode.Set[index];
+            }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SpguOutputImpedanceSetup(this);
+        }
     }
 }

@@ -1,35 +1,64 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SpguPortSetup
+    /// <summary>
+    /// The port of one SPGU channel: the SPGU it uses.
+    /// </summary>
+    public class SpguPortSetup : ChannelUnitPortSetup
     {
-        public virtual SpguDescriptor SpguDscr { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- FIELDS ---
+
+        private SpguDescriptor spguDscr;
+
+        // --- CONSTRUCTORS ---
+
+        public SpguPortSetup(ISetupContext context, SpguDescriptor spguDscr)
+            : base(context)
+        {
+            Throw.ForNull(spguDscr);
+            this.spguDscr = spguDscr;
+        }
+
+        protected SpguPortSetup(SpguPortSetup x)
+            : base(x)
+        {
+            spguDscr = x.spguDscr;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public virtual SpguDescriptor SpguDscr
+        {
+            get { return spguDscr; }
+            set { Throw.ForNull(value); spguDscr = value; }
+        }
+
+        /// <summary>
+        /// The SPGU as a unit; another kind of unit raises ArgumentException.
+        /// </summary>
+        public override ResourceDescriptor ResDscr
+        {
+            get { return SpguDscr; }
+            set
+            {
+                SpguDescriptor spgu = value as SpguDescriptor;
+                if (value != null && spgu == null)
+                {
+                    throw new ArgumentException();
+                }
+                SpguDscr = spgu;
+            }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SpguPortSetup(this);
+        }
     }
 }

@@ -1,35 +1,133 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SpguPulseSetup
+    /// <summary>
+    /// The pulse output of one SPGU channel: its pulse type (2-level by default) and its primary
+    /// pulse source.
+    /// </summary>
+    public class SpguPulseSetup : Setup
     {
-        public virtual IDescriptor PulseType { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- NESTED TYPES ---
+
+        /// <summary>
+        /// The pulse types, named 2LEVEL and 3LEVEL.
+        /// </summary>
+        public static class SpguPulseType
+        {
+            public static readonly IDescriptor TwoLevel;
+            public static readonly IDescriptor ThreeLevel;
+            public static readonly IDescriptorSet Set;
+
+            static SpguPulseType()
+            {
+                DescriptorSet set = new DescriptorSet();
+                set.Add(TwoLevel = new Descriptor("2LEVEL"));
+                set.Add(ThreeLevel = new Descriptor("3LEVEL"));
+                Set = set;
+            }
+
+            /// <summary>
+            /// The pulse type whose name is the given text, or null.
+            /// </summary>
+            public static IDescriptor FindInSet(string value)
+            {
+                for (int i = 0; i < Set.Count; i++)
+                {
+                    if (Set[i].ToString() == value) return Set[i];
+                }
+                return null;
+            }
+        }
+
+        // --- FIELDS ---
+
+        private SpguDescriptor spguDscr;
+        private IDescriptor pulseType;
+        private SpguPulseSourceSetup primary;
+
+        // --- CONSTRUCTORS ---
+
+        public SpguPulseSetup(ISetupContext context, SpguDescriptor spguDscr)
+            : this(context, spguDscr, new SpguPulseSourceSetup(context, spguDscr))
+        {
+        }
+
+        /// <summary>
+        /// Takes the primary source to hold; the source is bound to the given SPGU.
+        /// </summary>
+        public SpguPulseSetup(ISetupContext context, SpguDescriptor spguDscr, SpguPulseSourceSetup primary)
+            : base(context)
+        {
+            Throw.ForNullArgs(spguDscr, primary);
+            this.spguDscr = spguDscr;
+            this.primary = primary;
+            primary.SpguDscr = spguDscr;
+            pulseType = SpguPulseType.TwoLevel;
+        }
+
+        protected SpguPulseSetup(SpguPulseSetup x)
+            : base(x)
+        {
+            spguDscr = x.spguDscr;
+            pulseType = x.pulseType;
+            primary = (SpguPulseSourceSetup)x.primary.Clone();
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The SPGU of this channel; setting it also rebinds the primary source.
+        /// </summary>
+        public virtual SpguDescriptor SpguDscr
+        {
+            get { return spguDscr; }
+            set
+            {
+                Throw.ForNull(value);
+                spguDscr = value;
+                primary.SpguDscr = value;
+            }
+        }
+
+        /// <summary>
+        /// The voltage name of the SPGU.
+        /// </summary>
+        public string VName
+        {
+            get { return spguDscr.VName; }
+        }
+
+        /// <summary>
+        /// One of SpguPulseType.Set; another descriptor raises ArgumentException.
+        /// </summary>
+        public virtual IDescriptor PulseType
+        {
+            get { return pulseType; }
+            set
+            {
+                Throw.ForNull(value);
+                int index = SpguPulseType.Set.IndexOf(value);
+                if (index < 0)
+                {
+                    throw new System.ArgumentException();
+                }
+                pulseType = SpguPulseType.Set[index];
+            }
+        }
+
+        public SpguPulseSourceSetup Primary
+        {
+            get { return primary; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SpguPulseSetup(this);
+        }
     }
 }

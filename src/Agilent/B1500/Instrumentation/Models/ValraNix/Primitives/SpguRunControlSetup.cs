@@ -1,34 +1,122 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SpguRunControlSetup
+    /// <summary>
+    /// How the SPGUs run: continuously (the default) or for a burst of pulses. Both modes are kept;
+    /// Effective is the one in use.
+    /// </summary>
+    public class SpguRunControlSetup : Setup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- NESTED TYPES ---
+
+        /// <summary>
+        /// The run types, named CONTINUOUS and BURST.
+        /// </summary>
+        public static class RunType
+        {
+            public static readonly IDescriptor Continuous;
+            public static readonly IDescriptor Burst;
+            public static readonly IDescriptorSet Set;
+
+            static RunType()
+            {
+                DescriptorSet set = new DescriptorSet();
+                set.Add(Continuous = new Descriptor("CONTINUOUS"));
+                set.Add(Burst = new Descriptor("BURST"));
+                Set = set;
+            }
+
+            /// <summary>
+            /// The run type whose name is the given text, or null.
+            /// </summary>
+            public static IDescriptor FindInSet(string value)
+            {
+                for (int i = 0; i < Set.Count; i++)
+                {
+                    if (Set[i].ToString() == value) return Set[i];
+                }
+                return null;
+            }
+        }
+
+        // --- FIELDS ---
+
+        private SpguContinuousRunModeSetup continuous;
+        private SpguBurstRunModeSetup burst;
+        private SpguRunModeSetup effective;
+
+        // --- CONSTRUCTORS ---
+
+        public SpguRunControlSetup(ISetupContext context)
+            : this(context, new SpguContinuousRunModeSetup(context), new SpguBurstRunModeSetup(context))
+        {
+        }
+
+        /// <summary>
+        /// Takes the two modes to hold; continuous is effective.
+        /// </summary>
+        public SpguRunControlSetup(ISetupContext context, SpguContinuousRunModeSetup continuous, SpguBurstRunModeSetup burst)
+            : base(context)
+        {
+            Throw.ForNull(continuous);
+            Throw.ForNull(burst);
+            this.continuous = continuous;
+            this.burst = burst;
+            effective = continuous;
+        }
+
+        protected SpguRunControlSetup(SpguRunControlSetup x)
+            : base(x)
+        {
+            continuous = (SpguContinuousRunModeSetup)x.continuous.Clone();
+            burst = (SpguBurstRunModeSetup)x.burst.Clone();
+            effective = ReferenceEquals(x.effective, x.burst) ? (SpguRunModeSetup)burst : continuous;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public SpguContinuousRunModeSetup Continuous
+        {
+            get { return continuous; }
+        }
+
+        public SpguBurstRunModeSetup Burst
+        {
+            get { return burst; }
+        }
+
+        /// <summary>
+        /// The mode in use: Continuous or Burst; any other object raises ArgumentException.
+        /// </summary>
+        public SpguRunModeSetup Effective
+        {
+            get { return effective; }
+            set
+            {
+                Throw.ForNull(value);
+                if (!ReferenceEquals(value, continuous) && !ReferenceEquals(value, burst))
+                {
+                    throw new System.ArgumentException();
+                }
+                effective = value;
+            }
+        }
+
+        /// <summary>
+        /// The run type of the effective mode.
+        /// </summary>
+        public IDescriptor Type
+        {
+            get { return effective.Type; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SpguRunControlSetup(this);
+        }
     }
 }

@@ -1,34 +1,104 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SpguVBiasSetup
+    /// <summary>
+    /// The voltage bias of one SPGU channel. Its only bias is the pulse bias, so Bias is always
+    /// PulseBias.
+    /// </summary>
+    public class SpguVBiasSetup : ChannelUnitBiasSetup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- FIELDS ---
+
+        private SpguDescriptor spguDscr;
+        private SpguVPulseBiasSetup pulseBias;
+        private bool dependent;
+
+        // --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// Takes the pulse bias to hold and binds it to the given SPGU.
+        /// </summary>
+        public SpguVBiasSetup(ISetupContext context, SpguDescriptor spguDscr, SpguVPulseBiasSetup pulseBias)
+            : base(context)
+        {
+            Throw.ForNullArgs(spguDscr, pulseBias);
+            this.pulseBias = pulseBias;
+            SpguDscr = spguDscr;
+            dependent = false;
+        }
+
+        protected SpguVBiasSetup(SpguVBiasSetup x)
+            : base(x)
+        {
+            spguDscr = x.spguDscr;
+            pulseBias = (SpguVPulseBiasSetup)x.pulseBias.Clone();
+            dependent = x.dependent;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// The SPGU of this channel; setting it also rebinds the pulse bias.
+        /// </summary>
+        public SpguDescriptor SpguDscr
+        {
+            get { return spguDscr; }
+            set
+            {
+                Throw.ForNull(value);
+                spguDscr = value;
+                pulseBias.SpguDscr = value;
+            }
+        }
+
+        /// <summary>
+        /// The SPGU as a unit; another kind of unit raises ArgumentException.
+        /// </summary>
+        public override ResourceDescriptor ResDscr
+        {
+            get { return SpguDscr; }
+            set
+            {
+                SpguDescriptor spgu = value as SpguDescriptor;
+                if (value != null && spgu == null)
+                {
+                    throw new ArgumentException();
+                }
+                SpguDscr = spgu;
+            }
+        }
+
+        /// <summary>
+        /// The bias in use: the pulse bias.
+        /// </summary>
+        public SpguVPulseBiasSetup Bias
+        {
+            get { return pulseBias; }
+        }
+
+        public SpguVPulseBiasSetup PulseBias
+        {
+            get { return pulseBias; }
+        }
+
+        /// <summary>
+        /// Whether the output follows another channel rather than its own setting.
+        /// </summary>
+        public bool Dependent
+        {
+            get { return dependent; }
+            set { dependent = value; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SpguVBiasSetup(this);
+        }
     }
 }

@@ -1,34 +1,70 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class SpguVPulseBiasSetup
+    /// <summary>
+    /// The voltage pulse bias of one SPGU channel: the SPGU outputs its pulses, and is neither
+    /// sampled nor output simultaneously by default. Its SPGU is set by the SpguVBiasSetup that
+    /// holds it (a virtual SPGU until then).
+    /// </summary>
+    public class SpguVPulseBiasSetup : Setup
     {
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- FIELDS ---
+
+        private SpguDescriptor spguDscr;
+        private bool sampling;
+        private bool simultaneous;
+
+        // --- CONSTRUCTORS ---
+
+        public SpguVPulseBiasSetup()
+            : base(new NullSetupContext())
+        {
+            spguDscr = SpguDescriptor.CreateVirtual();
+            sampling = false;
+            simultaneous = false;
+        }
+
+        protected SpguVPulseBiasSetup(SpguVPulseBiasSetup x)
+            : base(x)
+        {
+            spguDscr = x.spguDscr;
+            sampling = x.sampling;
+            simultaneous = x.simultaneous;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public SpguDescriptor SpguDscr
+        {
+            get { return spguDscr; }
+            set { Throw.ForNull(value); spguDscr = value; }
+        }
+
+        /// <summary>
+        /// Whether the output is sampled as measured data.
+        /// </summary>
+        public bool Sampling
+        {
+            get { return sampling; }
+            set { sampling = value; }
+        }
+
+        /// <summary>
+        /// Whether the output starts together with the other simultaneous outputs.
+        /// </summary>
+        public bool Simultaneous
+        {
+            get { return simultaneous; }
+            set { simultaneous = value; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SpguVPulseBiasSetup(this);
+        }
     }
 }

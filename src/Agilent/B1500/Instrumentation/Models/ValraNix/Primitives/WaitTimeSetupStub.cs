@@ -1,40 +1,88 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
+using Agilent.B1500.Test.Methods.PrimitiveTest;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
-    public class WaitTimeSetupStub
+    /// <summary>
+    /// Wait times of the source and the monitor, held but never applied: each a coefficient
+    /// (1 by default), an offset (0 by default) and a status switch (on by default). Null values
+    /// are refused.
+    /// </summary>
+    public class WaitTimeSetupStub : Setup
     {
-        public virtual IQualifiedDouble SourceCoeff { get; set; }
-        public virtual IQualifiedDouble SourceOffset { get; set; }
-        public virtual IDescriptor SourceStat { get; set; }
-        public virtual IQualifiedDouble MonitorCoeff { get; set; }
-        public virtual IQualifiedDouble MonitorOffset { get; set; }
-        public virtual IDescriptor MonitorStat { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- CONSTRUCTORS ---
+        public WaitTimeSetupStub(ISetupContext context)
+            : base(context)
+        {
+            sourceCoeff = new FullScaleQualifiedDouble(1.0);
+            sourceOffset = new FullScaleQualifiedDouble(0.0);
+            sourceStat = Switch.On;
+            monitorCoeff = new FullScaleQualifiedDouble(1.0);
+            monitorOffset = new FullScaleQualifiedDouble(0.0);
+            monitorStat = Switch.On;
+        }
+
+        protected WaitTimeSetupStub(WaitTimeSetupStub x)
+            : base(x)
+        {
+            sourceCoeff = x.sourceCoeff;
+            sourceOffset = x.sourceOffset;
+            sourceStat = x.sourceStat;
+            monitorCoeff = x.monitorCoeff;
+            monitorOffset = x.monitorOffset;
+            monitorStat = x.monitorStat;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+        public virtual IQualifiedDouble SourceCoeff
+        {
+            get { return sourceCoeff; }
+            set { Throw.ForNull(value); sourceCoeff = value; }
+        }
+
+        public virtual IQualifiedDouble SourceOffset
+        {
+            get { return sourceOffset; }
+            set { Throw.ForNull(value); sourceOffset = value; }
+        }
+
+        public virtual IDescriptor SourceStat
+        {
+            get { return sourceStat; }
+            set { Throw.ForNull(value); sourceStat = value; }
+        }
+
+        public virtual IQualifiedDouble MonitorCoeff
+        {
+            get { return monitorCoeff; }
+            set { Throw.ForNull(value); monitorCoeff = value; }
+        }
+
+        public virtual IQualifiedDouble MonitorOffset
+        {
+            get { return monitorOffset; }
+            set { Throw.ForNull(value); monitorOffset = value; }
+        }
+
+        public virtual IDescriptor MonitorStat
+        {
+            get { return monitorStat; }
+            set { Throw.ForNull(value); monitorStat = value; }
+        }
+
+        // --- PUBLISHED METHODS ---
+        public override object Clone()
+        {
+            return new WaitTimeSetupStub(this);
+        }
+
+        // --- PRIVATE FIELDS ---
+        private IQualifiedDouble sourceCoeff;
+        private IQualifiedDouble sourceOffset;
+        private IDescriptor sourceStat;
+        private IQualifiedDouble monitorCoeff;
+        private IQualifiedDouble monitorOffset;
+        private IDescriptor monitorStat;
     }
 }

@@ -1,33 +1,49 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 {
+    /// <summary>
+    /// The stop condition of an I/V-t sampling setup: enable, monitored datum (Name), event,
+    /// threshold, event count and enable delay, each a value or a script.
+    /// </summary>
     public interface IIvtSamplingStopConditionScript
     {
+        bool Enabled { get; }
+
+        IDescriptor Enable { get; set; }
+
+        string EnableScript { get; set; }
+
+        IDescriptorSet Enables { get; }
+
+        IQualifiedDouble EnableDelay { get; set; }
+
+        string EnableDelayScript { get; set; }
+
+        IQualifiedDouble[] EnableDelays { get; }
+
+        IDescriptor Name { get; set; }
+
+        string NameScript { get; set; }
+
+        IDescriptorSet Names { get; }
+
+        IQualifiedDouble Threshold { get; set; }
+
+        string ThresholdScript { get; set; }
+
+        PhysicalUnit Unit { get; }
+
+        IDescriptor Event { get; set; }
+
+        string EventScript { get; set; }
+
+        IDescriptorSet Events { get; }
+
+        IQualifiedDouble EventCount { get; set; }
+
+        string EventCountScript { get; set; }
+
+        IQualifiedDouble[] EventCounts { get; }
     }
 }

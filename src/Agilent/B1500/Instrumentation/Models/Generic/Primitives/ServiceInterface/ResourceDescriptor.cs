@@ -1,33 +1,71 @@
 using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface
 {
-    public class ResourceDescriptor
+    /// <summary>
+    /// A unit of the instrument, named e.g. "SMU1", with a qualifier telling what kind of unit
+    /// it is (null for a plain unit). Two descriptors are equal when they are of the same class
+    /// and have the same name.
+    /// </summary>
+    public abstract class ResourceDescriptor : IResourceDescriptor, ICloneable
     {
+        // --- PRIVATE FIELDS ---
+
+        private readonly string name;
+        private readonly object qualifier;
+
+        // --- CONSTRUCTORS ---
+
+        protected ResourceDescriptor(string name, object qualifier)
+        {
+            Throw.ForNull(name);
+            this.name = name;
+            this.qualifier = qualifier;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public string Name
+        {
+            get { return name; }
+        }
+
+        public object Qualifier
+        {
+            get { return qualifier; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// A copy: same name and qualifier, and its own copy of any data name.
+        /// </summary>
+        public ResourceDescriptor Clone()
+        {
+            return (ResourceDescriptor)MemberwiseClone();
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+
+        public override bool Equals(object obj)
+        {
+            ResourceDescriptor x = obj as ResourceDescriptor;
+            return x != null && x.GetType() == GetType() && x.name == name;
+        }
+
+        public override int GetHashCode()
+        {
+            return name.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return name;
+        }
     }
 }

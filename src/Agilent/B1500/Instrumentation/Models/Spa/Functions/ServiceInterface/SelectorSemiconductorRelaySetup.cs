@@ -1,36 +1,86 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
 {
-    public class SelectorSemiconductorRelaySetup
+    /// <summary>
+    /// The semiconductor relays of the SMU/PGU selector: the state of channel 1 and channel 3
+    /// (both OPEN by default). A disabled setup (the default: no selector in use) is ignored.
+    /// </summary>
+    public class SelectorSemiconductorRelaySetup : Setup
     {
-        public virtual IDescriptor Channel1 { get; set; }
-        public virtual IDescriptor Channel3 { get; set; }
-        public virtual object Clone() { throw new NotImplementedException(); }
+        // --- FIELDS ---
+
+        private bool enabled;
+        private IDescriptor channel1;
+        private IDescriptor channel3;
+
+        // --- CONSTRUCTORS ---
+
+        public SelectorSemiconductorRelaySetup(ISetupContext context)
+            : base(context)
+        {
+            enabled = false;
+            channel1 = SemiconductorRelayState.Open;
+            channel3 = SemiconductorRelayState.Open;
+        }
+
+        protected SelectorSemiconductorRelaySetup(SelectorSemiconductorRelaySetup x)
+            : base(x)
+        {
+            enabled = x.enabled;
+            channel1 = x.channel1;
+            channel3 = x.channel3;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        /// <summary>
+        /// Whether the selector relays are set by the measurement.
+        /// </summary>
+        public virtual bool Enabled
+        {
+            get { return enabled; }
+            set { enabled = value; }
+        }
+
+        /// <summary>
+        /// One of SemiconductorRelayState.Set; another descriptor raises ArgumentException.
+        /// </summary>
+        public virtual IDescriptor Channel1
+        {
+            get { return channel1; }
+            set { channel1 = Check(value); }
+        }
+
+        /// <summary>
+        /// One of SemiconductorRelayState.Set; another descriptor raises ArgumentException.
+        /// </summary>
+        public virtual IDescriptor Channel3
+        {
+            get { return channel3; }
+            set { channel3 = Check(value); }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override object Clone()
+        {
+            return new SelectorSemiconductorRelaySetup(this);
+        }
+
+        // --- PRIVATE METHODS ---
+
+        private static IDescriptor Check(IDescriptor value)
+        {
+            Throw.ForNull(value);
+            int index = SemiconductorRelayState.Set.IndexOf(value);
+            if (index < 0)
+            {
+                throw new System.ArgumentException();
+            }
+            return SemiconductorRelayState.Set[index];
+        }
     }
 }

@@ -1,0 +1,40 @@
+using Agilent.B1500.DataModels;
+
+namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
+{
+    /// <summary>
+    /// The state of a semiconductor relay channel of the SMU/PGU selector: open or closed.
+    /// </summary>
+    public static class SemiconductorRelayState
+    {
+        // --- PUBLISHED FIELDS ---
+
+        public static readonly IDescriptor Open = new Descriptor("OPEN");
+        public static readonly IDescriptor Close = new Descriptor("CLOSE");
+
+        public static readonly IDescriptorSet Set = CreateSet(Open, Close);
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// The member of Set named by the text (exact match), or null.
+        /// </summary>
+        public static IDescriptor FindInSet(string text)
+        {
+            for (int index = 0; index < Set.Count; index++)
+                if (Set[index].ToString() == text)
+                    return Set[index];
+            return null;
+        }
+
+        // --- PRIVATE METHODS ---
+
+        private static IDescriptorSet CreateSet(params IDescriptor[] members)
+        {
+            DescriptorSet set = new DescriptorSet();
+            foreach (IDescriptor member in members)
+                set.Add(member);
+            return set;
+        }
+    }
+}
