@@ -234,7 +234,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 if (mfp != null)
                 {
                     string mainFrameparam = null;
-                    mfp.GetValue(out mainFrameparam);
+                    mfp.GetValue(ref mainFrameparam);
                     if (mainFrameparam != null)
                     {
                         translators = Setup.GetTranslatorSetFrom(mainFrameparam);

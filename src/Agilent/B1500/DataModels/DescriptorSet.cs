@@ -1,33 +1,100 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
+using System.Collections;
+using System.Collections.Generic;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.DataModels
 {
-    public class DescriptorSet
+    /// <summary>
+    /// An ordered list of descriptors; lookups use the descriptors' Equals.
+    /// </summary>
+    public class DescriptorSet : IDescriptorSet
     {
+        private readonly List<IDescriptor> items = new List<IDescriptor>();
+
+        // --- CONSTRUCTORS ---
+
+        public DescriptorSet()
+        {
+        }
+
+        public DescriptorSet(IEnumerable<IDescriptor> descriptors)
+        {
+            Throw.ForNull(descriptors);
+            foreach (IDescriptor descriptor in descriptors)
+            {
+                Add(descriptor);
+            }
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public int Count
+        {
+            get { return items.Count; }
+        }
+
+        public IDescriptor this[int index]
+        {
+            get { return items[index]; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public void Add(IDescriptor descriptor)
+        {
+            Throw.ForNull(descriptor);
+            items.Add(descriptor);
+        }
+
+        /// <summary>
+        /// Removes the first descriptor equal to the given one; false when there is none.
+        /// </summary>
+        public bool Remove(IDescriptor descriptor)
+        {
+            int index = IndexOf(descriptor);
+            if (index < 0)
+            {
+                return false;
+            }
+            items.RemoveAt(index);
+            return true;
+        }
+
+        public void RemoveAt(int index)
+        {
+            items.RemoveAt(index);
+        }
+
+        public void Clear()
+        {
+            items.Clear();
+        }
+
+        public int IndexOf(IDescriptor descriptor)
+        {
+            for (int i = 0; i < items.Count; ++i)
+            {
+                if (items[i].Equals(descriptor))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        public bool Contains(IDescriptor descriptor)
+        {
+            return IndexOf(descriptor) >= 0;
+        }
+
+        public IEnumerator<IDescriptor> GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 }

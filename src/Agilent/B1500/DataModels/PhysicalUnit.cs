@@ -1,33 +1,47 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
-
 namespace Agilent.B1500.DataModels
 {
+    /// <summary>
+    /// The physical unit of a datum, known by its symbol (None has the empty symbol).
+    /// </summary>
     public class PhysicalUnit
     {
+        public static readonly PhysicalUnit None = new PhysicalUnit(string.Empty);
+        public static readonly PhysicalUnit Volt = new PhysicalUnit("V");
+        public static readonly PhysicalUnit Ampere = new PhysicalUnit("A");
+        public static readonly PhysicalUnit Second = new PhysicalUnit("s");
+
+        private readonly string symbol;
+
+        // --- CONSTRUCTORS ---
+
+        public PhysicalUnit(string symbol)
+        {
+            this.symbol = symbol ?? string.Empty;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public string Symbol
+        {
+            get { return symbol; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        public override bool Equals(object obj)
+        {
+            PhysicalUnit other = obj as PhysicalUnit;
+            return other != null && other.symbol == symbol;
+        }
+
+        public override int GetHashCode()
+        {
+            return symbol.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return symbol;
+        }
     }
 }

@@ -1,33 +1,42 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
-using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
+using System.Collections.Generic;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Transport
 {
-    public class Translation
+    /// <summary>
+    /// A table of name translations; a name without an entry translates to itself.
+    /// </summary>
+    public class Translation : ITranslation
     {
+        private readonly Dictionary<string, string> entries = new Dictionary<string, string>();
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// Adds or replaces the entry for the name.
+        /// </summary>
+        public void Enter(string from, string to)
+        {
+            Throw.ForNull(from);
+            entries[from] = to;
+        }
+
+        public bool ContainsEntry(string from)
+        {
+            return from != null && entries.ContainsKey(from);
+        }
+
+        /// <summary>
+        /// The entry for the value, or the value itself (null stays null).
+        /// </summary>
+        public string Translate(string value)
+        {
+            string to;
+            if (value != null && entries.TryGetValue(value, out to))
+            {
+                return to;
+            }
+            return value;
+        }
     }
 }

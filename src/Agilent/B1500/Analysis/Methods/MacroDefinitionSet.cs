@@ -94,12 +94,12 @@ namespace Agilent.B1500.Analysis.Methods
                 }
                 names.Add(macro.Name);
 
-                int index = IndexOfName(data, macro.Name);
+                int index = data.IndexOf(new DatumDescriptor(macro.Name));
                 if (macro.IsRemove)
                 {
                     if (index >= 0)
                     {
-                        data.RemoveAt(index);
+                        data.Remove(data[index]);
                     }
                 }
                 else
@@ -111,21 +111,6 @@ namespace Agilent.B1500.Analysis.Methods
                     data.Add(new DatumDescriptor(macro.Name));
                 }
             }
-        }
-
-
-        // --- PRIVATE METHODS ---
-
-        private static int IndexOfName(DatumDescriptorSet data, string name)
-        {
-            for (int i = 0; i < data.Count; ++i)
-            {
-                if (data[i].Name == name)
-                {
-                    return i;
-                }
-            }
-            return -1;
         }
     }
 }

@@ -1,33 +1,47 @@
-using System;
-using System.Drawing;
-using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
-using Agilent.B1500.InterOpModels;
-using Agilent.B1500.Library;
-using Agilent.B1500.Library.ServiceInterface;
 using Agilent.B1500.Scripting;
-using Agilent.B1500.Test.Methods;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
-using Agilent.B1500.Test.Methods.ServiceInterface;
-using Agilent.B1500.Transport;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Functions;
-using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
-using Agilent.B1500.Transport.ServiceInterface;
-using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
-using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
-using Agilent.B1500.Nls;
-using Agilent.B1500.ObjectModels;
 
 namespace Agilent.B1500.Test.Methods
 {
+    /// <summary>
+    /// The names that scripts can use (test variables, measured vectors, operation macros) and
+    /// the evaluation of script text against them.
+    /// </summary>
     public interface IScriptContext
     {
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// Adds a named object, replacing one of the same name.
+        /// </summary>
+        void Add(IdentifiableScriptObject item);
+
+        /// <summary>
+        /// Parses the text into an expression bound to this context.
+        /// </summary>
+        Expression Parse(string text);
+
+        /// <summary>
+        /// Throws NonNumericScriptException when the text is not an expression of a number.
+        /// </summary>
+        IQualifiedDouble EvaluateAsNumeric(string text);
+
+        /// <summary>
+        /// Throws NonStringScriptException when the text is not an expression of a string.
+        /// </summary>
+        string EvaluateAsString(string text);
+
+        /// <summary>
+        /// A descriptor held by a name of this context, or a string naming one; otherwise
+        /// NonDescriptorScriptException.
+        /// </summary>
+        IDescriptor EvaluateAsDescriptor(string text);
+
+        /// <summary>
+        /// A descriptor held by a name of this context, or a string resolved in the set (an
+        /// unknown string throws UnresolvedDescriptorException); otherwise
+        /// NonDescriptorScriptException.
+        /// </summary>
+        IDescriptor EvaluateAsDescriptor(string text, IDescriptorSet set);
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.IO;
-using System.Xml;
 
 using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
@@ -206,99 +204,26 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
 
 
         /// <summary>
-        /// Exports the setup and writes the package as XML:
-        /// &lt;Package Name="..."&gt;&lt;Parameter Key="..." Index="0" String="..."/&gt; or
-        /// Number="..."&lt;/Package&gt;.
+        /// Exports the setup and writes the package as XML (see
+        /// Transport.PrimitiveTestSetup.WriteXml); the stream stays open.
         /// </summary>
         protected void WritePackageImage(Stream stream)
         {
             Throw.ForNull(stream);
             Agilent.B1500.Transport.PrimitiveTestSetup package;
             Export(out package);
-            IParameterPack pack = package.CreateTestParameterPack();
-
-            XmlWriterSettings settings = new XmlWriterSettings();
-            settings.Indent = true;
-            settings.CloseOutput = false;
-            using (XmlWriter writer = XmlWriter.Create(stream, settings))
-            {
-                writer.WriteStartElement(PackageElement);
-                writer.WriteAttributeString(NameAttribute, package.Name);
-                for (int i = 0; i < pack.Parameters.Count; ++i)
-                {
-                    Parameter parameter = pack.Parameters[i];
-                    writer.WriteStartElement(ParameterElement);
-                    writer.WriteAttributeString(KeyAttribute, parameter.Key);
-                    writer.WriteAttributeString(IndexAttribute, parameter.Index.ToString(CultureInfo.InvariantCulture));
-                    string text = null;
-                    parameter.GetValue(ref text);
-                    if (text != null)
-                    {
-                        writer.WriteAttributeString(StringAttribute, text);
-                    }
-                    else
-                    {
-                        double number = double.NaN;
-                        parameter.GetValue(ref number);
-                        writer.WriteAttributeString(NumberAttribute, number.ToString("R", CultureInfo.InvariantCulture));
-                    }
-                    writer.WriteEndElement();
-                }
-                writer.WriteEndElement();
-            }
+            package.WriteXml(stream);
         }
 
 
         /// <summary>
-        /// Reads a package written by WritePackageImage and imports it; a package of another test
-        /// type or a bad parameter throws PackageImportFailureException, and XML that is no package
-        /// throws XmlException.
+        /// Reads a package written by WritePackageImage and imports it. Malformed XML throws
+        /// XmlException; a package that does not import throws PackageImportFailureException.
         /// </summary>
         protected void ReadPackageImage(Stream stream)
         {
             Throw.ForNull(stream);
-            XmlDocument document = new XmlDocument();
-            document.Load(stream);
-            XmlElement root = document.DocumentElement;
-            if (root.Name != PackageElement)
-            {
-                throw new XmlException("The root element is not " + PackageElement + ".");
-            }
-
-            Agilent.B1500.Transport.PrimitiveTestSetup package =
-                new Agilent.B1500.Transport.PrimitiveTestSetup(root.GetAttribute(NameAttribute));
-            IParameterPack pack = package.CreateTestParameterPack();
-            foreach (XmlNode node in root.ChildNodes)
-            {
-                XmlElement element = node as XmlElement;
-                if (element == null || element.Name != ParameterElement)
-                {
-                    continue;
-                }
-                string key = element.GetAttribute(KeyAttribute);
-                int index = int.Parse(element.GetAttribute(IndexAttribute), CultureInfo.InvariantCulture);
-                if (element.HasAttribute(StringAttribute))
-                {
-                    pack.AddParameter(key, index, element.GetAttribute(StringAttribute));
-                }
-                else
-                {
-                    pack.AddParameter(key, index,
-                                      double.Parse(element.GetAttribute(NumberAttribute), CultureInfo.InvariantCulture));
-                }
-            }
-            Import(package);
+            Import(Agilent.B1500.Transport.PrimitiveTestSetup.ReadXml(stream));
         }
-
-
-        // --- PRIVATE CONSTANTS ---
-
-        private const string PackageElement = "Package";
-        private const string ParameterElement = "Parameter";
-        private const string NameAttribute = "Name";
-        private const string KeyAttribute = "Key";
-        private const string IndexAttribute = "Index";
-        private const string StringAttribute = "String";
-        private const string NumberAttribute = "Number";
     }
 }

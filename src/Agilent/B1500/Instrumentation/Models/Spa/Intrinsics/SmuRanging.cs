@@ -19,7 +19,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
             public static readonly IDescriptor Limited = new Descriptor("LIMITED");
             public static readonly IDescriptor Fixed = new Descriptor("FIXED");
 
-            public static readonly IDescriptorSet Set = CreateSet(Auto, Limited, Fixed);
+            public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Auto, Limited, Fixed });
 
             /// <summary>
             /// The member of Set named by the text (exact match), or null.
@@ -40,7 +40,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
             public static readonly IDescriptor Up = new Descriptor("UP");
             public static readonly IDescriptor Down = new Descriptor("DOWN");
 
-            public static readonly IDescriptorSet Set = CreateSet(Net, Up, Down);
+            public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Net, Up, Down });
 
             /// <summary>
             /// The member of Set named by the text (exact match), or null.
@@ -52,14 +52,6 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
         }
 
         // --- PRIVATE METHODS ---
-
-        private static IDescriptorSet CreateSet(params IDescriptor[] members)
-        {
-            DescriptorSet set = new DescriptorSet();
-            foreach (IDescriptor member in members)
-                set.Add(member);
-            return set;
-        }
 
         private static IDescriptor Find(IDescriptorSet set, string text)
         {

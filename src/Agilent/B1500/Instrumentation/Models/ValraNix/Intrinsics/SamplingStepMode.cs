@@ -12,7 +12,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
         public static readonly IDescriptor Simultaneous = new Descriptor("SIMULTANEOUS");
         public static readonly IDescriptor Sequential = new Descriptor("SEQUENTIAL");
 
-        public static readonly IDescriptorSet Set = CreateSet(Simultaneous, Sequential);
+        public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Simultaneous, Sequential });
 
         // --- PUBLISHED METHODS ---
 
@@ -25,16 +25,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
                 if (Set[index].ToString() == text)
                     return Set[index];
             return null;
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptorSet CreateSet(params IDescriptor[] members)
-        {
-            DescriptorSet set = new DescriptorSet();
-            foreach (IDescriptor member in members)
-                set.Add(member);
-            return set;
         }
     }
 }

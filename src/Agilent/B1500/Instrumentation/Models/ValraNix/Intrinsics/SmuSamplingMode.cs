@@ -14,7 +14,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
         public static readonly IDescriptor Log25 = new Descriptor("LOG25");
         public static readonly IDescriptor Log50 = new Descriptor("LOG50");
 
-        public static readonly IDescriptorSet Set = CreateSet(Linear, Log10, Log25, Log50);
+        public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Linear, Log10, Log25, Log50 });
 
         // --- PUBLISHED METHODS ---
 
@@ -27,16 +27,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
                 if (Set[index].ToString() == text)
                     return Set[index];
             return null;
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptorSet CreateSet(params IDescriptor[] members)
-        {
-            DescriptorSet set = new DescriptorSet();
-            foreach (IDescriptor member in members)
-                set.Add(member);
-            return set;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
         public static readonly IDescriptor Single = new Descriptor("SINGLE");
         public static readonly IDescriptor Double = new Descriptor("DOUBLE");
 
-        public static readonly IDescriptorSet Loci = CreateSet(Single, Double);
+        public static readonly IDescriptorSet Loci = new DescriptorSet(new IDescriptor[] { Single, Double });
 
         // --- PUBLISHED METHODS ---
 
@@ -25,16 +25,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
                 if (Loci[index].ToString() == text)
                     return Loci[index];
             return null;
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptorSet CreateSet(params IDescriptor[] members)
-        {
-            DescriptorSet set = new DescriptorSet();
-            foreach (IDescriptor member in members)
-                set.Add(member);
-            return set;
         }
     }
 }

@@ -64,17 +64,25 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         /// <summary>
         /// Parses a unit name as an SMU, VSU, VMU or GNDU, else as an SPGU; throws
-        /// ArgumentException if it is neither.
+        /// ArgumentException if it is neither (ArgumentNullException for null).
         /// </summary>
         public static ResourceDescriptor ParseUnit(string name)
         {
+            Throw.ForNull(name);
             try
             {
                 return SmuDescriptor.Parse(name);
             }
             catch (ArgumentException)
             {
+            }
+            try
+            {
                 return SpguDescriptor.Parse(name);
+            }
+            catch (ArgumentException)
+            {
+                throw new ArgumentException(string.Format("{0} is no unit name.", name));
             }
         }
 

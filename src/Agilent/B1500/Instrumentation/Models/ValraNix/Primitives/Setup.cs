@@ -1,16 +1,17 @@
-using System;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
+using Agilent.B1500.ObjectModels;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
 
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
     /// <summary>
     /// The base of every setup: the context (instrument configuration) it is made in, copying
-    /// and the set-up hook. Also holds the global context, which the host sets to the configured
-    /// instrument, and picks the parameter translators for a mainframe model.
+    /// (a member-wise Clone, which setups holding other setups override) and the set-up hook.
+    /// Also holds the global context, which the host sets to the configured instrument, and
+    /// picks the parameter translators for a mainframe model.
     /// </summary>
-    public abstract class Setup : ICloneable
+    public abstract class Setup : VolatileObject
     {
         // --- PRIVATE FIELDS ---
 
@@ -67,14 +68,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             Throw.ForNull(modelName);
             return new DefaultParameterTranslatorSet();
-        }
-
-        /// <summary>
-        /// A shallow copy; setups holding other setups override it to copy those too.
-        /// </summary>
-        public virtual object Clone()
-        {
-            return MemberwiseClone();
         }
 
         /// <summary>

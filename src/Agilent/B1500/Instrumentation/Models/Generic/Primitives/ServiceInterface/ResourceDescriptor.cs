@@ -1,36 +1,27 @@
 using System;
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
 
 namespace Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface
 {
     /// <summary>
     /// A unit of the instrument, named e.g. "SMU1", with a qualifier telling what kind of unit
-    /// it is (null for a plain unit). Two descriptors are equal when they are of the same class
-    /// and have the same name.
+    /// it is (null for a plain unit). Equal to any descriptor of the same name.
     /// </summary>
-    public abstract class ResourceDescriptor : IResourceDescriptor, ICloneable
+    public abstract class ResourceDescriptor : Descriptor, IResourceDescriptor, ICloneable
     {
         // --- PRIVATE FIELDS ---
 
-        private readonly string name;
         private readonly object qualifier;
 
         // --- CONSTRUCTORS ---
 
         protected ResourceDescriptor(string name, object qualifier)
+            : base(name)
         {
-            Throw.ForNull(name);
-            this.name = name;
             this.qualifier = qualifier;
         }
 
         // --- PUBLISHED PROPERTIES ---
-
-        public string Name
-        {
-            get { return name; }
-        }
 
         public object Qualifier
         {
@@ -50,22 +41,6 @@ namespace Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterfa
         object ICloneable.Clone()
         {
             return Clone();
-        }
-
-        public override bool Equals(object obj)
-        {
-            ResourceDescriptor x = obj as ResourceDescriptor;
-            return x != null && x.GetType() == GetType() && x.name == name;
-        }
-
-        public override int GetHashCode()
-        {
-            return name.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return name;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
         public static readonly IDescriptor Open = new Descriptor("OPEN");
         public static readonly IDescriptor Close = new Descriptor("CLOSE");
 
-        public static readonly IDescriptorSet Set = CreateSet(Open, Close);
+        public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Open, Close });
 
         // --- PUBLISHED METHODS ---
 
@@ -25,16 +25,6 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
                 if (Set[index].ToString() == text)
                     return Set[index];
             return null;
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptorSet CreateSet(params IDescriptor[] members)
-        {
-            DescriptorSet set = new DescriptorSet();
-            foreach (IDescriptor member in members)
-                set.Add(member);
-            return set;
         }
     }
 }

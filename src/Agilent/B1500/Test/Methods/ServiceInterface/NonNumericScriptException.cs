@@ -1,0 +1,33 @@
+using System;
+using Agilent.B1500.Nls;
+
+namespace Agilent.B1500.Test.Methods.ServiceInterface
+{
+    /// <summary>
+    /// A script that does not evaluate to a number; Script holds the script text.
+    /// </summary>
+    public class NonNumericScriptException : NlsException
+    {
+        private readonly string script;
+
+        // --- CONSTRUCTORS ---
+
+        public NonNumericScriptException(string script)
+            : this(script, null)
+        {
+        }
+
+        public NonNumericScriptException(string script, Exception inner)
+            : base("The script does not evaluate to a number: " + script, inner)
+        {
+            this.script = script;
+        }
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public string Script
+        {
+            get { return script; }
+        }
+    }
+}

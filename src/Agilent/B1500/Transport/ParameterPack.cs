@@ -1,0 +1,83 @@
+using Agilent.B1500.Test.Methods.PrimitiveTest;
+
+namespace Agilent.B1500.Transport
+{
+    /// <summary>
+    /// The parameter pack of a package. Adding a key and index that are already there replaces
+    /// the value in place; a bool is stored as the number 1 or 0.
+    /// </summary>
+    public class ParameterPack : IParameterPack
+    {
+        private readonly ParameterCollection parameters = new ParameterCollection();
+
+        // --- PUBLISHED PROPERTIES ---
+
+        public ParameterCollection Parameters
+        {
+            get { return parameters; }
+        }
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// A null key or value throws ArgumentNullException.
+        /// </summary>
+        public void AddParameter(string key, int index, string value)
+        {
+            Throw.ForNull(key);
+            Throw.ForNull(value);
+            Parameter existing = parameters[key, index];
+            if (existing != null)
+            {
+                existing.SetValue(value);
+            }
+            else
+            {
+                parameters.Add(new Parameter(key, index, value));
+            }
+        }
+
+        public void AddParameter(string key, int index, double value)
+        {
+            Throw.ForNull(key);
+            Parameter existing = parameters[key, index];
+            if (existing != null)
+            {
+                existing.SetValue(value);
+            }
+            else
+            {
+                parameters.Add(new Parameter(key, index, value));
+            }
+        }
+
+        public void AddParameter(string key, int index, bool value)
+        {
+            AddParameter(key, index, value ? 1.0 : 0.0);
+        }
+
+        /// <summary>
+        /// Adds at index 0.
+        /// </summary>
+        public void AddParameter(string key, string value)
+        {
+            AddParameter(key, 0, value);
+        }
+
+        /// <summary>
+        /// Adds at index 0.
+        /// </summary>
+        public void AddParameter(string key, double value)
+        {
+            AddParameter(key, 0, value);
+        }
+
+        /// <summary>
+        /// Adds at index 0.
+        /// </summary>
+        public void AddParameter(string key, bool value)
+        {
+            AddParameter(key, 0, value);
+        }
+    }
+}
