@@ -1,3 +1,4 @@
+using Agilent.B1500.Scripting;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
 
 namespace Agilent.B1500.Analysis.Methods
@@ -45,6 +46,18 @@ namespace Agilent.B1500.Analysis.Methods
         public bool IsRemove
         {
             get { return procedure == null; }
+        }
+
+
+        // --- PUBLISHED METHODS ---
+
+        /// <summary>
+        /// The macro as a name of a script context that stands for the value of its procedure
+        /// (for an ASSIGN).
+        /// </summary>
+        public FunctionMacro ToFunctionMacro()
+        {
+            return new FunctionMacro(name, procedure);
         }
     }
 }

@@ -22,6 +22,8 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
     public abstract class PrimitiveTestSetup : ICloneable
     {
         private readonly PrimitiveTestSetupProfile profile;
+        private readonly List<KeyValuePair<DatumDescriptor, VectorDataType>> namedVectors =
+            new List<KeyValuePair<DatumDescriptor, VectorDataType>>();
 
         protected OutputDefinition output;
         protected DataProcessDefinition dataProcessDefinition;
@@ -75,6 +77,15 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         }
 
 
+        /// <summary>
+        /// The named vectors of the last run, in the order they were added.
+        /// </summary>
+        public ReadOnlyCollection<KeyValuePair<DatumDescriptor, VectorDataType>> NamedVectors
+        {
+            get { return namedVectors.AsReadOnly(); }
+        }
+
+
         // --- PROTECTED PROPERTIES ---
 
         /// <summary>
@@ -123,6 +134,22 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
 
 
         /// <summary>
+        /// The vector of the named datum from the last run, or null.
+        /// </summary>
+        public VectorDataType GetNamedVector(string name)
+        {
+            foreach (KeyValuePair<DatumDescriptor, VectorDataType> pair in namedVectors)
+            {
+                if (pair.Key.Name == name)
+                {
+                    return pair.Value;
+                }
+            }
+            return null;
+        }
+
+
+        /// <summary>
         /// Runs the setup: assigns the channels, evaluates the scripts against the context,
         /// collects the data of the bound function, creates the data stream and hands it to the
         /// instrument, which writes samples until the stream ends (its sample count or its stop
@@ -143,6 +170,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
             instrument(stream);
 
             internalContext = CreateInternalContext();
+            namedVectors.Clear();
             AddChannelDataToInternalContext(stream.CreateChunk(), new DatumDescriptorSet());
             return stream;
         }
@@ -200,6 +228,25 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         protected IScriptContext CreateInternalContext()
         {
             return new ScriptContext();
+        }
+
+
+        /// <summary>
+        /// Records the vector of a datum as a named vector of the run; a second vector of the same
+        /// name replaces the first.
+        /// </summary>
+        protected void AddNamedVector(DatumDescriptor descriptor, VectorDataType data)
+        {
+            Throw.ForNullArgs(descriptor, data);
+            for (int i = 0; i < namedVectors.Count; ++i)
+            {
+                if (namedVectors[i].Key.Name == descriptor.Name)
+                {
+                    namedVectors[i] = new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data);
+                    return;
+                }
+            }
+            namedVectors.Add(new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data));
         }
 
 

@@ -1,6 +1,7 @@
 using System;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
 

@@ -1,4 +1,5 @@
 using Agilent.B1500.DataModels;
+using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;

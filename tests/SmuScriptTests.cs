@@ -1,0 +1,201 @@
+using System;
+using Agilent.B1500.DataModels;
+using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
+using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
+using Agilent.B1500.Scripting;
+using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
+using Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix;
+using Agilent.B1500.Transport;
+using Xunit;
+
+namespace PrimitiveTest.ValraNix.Tests
+{
+    /// <summary>Tests of the SMU, sampling and ADC script classes: evaluation, packing and the rules they rest on.</summary>
+    public class SmuScriptTests
+    {
+        private static ScriptContext Context(params Constant[] constants)
+        {
+            ScriptContext context = new ScriptContext();
+            foreach (Constant constant in constants)
+                context.Add(constant);
+            return context;
+        }
+
+        private static FullScaleQualifiedDouble Q(double value)
+        {
+            return new FullScaleQualifiedDouble(value);
+        }
+
+        [Fact]
+        public void BiasSourceScript_EvaluatesToVariable_AndIsLeftAloneInCommonMode()
+        {
+            SmuIvBiasScript bias = new SmuIvBiasScript();
+            bias.Bias = bias.VBias;
+            bias.VBias.SourceScript = "Vd * 2";
+            bias.VBias.ComplianceScript = "Ic";
+
+            bias.Evaluate(Context(new Constant("Vd", 1.5), new Constant("Ic", 0.02)));
+            Assert.Equal(3.0, bias.VBias.Source.Value);
+            Assert.Equal(0.02, bias.VBias.Compliance.Value);
+            Assert.Equal("Vd * 2", bias.VBias.SourceScript);
+
+            // The common-mode SMU is the ground: its scripts are not evaluated, even bad ones.
+            bias.InCommonMode = true;
+            bias.Evaluate(Context(new Constant("Vd", 7.0), new Constant("Ic", "not a number")));
+            Assert.True(bias.VBias.InCommonMode);
+            Assert.Equal(3.0, bias.VBias.Source.Value);
+            Assert.Equal(0.02, bias.VBias.Compliance.Value);
+        }
+
+        [Fact]
+        public void PrimarySweep_PackUnpack_KeepsScriptForOneValueAndNumberForAnother()
+        {
+            SmuPrimaryVSweepScript sweep = new SmuPrimaryVSweepScript();
+            sweep.StartScript = "Vs";
+            sweep.Stop = Q(2.0);
+            sweep.Locus = SweepMode.Double;
+            ParameterPack package = new ParameterPack();
+            sweep.Pack(package);
+
+            SmuPrimaryVSweepScript copy = new SmuPrimaryVSweepScript();
+            copy.Unpack(package);
+            Assert.Equal("Vs", copy.StartScript);
+            Assert.Null(copy.StopScript);
+            Assert.Equal(2.0, copy.Stop.Value);
+            Assert.Same(SweepMode.Double, copy.Locus);
+            Assert.False(copy.StepCount.IsValid);
+
+            copy.Evaluate(Context(new Constant("Vs", 1.0)));
+            Assert.Equal(1.0, copy.Start.Value);
+            Assert.Equal("Vs", copy.StartScript);
+            Assert.Equal(202, copy.SampleCount); // 2 * (|2 - 1| / 0.01 + 1)
+        }
+
+        [Fact]
+        public void UnknownModeScripts_RaiseTheirOutOfOptionsExceptions()
+        {
+            SmuIMonitorScript monitor = new SmuIMonitorScript();
+            monitor.RangingModeScript = "R";
+            SmuImRangingModeOutOfOptionsException ranging = Assert.Throws<SmuImRangingModeOutOfOptionsException>(
+                () => monitor.Evaluate(Context(new Constant("R", "SOMETIMES"))));
+            Assert.Equal("SOMETIMES", ranging.Value);
+            Assert.Same(SmuRanging.Mode.Auto, monitor.RangingMode);
+
+            SmuSamplingScript sampling = new SmuSamplingScript();
+            sampling.ScaleScript = "\"LOG7\"";
+            SmuSamplingModeOutOfOptionsException scale = Assert.Throws<SmuSamplingModeOutOfOptionsException>(
+                () => sampling.Evaluate(Context()));
+            Assert.Equal("LOG7", scale.Value);
+            Assert.Same(SmuSamplingMode.Set, scale.Options);
+
+            AdcScript adc = new AdcScript();
+            adc.HrAdc.ModeScript = "\"FAST\"";
+            HrAdcIntegModeOutOfOptionsException mode = Assert.Throws<HrAdcIntegModeOutOfOptionsException>(
+                () => adc.Evaluate(Context()));
+            Assert.Equal("FAST", mode.Value);
+        }
+
+        [Fact]
+        public void PrimarySweep_DerivesStepCountAndSampleCountFromEvaluatedScripts()
+        {
+            SmuPrimaryVSweepScript sweep = new SmuPrimaryVSweepScript();
+            sweep.StartScript = "-Vmax";
+            sweep.StopScript = "Vmax";
+            sweep.StepWidthScript = "Vmax / 4";
+
+            sweep.Evaluate(Context(new Constant("Vmax", 2.0)));
+            Assert.Equal(0.5, sweep.StepWidth.Value);
+            Assert.Equal("Vmax / 4", sweep.StepWidthScript);
+            Assert.False(sweep.StepCount.IsValid); // still scripted
+            Assert.Equal(9, sweep.SampleCount);    // |2 - (-2)| / 0.5 + 1
+
+            sweep.Locus = SweepMode.Double;
+            Assert.Equal(18, sweep.SampleCount);
+
+            sweep.Scale = SweepScale.Log25;
+            sweep.Start = Q(1.0);
+            sweep.Stop = Q(100.0);
+            sweep.StepWidth = Q(0.5);
+            Assert.Equal(51.0, sweep.StepCount.Value); // 2 decades * 25 + 1
+            Assert.Equal(102, sweep.SampleCount);
+        }
+
+        [Fact]
+        public void EvaluatedValuesBeyondTheirLimits_RaiseSetupException()
+        {
+            ScriptContext context = Context(new Constant("X", 250.0));
+
+            SmuVBiasScript bias = new SmuVBiasScript();
+            bias.SourceScript = "X"; // beyond +-200 V
+            Assert.Throws<SetupException>(() => bias.Evaluate(context));
+
+            SmuPrimaryVSweepScript primary = new SmuPrimaryVSweepScript();
+            primary.StepWidthScript = "X * 2"; // beyond +-400 V
+            Assert.Throws<SetupException>(() => primary.Evaluate(context));
+            primary.StepWidthScript = null;
+            primary.PowerComplianceScript = "X / 10"; // beyond 20 W
+            Assert.Throws<SetupException>(() => primary.Evaluate(context));
+
+            SmuSecondaryVSweepScript secondary = new SmuSecondaryVSweepScript();
+            secondary.StepCountScript = "X"; // beyond 128 steps
+            Assert.Throws<SetupException>(() => secondary.Evaluate(context));
+
+            SmuSamplingScript sampling = new SmuSamplingScript();
+            sampling.IntervalScript = "X / 1e7"; // 25 us, under 0.1 ms
+            Assert.Throws<SetupException>(() => sampling.Evaluate(context));
+        }
+
+        [Fact]
+        public void SecondarySweep_StopFollowsStartWidthAndCount_AndRefusesAStopBeyondTheLimit()
+        {
+            SmuSecondaryVSweepScript sweep = new SmuSecondaryVSweepScript();
+            sweep.StartScript = "V0";
+            sweep.StepWidthScript = "dV";
+            sweep.StepCountScript = "N";
+            Assert.False(sweep.Stop.IsValid);
+
+            sweep.Evaluate(Context(new Constant("V0", 1.0), new Constant("dV", 0.5), new Constant("N", 5.0)));
+            Assert.Equal(0.5, sweep.StepWidth.Value);
+            Assert.Equal(5, sweep.Count);
+            Assert.Equal(3.0, sweep.Stop.Value); // 1 + 0.5 * (5 - 1)
+
+            // 150 + 20 * 4 = 230 V is beyond 200 V; the old step stays.
+            sweep.Start = Q(150.0);
+            Assert.Throws<SetupException>(() => sweep.StepWidth = Q(20.0));
+            Assert.Equal(0.5, sweep.StepWidth.Value);
+            Assert.Equal(152.0, sweep.Stop.Value);
+        }
+
+        [Fact]
+        public void Sampling_GetSampleCount_CountsSamplesBeforeTheTimeOnLinearScale()
+        {
+            SmuSamplingScript sampling = new SmuSamplingScript();
+            sampling.IntervalScript = "T";
+            sampling.CountScript = "N";
+            sampling.Evaluate(Context(new Constant("T", 2e-3), new Constant("N", 10.0)));
+
+            Assert.Equal(3, sampling.GetSampleCount(Q(5e-3)));   // at 0, 2 and 4 ms
+            Assert.Equal(0, sampling.GetSampleCount(Q(0.0)));
+            Assert.Equal(0, sampling.GetSampleCount(Q(double.NaN)));
+            Assert.Equal(10, sampling.GetSampleCount(Q(1.0)));   // at most the sample count
+            Assert.Equal(18e-3, sampling.Duration.Value, 12);   // last sample at 9 * 2 ms
+        }
+
+        [Fact]
+        public void AdcModeScript_SelectsTheModeAndCarriesTheCoefficientScriptOver()
+        {
+            AdcScript adc = new AdcScript();
+            adc.HrAdc.ModeScript = "M";
+            adc.HrAdc.Auto.CoeffScript = "K";
+
+            adc.Evaluate(Context(new Constant("M", "plc"), new Constant("K", 5.0)));
+            Assert.Same(HrAdcIntegTimeSetup.IntegrationMode.Plc, adc.HrAdc.Mode);
+            Assert.Equal("K", adc.HrAdc.Plc.CoeffScript);
+            Assert.Equal(5.0, adc.HrAdc.Plc.Coeff.Value);
+            Assert.Equal(5.0, adc.HrAdc.Plc.CommittedCoeff.Value);
+            Assert.Equal("M", adc.HrAdc.ModeScript);
+        }
+    }
+}
