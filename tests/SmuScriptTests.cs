@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Spa.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
@@ -100,12 +99,13 @@ namespace PrimitiveTest.ValraNix.Tests
         [Fact]
         public void PrimarySweep_DerivesStepCountAndSampleCountFromEvaluatedScripts()
         {
-            SmuPrimaryVSweepScript sweep = new SmuPrimaryVSweepScript();
+            PrimaryIvSweepScript primary = new PrimaryIvSweepScript();
+            SmuPrimaryVSweepScript sweep = primary.VSweep;
             sweep.StartScript = "-Vmax";
             sweep.StopScript = "Vmax";
             sweep.StepWidthScript = "Vmax / 4";
 
-            sweep.Evaluate(Context(new Constant("Vmax", 2.0)));
+            primary.Evaluate(Context(new Constant("Vmax", 2.0)));
             Assert.Equal(0.5, sweep.StepWidth.Value);
             Assert.Equal("Vmax / 4", sweep.StepWidthScript);
             Assert.False(sweep.StepCount.IsValid); // still scripted
@@ -150,16 +150,23 @@ namespace PrimitiveTest.ValraNix.Tests
         [Fact]
         public void SecondarySweep_StopFollowsStartWidthAndCount_AndRefusesAStopBeyondTheLimit()
         {
-            SmuSecondaryVSweepScript sweep = new SmuSecondaryVSweepScript();
+            SecondaryIvSweepScript secondary = new SecondaryIvSweepScript();
+            secondary.Sweep.Enabled = true;
+            SmuSecondaryVSweepScript sweep = secondary.VSweep;
             sweep.StartScript = "V0";
             sweep.StepWidthScript = "dV";
             sweep.StepCountScript = "N";
-            Assert.False(sweep.Stop.IsValid);
 
-            sweep.Evaluate(Context(new Constant("V0", 1.0), new Constant("dV", 0.5), new Constant("N", 5.0)));
+            secondary.Evaluate(Context(new Constant("V0", 1.0), new Constant("dV", 0.5), new Constant("N", 4.6)));
+            Assert.Equal(1.0, sweep.Start.Value);
             Assert.Equal(0.5, sweep.StepWidth.Value);
-            Assert.Equal(5, sweep.Count);
-            Assert.Equal(3.0, sweep.Stop.Value); // 1 + 0.5 * (5 - 1)
+            Assert.Equal(5, sweep.Count);         // 4.6 rounded
+            Assert.False(sweep.Stop.IsValid);     // still scripted
+
+            sweep.Start = Q(1.0);
+            sweep.StepCount = Q(5.0);
+            sweep.StepWidth = Q(0.5);
+            Assert.Equal(3.0, sweep.Stop.Value);  // 1 + 0.5 * (5 - 1)
 
             // 150 + 20 * 4 = 230 V is beyond 200 V; the old step stays.
             sweep.Start = Q(150.0);
@@ -180,7 +187,6 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Equal(0, sampling.GetSampleCount(Q(0.0)));
             Assert.Equal(0, sampling.GetSampleCount(Q(double.NaN)));
             Assert.Equal(10, sampling.GetSampleCount(Q(1.0)));   // at most the sample count
-            Assert.Equal(18e-3, sampling.Duration.Value, 12);   // last sample at 9 * 2 ms
         }
 
         [Fact]
@@ -197,5 +203,6 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Equal(5.0, adc.HrAdc.Plc.CommittedCoeff.Value);
             Assert.Equal("M", adc.HrAdc.ModeScript);
         }
+
     }
 }

@@ -7,7 +7,6 @@ using Agilent.B1500.Analysis.Methods;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Scripting;
-using Agilent.B1500.Transport;
 using Agilent.B1500.Transport.ServiceInterface;
 
 using SPF = Agilent.B1500.Instrumentation.Models.Spa.Functions;
