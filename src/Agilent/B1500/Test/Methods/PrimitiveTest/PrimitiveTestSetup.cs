@@ -253,7 +253,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         /// Exports the setup and writes the package as XML (see
         /// Transport.PrimitiveTestSetup.WriteXml); the stream stays open.
         /// </summary>
-        protected void WritePackageImage(Stream stream)
+        public void WritePackageImage(Stream stream)
         {
             Throw.ForNull(stream);
             Agilent.B1500.Transport.PrimitiveTestSetup package;
@@ -266,7 +266,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         /// Reads a package written by WritePackageImage and imports it. Malformed XML throws
         /// XmlException; a package that does not import throws PackageImportFailureException.
         /// </summary>
-        protected void ReadPackageImage(Stream stream)
+        public void ReadPackageImage(Stream stream)
         {
             Throw.ForNull(stream);
             Import(Agilent.B1500.Transport.PrimitiveTestSetup.ReadXml(stream));

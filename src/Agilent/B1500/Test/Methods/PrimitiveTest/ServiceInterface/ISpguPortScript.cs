@@ -3,7 +3,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
     /// <summary>
     /// The port of one SPGU channel, an SPGU or a script.
     /// </summary>
-    public interface ISpguPortScript : IScript, Agilent.B1500.Transport.IInteroperableTranslatablePackableItem
+    public interface ISpguPortScript : IChannelUnitPortScript, IScript, Agilent.B1500.Transport.IInteroperableTranslatablePackableItem
     {
     }
 }
