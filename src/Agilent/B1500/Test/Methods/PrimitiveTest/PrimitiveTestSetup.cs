@@ -186,6 +186,30 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         }
 
 
+        /// <summary>
+        /// Exports the setup and writes the package as XML (see
+        /// Transport.PrimitiveTestSetup.WriteXml); the stream stays open.
+        /// </summary>
+        public void WritePackageImage(Stream stream)
+        {
+            Throw.ForNull(stream);
+            Agilent.B1500.Transport.PrimitiveTestSetup package;
+            Export(out package);
+            package.WriteXml(stream);
+        }
+
+
+        /// <summary>
+        /// Reads a package written by WritePackageImage and imports it. Malformed XML throws
+        /// XmlException; a package that does not import throws PackageImportFailureException.
+        /// </summary>
+        public void ReadPackageImage(Stream stream)
+        {
+            Throw.ForNull(stream);
+            Import(Agilent.B1500.Transport.PrimitiveTestSetup.ReadXml(stream));
+        }
+
+
         // --- PROTECTED METHODS ---
 
         /// <summary>
@@ -246,30 +270,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
                 }
             }
             namedVectors.Add(new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data));
-        }
-
-
-        /// <summary>
-        /// Exports the setup and writes the package as XML (see
-        /// Transport.PrimitiveTestSetup.WriteXml); the stream stays open.
-        /// </summary>
-        public void WritePackageImage(Stream stream)
-        {
-            Throw.ForNull(stream);
-            Agilent.B1500.Transport.PrimitiveTestSetup package;
-            Export(out package);
-            package.WriteXml(stream);
-        }
-
-
-        /// <summary>
-        /// Reads a package written by WritePackageImage and imports it. Malformed XML throws
-        /// XmlException; a package that does not import throws PackageImportFailureException.
-        /// </summary>
-        public void ReadPackageImage(Stream stream)
-        {
-            Throw.ForNull(stream);
-            Import(Agilent.B1500.Transport.PrimitiveTestSetup.ReadXml(stream));
         }
     }
 }
