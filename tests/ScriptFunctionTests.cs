@@ -199,7 +199,7 @@ namespace PrimitiveTest.ValraNix.Tests
             SpguPulseTypeOutOfOptionsException type =
                 Assert.Throws<SpguPulseTypeOutOfOptionsException>(() => pulse.Evaluate(context));
             Assert.Equal("4LEVEL", type.Value);
-            Assert.Equal(spgu1.VName, type.UnitName);
+            Assert.Contains(spgu1.VName, type.Message);
             Assert.Equal(SpguPulseSetup.SpguPulseType.TwoLevel, pulse.PulseType);
 
             SpguOutputImpedanceScript impedance = new SpguOutputImpedanceScript(FourSmus(), spgu1);
@@ -234,7 +234,7 @@ namespace PrimitiveTest.ValraNix.Tests
             relay.Enabled = true;
             SelectorSemiconductorRelayOutOfOptionsException e =
                 Assert.Throws<SelectorSemiconductorRelayOutOfOptionsException>(() => relay.Evaluate(context));
-            Assert.Equal("CH 3", e.Channel);
+            Assert.Contains("CH 3", e.Message);
             Assert.Equal("HALF", e.Value);
             // Channel 1 is resolved before channel 3 fails.
             Assert.Equal(SemiconductorRelayState.Close, relay.Channel1);

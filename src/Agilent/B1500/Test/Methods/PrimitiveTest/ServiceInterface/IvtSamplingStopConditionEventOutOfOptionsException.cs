@@ -1,30 +1,17 @@
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 {
     /// <summary>
     /// The event of the I/V-t sampling stop condition is not one of its options.
     /// </summary>
-    public class IvtSamplingStopConditionEventOutOfOptionsException : NlsException
+    public class IvtSamplingStopConditionEventOutOfOptionsException : OutOfOptionsException
     {
         // --- CONSTRUCTORS ---
 
         public IvtSamplingStopConditionEventOutOfOptionsException(string value, IDescriptorSet options)
-            : base("'" + value + "' is not an option of the stop condition event.")
+            : base("stop condition event", value, options)
         {
-            Value = value;
-            Options = options;
         }
-
-
-        // --- PUBLISHED PROPERTIES ---
-
-        /// <summary>
-        /// The rejected value.
-        /// </summary>
-        public string Value { get; private set; }
-
-        public IDescriptorSet Options { get; private set; }
     }
 }

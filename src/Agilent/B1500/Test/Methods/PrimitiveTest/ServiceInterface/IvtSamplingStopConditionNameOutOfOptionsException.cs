@@ -1,30 +1,17 @@
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 {
     /// <summary>
-    /// The name (monitored datum) of the I/V-t sampling stop condition is not one of its options.
+    /// The monitored datum of the I/V-t sampling stop condition is not one of the data names.
     /// </summary>
-    public class IvtSamplingStopConditionNameOutOfOptionsException : NlsException
+    public class IvtSamplingStopConditionNameOutOfOptionsException : OutOfOptionsException
     {
         // --- CONSTRUCTORS ---
 
         public IvtSamplingStopConditionNameOutOfOptionsException(string value, IDescriptorSet options)
-            : base("'" + value + "' is not an option of the stop condition name (monitored datum).")
+            : base("stop condition datum", value, options)
         {
-            Value = value;
-            Options = options;
         }
-
-
-        // --- PUBLISHED PROPERTIES ---
-
-        /// <summary>
-        /// The rejected value.
-        /// </summary>
-        public string Value { get; private set; }
-
-        public IDescriptorSet Options { get; private set; }
     }
 }

@@ -1,44 +1,17 @@
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 {
     /// <summary>
     /// A script gave a post output that is none of the allowed options.
     /// </summary>
-    public class PostOutputOutOfOptionsException : NlsException
+    public class PostOutputOutOfOptionsException : OutOfOptionsException
     {
-        // --- PRIVATE FIELDS ---
-
-        private readonly string value;
-        private readonly IDescriptorSet options;
-
         // --- CONSTRUCTORS ---
 
         public PostOutputOutOfOptionsException(string value, IDescriptorSet options)
-            : base(string.Format("The post output \"{0}\" is not one of {1}.",
-                value, OptionsText.Join(options)))
+            : base("post output", value, options)
         {
-            this.value = value;
-            this.options = options;
-        }
-
-        // --- PUBLISHED PROPERTIES ---
-
-        /// <summary>
-        /// The text that matched no option.
-        /// </summary>
-        public string Value
-        {
-            get { return value; }
-        }
-
-        /// <summary>
-        /// The allowed options.
-        /// </summary>
-        public IDescriptorSet Options
-        {
-            get { return options; }
         }
     }
 }

@@ -1,30 +1,18 @@
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Nls;
 using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
 
 namespace Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface
 {
     /// <summary>
-    /// Raised when an SPGU pulse type script names no pulse type.
+    /// A script gave an SPGU a pulse type that is none of the allowed options.
     /// </summary>
-    public class SpguPulseTypeOutOfOptionsException : NlsException
+    public class SpguPulseTypeOutOfOptionsException : OutOfOptionsException
     {
         // --- CONSTRUCTORS ---
 
         public SpguPulseTypeOutOfOptionsException(string value, IDescriptorSet options, string unitName)
-            : base(string.Format("Pulse type of {0}: {1} is not one of {2}.", unitName, value, OptionText.Join(options)))
+            : base(unitName + " pulse type", value, options)
         {
-            Value = value;
-            Options = options;
-            UnitName = unitName;
         }
-
-        // --- PUBLISHED PROPERTIES ---
-
-        public string Value { get; private set; }
-
-        public IDescriptorSet Options { get; private set; }
-
-        public string UnitName { get; private set; }
     }
 }
