@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
@@ -163,6 +162,7 @@ namespace PrimitiveTest.ValraNix.Tests
             ISetupContext ctx = Context(new ModuleMap(5, 0));
             IvSweepScriptFunction f;
             IvSweepChannelDefinition def = Sweep(ctx, out f);
+            ((SmuIvBiasScript)Bias(f.Bias.Sequence, "SMU3")).VBias.SourceScript = "Vg";
             def[2].UnitScript = "U";
             ScriptContext context = new ScriptContext();
             context.Add(new Constant("U", SmuDescriptor.Parse("SMU5")));
@@ -172,7 +172,8 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Equal("U", def[2].UnitScript);
             Assert.Equal("SMU5", f.Port.Sequence[2].ResDscr.Name);
             Assert.Equal("U", ((SmuPortScript)f.Port.Sequence[2]).SmuDscrScript);
-            Assert.Same(Bias(f.Bias.Sequence, "SMU5").VBias, Bias(f.Bias.Sequence, "SMU5").Bias);
+            // The row's own bias moves with it to the resolved unit.
+            Assert.Equal("Vg", ((SmuIvBiasScript)Bias(f.Bias.Sequence, "SMU5")).VBias.SourceScript);
             Assert.True(f.Bias.Sequence.IndexOf(SmuDescriptor.Parse("SMU3")) < 0);
         }
 
@@ -268,25 +269,26 @@ namespace PrimitiveTest.ValraNix.Tests
         {
             IvtSamplingScriptFunction f;
             IvtSamplingChannelDefinition def = Sampling(Context(new ModuleMap(4, 0)), out f, "SMU2");
-            def[1].UnitScript = "U";
+            ((SmuIvBiasScript)Bias(f.Bias.Sequence, "SMU1")).VBias.SourceScript = "Vd";
+            def[0].UnitScript = "U";
             ScriptContext context = new ScriptContext();
             context.Add(new Constant("U", SmuDescriptor.Parse("SMU3")));
             def.AssignChannels(context);
 
-            Assert.Equal("SMU3", def[1].Unit.Name);
-            Assert.Equal("SMU3", f.Port.Sequence[1].ResDscr.Name);
-            Assert.Equal("U", ((SmuPortScript)f.Port.Sequence[1]).SmuDscrScript);
-            Assert.True(Bias(f.Bias.Sequence, "SMU3").InCommonMode);
-            Assert.True(f.Monitor.Sequence.IndexOf(SmuDescriptor.Parse("SMU3")) >= 0);
-            Assert.True(f.Bias.Sequence.IndexOf(SmuDescriptor.Parse("SMU2")) < 0);
+            Assert.Equal("SMU3", def[0].Unit.Name);
+            Assert.Equal("SMU3", f.Port.Sequence[0].ResDscr.Name);
+            Assert.Equal("U", ((SmuPortScript)f.Port.Sequence[0]).SmuDscrScript);
+            // The row's own sampled V bias and its monitor move with it to the resolved unit.
+            Assert.Equal("Vd", ((SmuIvBiasScript)Bias(f.Bias.Sequence, "SMU3")).VBias.SourceScript);
+            Assert.Same(Monitor(f.Monitor.Sequence, "SMU3").IMonitor, Monitor(f.Monitor.Sequence, "SMU3").Monitor);
+            Assert.True(f.Bias.Sequence.IndexOf(SmuDescriptor.Parse("SMU1")) < 0);
         }
 
         [Fact]
         public void IvtSampling_PackUnpack_RestoresRowsIntoFreshFunction()
         {
             ISetupContext ctx = Context(new ModuleMap(4, 0));
-            IvtSamplingScriptFunction ignored;
-            IvtSamplingChannelDefinition def = Sampling(ctx, out ignored, "SMU2");
+            IvtSamplingChannelDefinition def = Sampling(ctx, "SMU2");
             def[1].Mode = IvtMode.I;
             def[1].VName = "Vx";
             def.AssignChannels();
