@@ -33,14 +33,14 @@ namespace Stubs
                     if (args[at] == "--model") model = args[at + 1];
                     else if (args[at] == "--smus") smus = int.Parse(args[at + 1]);
                     else if (args[at] == "--spgus") spgus = int.Parse(args[at + 1]);
-                    else return Fail(null);
+                    else return Fail();
                 }
             }
-            catch (FormatException) { return Fail(null); }
+            catch (FormatException) { return Fail(); }
             int rest = args.Length - at;
             bool isNew = rest == 3 && args[at] == "new" && (args[at + 1] == "sweep" || args[at + 1] == "sampling");
             bool isRun = rest >= 2 && args[at] == "run";
-            if (!isNew && !isRun) return Fail(null);
+            if (!isNew && !isRun) return Fail();
 
             try
             {
@@ -51,10 +51,11 @@ namespace Stubs
 
                 if (isNew)
                 {
-                    PrimitiveTestSetup setup = providers[args[at + 1] == "sweep" ? 0 : 1].CreateSetup();
+                    PrimitiveTestProvider provider = providers[args[at + 1] == "sweep" ? 0 : 1];
+                    PrimitiveTestSetup setup = provider.CreateSetup();
                     using (FileStream stream = File.Create(args[at + 2]))
                         setup.WritePackageImage(stream);
-                    Console.WriteLine("{0}: new {1} setup written", args[at + 2], setup.Profile.Name);
+                    Console.WriteLine("{0}: new {1} setup written", args[at + 2], provider.Profile.Name);
                     return 0;
                 }
 
@@ -111,14 +112,14 @@ namespace Stubs
         {
             string[] texts = new string[vector.Length];
             for (int i = 0; i < vector.Length; i++)
-                texts[i] = vector[i] == null ? "invalid"
-                    : (vector[i].IsValid ? "" : "invalid:") + vector[i].Value.ToString("G6", CultureInfo.InvariantCulture);
+                texts[i] = vector[i] == null || !vector[i].IsValid ? "invalid"
+                    : vector[i].Value.ToString("G6", CultureInfo.InvariantCulture);
             return string.Join(" ", texts);
         }
 
-        static int Fail(string message)
+        static int Fail()
         {
-            Console.Error.WriteLine(message ?? Usage);
+            Console.Error.WriteLine(Usage);
             return 2;
         }
     }
