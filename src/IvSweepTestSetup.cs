@@ -316,9 +316,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
         //Overriders PrimitiveTestSetup.CreateTestDataStream
         protected override TestDataStream CreateTestDataStream()
         {
-            // The stream is sized by the primary sweep's sample count.
+            // The stream is sized by the primary sweep's sample count for each secondary step.
             return new TestDataStream(this.function.GetData(),
-                                      this.function.Sweep.Primary.Sweep.SampleCount);
+                                      this.function.Sweep.Primary.Sweep.SampleCount *
+                                      (this.function.Sweep.Secondary.Sweep.Enabled ? this.function.Sweep.Secondary.Sweep.Count : 1));
         }
         
         

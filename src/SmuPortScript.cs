@@ -170,9 +170,9 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
 					// translation, before it is parsed.
 					this.SmuDscr = Agile.ServiceInterface.SmuDescriptor.Parse (translations["Measurement.Port.Unit"].Translate (translators.Unit.Translate (paramValue).ToString()));
 				} catch (ArgumentException) { // not parsable descriptor
-					// On a parse failure the raw untranslated value is stored, and the setter
-					// trims it or clears it if blank.
-					this.SmuDscrScript = paramValue;
+					// On a parse failure the value is stored as a script after the package-level
+					// translation only (an import's placeholder stays), trimmed or cleared if blank.
+					this.SmuDscrScript = translations["Measurement.Port.Unit"].Translate (paramValue);
 				}
 			}
 

@@ -176,17 +176,17 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
-        public void Sampling_GetSampleCount_CountsSamplesBeforeTheTimeOnLinearScale()
+        public void Sampling_GetSampleCount_IsThePositionOfTheFirstSampleAtOrAfterTheTime()
         {
             SmuSamplingScript sampling = new SmuSamplingScript();
             sampling.IntervalScript = "T";
             sampling.CountScript = "N";
             sampling.Evaluate(Context(new Constant("T", 2e-3), new Constant("N", 10.0)));
 
-            Assert.Equal(3, sampling.GetSampleCount(Q(5e-3)));   // at 0, 2 and 4 ms
-            Assert.Equal(0, sampling.GetSampleCount(Q(0.0)));
-            Assert.Equal(0, sampling.GetSampleCount(Q(double.NaN)));
-            Assert.Equal(10, sampling.GetSampleCount(Q(1.0)));   // at most the sample count
+            Assert.Equal(4, sampling.GetSampleCount(Q(5e-3)));   // after 0, 2 and 4 ms: the one at 6 ms
+            Assert.Equal(1, sampling.GetSampleCount(Q(0.0)));
+            Assert.Equal(1, sampling.GetSampleCount(Q(double.NaN)));
+            Assert.Equal(11, sampling.GetSampleCount(Q(1.0)));   // none that late
         }
 
         [Fact]

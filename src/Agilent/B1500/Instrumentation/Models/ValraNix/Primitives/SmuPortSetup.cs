@@ -27,7 +27,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         protected SmuPortSetup(SmuPortSetup x)
             : base(x)
         {
-            smuDscr = x.smuDscr;
+            smuDscr = x.smuDscr.Clone();
             seriesResistor = x.seriesResistor;
             filter = x.filter;
         }

@@ -199,8 +199,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
 
         /// <summary>
-        /// The number of samples taken before the given time (0 for NaN or a time not after the
-        /// first sample), at most the sample count.
+        /// The position (from 1) of the first sample taken at or after the given time: 1 for NaN
+        /// or a time not after the first sample, SampleCount + 1 when no sample is that late. An
+        /// EventStopCondition of this count fires on that sample, so the samples before the time
+        /// (an enable delay) are skipped.
         /// </summary>
         public int GetSampleCount(IQualifiedDouble time)
         {
@@ -210,7 +212,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             {
                 n++;
             }
-            return n;
+            return n + 1;
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         protected SpguPortSetup(SpguPortSetup x)
             : base(x)
         {
-            spguDscr = x.spguDscr;
+            spguDscr = x.spguDscr.Clone();
         }
 
         // --- PUBLISHED PROPERTIES ---
