@@ -5,32 +5,21 @@ namespace Agilent.B1500.DataModels
     /// </summary>
     public class DatumDescriptor : Descriptor, IDatumDescriptor
     {
-        private readonly PhysicalUnit unit;
-
         // --- CONSTRUCTORS ---
 
-        /// <summary>
-        /// A datum without a unit (PhysicalUnit.None).
-        /// </summary>
         public DatumDescriptor(string name)
-            : this(name, PhysicalUnit.None)
-        {
-        }
-
-        /// <summary>
-        /// A null unit becomes PhysicalUnit.None.
-        /// </summary>
-        public DatumDescriptor(string name, PhysicalUnit unit)
             : base(name)
         {
-            this.unit = unit ?? PhysicalUnit.None;
         }
 
         // --- PUBLISHED PROPERTIES ---
 
+        /// <summary>
+        /// The data of the functions carry no unit: PhysicalUnit.None.
+        /// </summary>
         public PhysicalUnit Unit
         {
-            get { return unit; }
+            get { return PhysicalUnit.None; }
         }
     }
 }

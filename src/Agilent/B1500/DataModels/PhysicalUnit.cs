@@ -6,24 +6,14 @@ namespace Agilent.B1500.DataModels
     public class PhysicalUnit
     {
         public static readonly PhysicalUnit None = new PhysicalUnit(string.Empty);
-        public static readonly PhysicalUnit Volt = new PhysicalUnit("V");
-        public static readonly PhysicalUnit Ampere = new PhysicalUnit("A");
-        public static readonly PhysicalUnit Second = new PhysicalUnit("s");
 
         private readonly string symbol;
 
         // --- CONSTRUCTORS ---
 
-        public PhysicalUnit(string symbol)
+        private PhysicalUnit(string symbol)
         {
             this.symbol = symbol ?? string.Empty;
-        }
-
-        // --- PUBLISHED PROPERTIES ---
-
-        public string Symbol
-        {
-            get { return symbol; }
         }
 
         // --- PUBLISHED METHODS ---

@@ -77,14 +77,6 @@ namespace Agilent.B1500.Analysis.Methods
             }
 
 
-            // --- PUBLISHED PROPERTIES ---
-
-            public IList<string> Statements
-            {
-                get { return statements; }
-            }
-
-
             // --- PUBLISHED METHODS ---
 
             /// <summary>
