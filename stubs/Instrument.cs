@@ -107,17 +107,24 @@ namespace Stubs
             IvtSamplingScriptFunction f = sampling.Function;
             AddBiases(f.Bias.Sequence);
             double interval = f.Sampling.Interval.Value;
-            string digits = new string(f.Sampling.Scale.ToString().Where(char.IsDigit).ToArray());
-            return digits.Length == 0 ? n * interval : interval * Math.Pow(10.0, n / double.Parse(digits));
+            int perDecade = StepsPerDecade(f.Sampling.Scale.ToString());
+            return perDecade == 0 ? n * interval : interval * Math.Pow(10.0, n / (double)perDecade);
         }
 
         /// <summary>Point k of a sweep from start towards stop: linear steps, or a log scale's steps per decade.</summary>
         static double Step(double start, double width, double stop, string scale, int k)
         {
-            string digits = new string(scale.Where(char.IsDigit).ToArray());
-            if (digits.Length == 0)
+            int perDecade = StepsPerDecade(scale);
+            if (perDecade == 0)
                 return start + k * Math.Sign(stop - start) * Math.Abs(width);
-            return start * Math.Pow(10.0, Math.Sign(Math.Abs(stop) - Math.Abs(start)) * k / double.Parse(digits));
+            return start * Math.Pow(10.0, Math.Sign(Math.Abs(stop) - Math.Abs(start)) * k / (double)perDecade);
+        }
+
+        /// <summary>The steps per decade of a log scale (its digits, e.g. LOG25), or 0 for a linear one.</summary>
+        static int StepsPerDecade(string scale)
+        {
+            string digits = new string(scale.Where(char.IsDigit).ToArray());
+            return digits.Length == 0 ? 0 : int.Parse(digits);
         }
 
         void AddBiases(BiasSetupSequence biases)

@@ -41,8 +41,6 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Equal("I/V-t Sampling Measurement using SMU(s) ( 4155B, 4156B, 4155C, 4156C )", sampling.Description);
             using (Image a = sweep.Icon, b = sampling.Icon)
                 Assert.Equal(new[] { new Size(16, 16), new Size(16, 16) }, new[] { a.Size, b.Size });
-            Assert.IsType<IvSweepTestProfile>(new IvSweepTestSetupProfile().TestProfile);
-            Assert.IsType<IvtSamplingTestProfile>(new IvtSamplingTestSetupProfile().TestProfile);
         }
 
         [Fact]
@@ -74,21 +72,6 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
-        public void IvSweepExportImport_KeepsScriptsValuesAndChannels()
-        {
-            IvSweepTestSetup setup = new IvSweepTestSetup(FourSmus());
-            setup.Function.Sweep.Primary.VSweep.StopScript = "Vd*2";
-            Bias(setup.Function, "SMU2").VBias.Source = new FullScaleQualifiedDouble(0.7);
-            Channels(setup)[1].VName = "Vg";
-
-            IvSweepTestSetup copy = new IvSweepTestSetup();
-            copy.Import(Export(setup));
-            Assert.Equal("Vd*2", copy.Function.Sweep.Primary.VSweep.StopScript);
-            Assert.Equal(0.7, Bias(copy.Function, "SMU2").VBias.Source.Value);
-            Assert.Equal("Vg", Channels(copy)[1].VName);
-        }
-
-        [Fact]
         public void CorruptPackage_RaisesPackageImportFailure()
         {
             FourSmus();
@@ -108,10 +91,14 @@ namespace PrimitiveTest.ValraNix.Tests
         {
             IvSweepTestSetup setup = new IvSweepTestSetup(FourSmus());
             setup.Function.Sweep.Primary.VSweep.StopScript = "Vd";
+            Bias(setup.Function, "SMU2").VBias.Source = new FullScaleQualifiedDouble(0.7);
+            Channels(setup)[1].VName = "Vg";
             Channels(setup)[2].IName = "Ig";
             IvSweepTestSetup copy = new IvSweepTestSetup();
             copy.PackageIO = setup.PackageIO;
             Assert.Equal("Vd", copy.Function.Sweep.Primary.VSweep.StopScript);
+            Assert.Equal(0.7, Bias(copy.Function, "SMU2").VBias.Source.Value);
+            Assert.Equal("Vg", Channels(copy)[1].VName);
             Assert.Equal("Ig", Channels(copy)[2].IName);
 
             IvtSamplingTestSetup sampling = new IvtSamplingTestSetup(Setup.GlobalContext);

@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
-
 namespace Agilent.B1500.DataModels
 {
     /// <summary>
@@ -8,21 +5,6 @@ namespace Agilent.B1500.DataModels
     /// </summary>
     public class DatumDescriptorSet : DescriptorSet
     {
-        // --- CONSTRUCTORS ---
-
-        public DatumDescriptorSet()
-        {
-        }
-
-        public DatumDescriptorSet(IEnumerable<DatumDescriptor> descriptors)
-        {
-            Throw.ForNull(descriptors);
-            foreach (DatumDescriptor descriptor in descriptors)
-            {
-                Add(descriptor);
-            }
-        }
-
         // --- PUBLISHED PROPERTIES ---
 
         public new DatumDescriptor this[int index]

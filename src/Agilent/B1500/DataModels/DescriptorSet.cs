@@ -65,11 +65,6 @@ namespace Agilent.B1500.DataModels
             items.RemoveAt(index);
         }
 
-        public void Clear()
-        {
-            items.Clear();
-        }
-
         public int IndexOf(IDescriptor descriptor)
         {
             for (int i = 0; i < items.Count; ++i)

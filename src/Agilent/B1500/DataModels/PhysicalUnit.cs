@@ -1,37 +1,27 @@
 namespace Agilent.B1500.DataModels
 {
     /// <summary>
-    /// The physical unit of a datum, known by its symbol (None has the empty symbol).
+    /// The physical unit of a datum; the data of the functions carry none, so None (with the
+    /// empty symbol) is the only unit.
     /// </summary>
     public class PhysicalUnit
     {
-        public static readonly PhysicalUnit None = new PhysicalUnit(string.Empty);
-
-        private readonly string symbol;
+        public static readonly PhysicalUnit None = new PhysicalUnit();
 
         // --- CONSTRUCTORS ---
 
-        private PhysicalUnit(string symbol)
+        private PhysicalUnit()
         {
-            this.symbol = symbol ?? string.Empty;
         }
 
         // --- PUBLISHED METHODS ---
 
-        public override bool Equals(object obj)
-        {
-            PhysicalUnit other = obj as PhysicalUnit;
-            return other != null && other.symbol == symbol;
-        }
-
-        public override int GetHashCode()
-        {
-            return symbol.GetHashCode();
-        }
-
+        /// <summary>
+        /// The symbol: empty.
+        /// </summary>
         public override string ToString()
         {
-            return symbol;
+            return string.Empty;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 
 namespace Agilent.B1500.DataModels
@@ -30,11 +29,6 @@ namespace Agilent.B1500.DataModels
         public bool IsValid
         {
             get { return qualifier == null || qualifier.IsValid; }
-        }
-
-        public IValidityQualifier Qualifier
-        {
-            get { return qualifier; }
         }
 
         // --- PUBLISHED METHODS ---

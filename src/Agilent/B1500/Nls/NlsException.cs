@@ -9,11 +9,6 @@ namespace Agilent.B1500.Nls
     {
         // --- CONSTRUCTORS ---
 
-        public NlsException()
-            : base()
-        {
-        }
-
         public NlsException(string message)
             : base(message)
         {

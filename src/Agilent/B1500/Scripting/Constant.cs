@@ -13,17 +13,12 @@ namespace Agilent.B1500.Scripting
         // --- CONSTRUCTORS ---
 
         public Constant(string name, double value)
-            : this(name, new NumericType(value))
+            : this(name, (object)new NumericType(value))
         {
         }
 
         public Constant(string name, IQualifiedDouble value)
-            : this(name, new NumericType(value))
-        {
-        }
-
-        public Constant(string name, NumericType value)
-            : this(name, (object)value)
+            : this(name, (object)new NumericType(value))
         {
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
@@ -28,7 +27,6 @@ namespace Agilent.B1500.Scripting
         internal Expression(string text, ScriptContext context)
         {
             Throw.ForNull(text);
-            Throw.ForNull(context);
             this.text = text;
             this.context = context;
             root = new Parser(text).ParseAll();

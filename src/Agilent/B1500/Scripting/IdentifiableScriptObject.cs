@@ -28,26 +28,6 @@ namespace Agilent.B1500.Scripting
         // --- PUBLISHED METHODS ---
 
         /// <summary>
-        /// True when the label can name a user-defined object: a letter or '_' followed by
-        /// letters, digits or '_'.
-        /// </summary>
-        public static bool IsLabelOfUserDefinedObject(string label)
-        {
-            if (string.IsNullOrEmpty(label) || !(char.IsLetter(label[0]) || label[0] == '_'))
-            {
-                return false;
-            }
-            foreach (char c in label)
-            {
-                if (!(char.IsLetterOrDigit(c) || c == '_'))
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        /// <summary>
         /// Throws ArgumentNullException for null and ArgumentException for a label that cannot
         /// name a user-defined object (see IsLabelOfUserDefinedObject), e.g. "1A" or "I D".
         /// </summary>
@@ -67,5 +47,27 @@ namespace Agilent.B1500.Scripting
         /// string or an IDescriptor.
         /// </summary>
         internal abstract object GetValue(ScriptContext context);
+
+        // --- PRIVATE METHODS ---
+
+        /// <summary>
+        /// True when the label can name a user-defined object: a letter or '_' followed by
+        /// letters, digits or '_'.
+        /// </summary>
+        private static bool IsLabelOfUserDefinedObject(string label)
+        {
+            if (string.IsNullOrEmpty(label) || !(char.IsLetter(label[0]) || label[0] == '_'))
+            {
+                return false;
+            }
+            foreach (char c in label)
+            {
+                if (!(char.IsLetterOrDigit(c) || c == '_'))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
     }
 }

@@ -27,14 +27,6 @@ namespace Agilent.B1500.Scripting
         }
 
         /// <summary>
-        /// True when the name is in this context.
-        /// </summary>
-        public bool Contains(string name)
-        {
-            return name != null && items.ContainsKey(name);
-        }
-
-        /// <summary>
         /// Throws ScriptException on a syntax error.
         /// </summary>
         public Expression Parse(string text)
@@ -68,33 +60,23 @@ namespace Agilent.B1500.Scripting
         /// </summary>
         public IDescriptor EvaluateAsDescriptor(string text)
         {
-            object value = TryEvaluate(text);
-            IDescriptor descriptor = value as IDescriptor;
-            if (descriptor != null)
+            DescriptorSet known = new DescriptorSet();
+            foreach (IdentifiableScriptObject item in items.Values)
             {
-                return descriptor;
-            }
-            string name = value as string;
-            if (name != null)
-            {
-                DescriptorSet known = new DescriptorSet();
-                foreach (IdentifiableScriptObject item in items.Values)
+                Constant constant = item as Constant;
+                if (constant != null && constant.Value is IDescriptor)
                 {
-                    Constant constant = item as Constant;
-                    if (constant != null && constant.Value is IDescriptor)
-                    {
-                        known.Add((IDescriptor)constant.Value);
-                    }
-                }
-                try
-                {
-                    return DescriptorResolver.Resolve(name, known);
-                }
-                catch (UnresolvedDescriptorException)
-                {
+                    known.Add((IDescriptor)constant.Value);
                 }
             }
-            throw new NonDescriptorScriptException(text);
+            try
+            {
+                return EvaluateAsDescriptor(text, known);
+            }
+            catch (UnresolvedDescriptorException)
+            {
+                throw new NonDescriptorScriptException(text);
+            }
         }
 
         /// <summary>
@@ -159,7 +141,6 @@ namespace Agilent.B1500.Scripting
         /// </summary>
         private object TryEvaluate(string text)
         {
-            Throw.ForNull(text);
             try
             {
                 return Parse(text).Evaluate();

@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Scripting
@@ -13,11 +12,6 @@ namespace Agilent.B1500.Scripting
 
         public ScriptException(string message)
             : base(message)
-        {
-        }
-
-        public ScriptException(string message, Exception inner)
-            : base(message, inner)
         {
         }
     }

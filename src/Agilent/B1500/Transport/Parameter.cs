@@ -13,18 +13,13 @@ namespace Agilent.B1500.Transport
 
         // --- CONSTRUCTORS ---
 
-        public Parameter(string key, int index, string text)
+        /// <summary>
+        /// The number 0 until a value is set.
+        /// </summary>
+        internal Parameter(string key, int index)
         {
             this.key = key;
             this.index = index;
-            this.text = text;
-        }
-
-        public Parameter(string key, int index, double number)
-        {
-            this.key = key;
-            this.index = index;
-            this.number = number;
         }
 
         // --- PUBLISHED PROPERTIES ---

@@ -85,5 +85,19 @@ namespace Agilent.B1500.Transport
         {
             items.Add(parameter);
         }
+
+        /// <summary>
+        /// The strings with the key at index 0, 1 and on, up to the first index missing; a number
+        /// reads as the empty string.
+        /// </summary>
+        internal List<string> TextsOf(string key)
+        {
+            List<string> texts = new List<string>();
+            for (Parameter p = this[key, 0]; p != null; p = this[key, texts.Count])
+            {
+                texts.Add(p.Text ?? string.Empty);
+            }
+            return texts;
+        }
     }
 }

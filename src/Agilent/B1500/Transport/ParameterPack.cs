@@ -24,31 +24,13 @@ namespace Agilent.B1500.Transport
         /// </summary>
         public void AddParameter(string key, int index, string value)
         {
-            Throw.ForNull(key);
             Throw.ForNull(value);
-            Parameter existing = parameters[key, index];
-            if (existing != null)
-            {
-                existing.SetValue(value);
-            }
-            else
-            {
-                parameters.Add(new Parameter(key, index, value));
-            }
+            Entry(key, index).SetValue(value);
         }
 
         public void AddParameter(string key, int index, double value)
         {
-            Throw.ForNull(key);
-            Parameter existing = parameters[key, index];
-            if (existing != null)
-            {
-                existing.SetValue(value);
-            }
-            else
-            {
-                parameters.Add(new Parameter(key, index, value));
-            }
+            Entry(key, index).SetValue(value);
         }
 
         public void AddParameter(string key, int index, bool value)
@@ -78,6 +60,24 @@ namespace Agilent.B1500.Transport
         public void AddParameter(string key, bool value)
         {
             AddParameter(key, 0, value);
+        }
+
+        // --- PRIVATE METHODS ---
+
+        /// <summary>
+        /// The parameter with the key and index, added at the end (as the number 0) when missing;
+        /// a null key throws ArgumentNullException.
+        /// </summary>
+        private Parameter Entry(string key, int index)
+        {
+            Throw.ForNull(key);
+            Parameter entry = parameters[key, index];
+            if (entry == null)
+            {
+                entry = new Parameter(key, index);
+                parameters.Add(entry);
+            }
+            return entry;
         }
     }
 }

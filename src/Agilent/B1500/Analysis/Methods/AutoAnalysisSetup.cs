@@ -99,17 +99,7 @@ namespace Agilent.B1500.Analysis.Methods
             {
                 Throw.ForNullArgs(pack, prefix);
                 statements.Clear();
-                for (int i = 0; ; ++i)
-                {
-                    Parameter parameter = pack.Parameters[prefix + ".Statement", i];
-                    if (parameter == null)
-                    {
-                        break;
-                    }
-                    string statement = null;
-                    parameter.GetValue(ref statement);
-                    statements.Add(statement ?? string.Empty);
-                }
+                statements.AddRange(pack.Parameters.TextsOf(prefix + ".Statement"));
             }
         }
     }

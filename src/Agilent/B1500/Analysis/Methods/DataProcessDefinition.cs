@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using Agilent.B1500.Test.Methods.PrimitiveTest;
 using Agilent.B1500.Transport;
@@ -73,23 +74,16 @@ namespace Agilent.B1500.Analysis.Methods
         {
             Throw.ForNull(pack);
             operationMacros.Clear();
-            for (int i = 0; ; ++i)
+            List<string> names = pack.Parameters.TextsOf(NameKey);
+            for (int i = 0; i < names.Count; ++i)
             {
-                Parameter nameParameter = pack.Parameters[NameKey, i];
-                if (nameParameter == null)
-                {
-                    break;
-                }
-                string name = null;
-                nameParameter.GetValue(ref name);
-
                 string procedure = null;
                 Parameter procedureParameter = pack.Parameters[ProcedureKey, i];
                 if (procedureParameter != null)
                 {
                     procedureParameter.GetValue(ref procedure);
                 }
-                operationMacros.Add(new MacroDefinition(name ?? string.Empty, procedure));
+                operationMacros.Add(new MacroDefinition(names[i], procedure));
             }
         }
     }

@@ -99,7 +99,7 @@ namespace Agilent.B1500.Analysis.Methods
                 {
                     if (index >= 0)
                     {
-                        data.Remove(data[index]);
+                        data.RemoveAt(index);
                     }
                 }
                 else

@@ -79,17 +79,7 @@ namespace Agilent.B1500.Analysis.Methods
         {
             Throw.ForNull(pack);
             names.Clear();
-            for (int i = 0; ; ++i)
-            {
-                Parameter parameter = pack.Parameters[Key, i];
-                if (parameter == null)
-                {
-                    break;
-                }
-                string name = null;
-                parameter.GetValue(ref name);
-                names.Add(name ?? string.Empty);
-            }
+            names.AddRange(pack.Parameters.TextsOf(Key));
         }
     }
 }

@@ -6,8 +6,9 @@ using Agilent.B1500.Test.Methods.PrimitiveTest;
 namespace Agilent.B1500.Test.Methods
 {
     /// <summary>
-    /// Fires when the value of one datum of the sample meets a comparison with a threshold. A NaN
-    /// value, or a datum that the stream does not carry, never fires.
+    /// Fires when the value of one datum of the sample meets a test, such as a comparison with a
+    /// threshold (which a NaN value never meets). A datum that the stream does not carry never
+    /// fires.
     /// </summary>
     public class DatumStopCondition : IStopCondition
     {
@@ -80,12 +81,12 @@ namespace Agilent.B1500.Test.Methods
         }
 
 
-        // --- INTERNAL METHODS ---
+        // --- PRIVATE METHODS ---
 
         /// <summary>
         /// The column of the named datum in the data, or -1.
         /// </summary>
-        internal static int IndexOfName(DatumDescriptorSet data, string name)
+        private static int IndexOfName(DatumDescriptorSet data, string name)
         {
             if (data == null)
             {

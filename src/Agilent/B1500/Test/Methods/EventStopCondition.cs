@@ -20,14 +20,6 @@ namespace Agilent.B1500.Test.Methods
         }
 
 
-        // --- PUBLISHED PROPERTIES ---
-
-        public int Count
-        {
-            get { return count; }
-        }
-
-
         // --- PUBLISHED METHODS ---
 
         public void Reset(DatumDescriptorSet data)

@@ -59,12 +59,6 @@ namespace Agilent.B1500.Transport.ServiceInterface
         }
 
 
-        public IStopCondition StopCondition
-        {
-            get { return stopCondition; }
-        }
-
-
         /// <summary>
         /// The number of samples written so far.
         /// </summary>

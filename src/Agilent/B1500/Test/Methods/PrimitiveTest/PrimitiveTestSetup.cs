@@ -20,7 +20,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
     /// </summary>
     public abstract class PrimitiveTestSetup : ICloneable
     {
-        private readonly PrimitiveTestSetupProfile profile;
         private readonly List<KeyValuePair<DatumDescriptor, VectorDataType>> namedVectors =
             new List<KeyValuePair<DatumDescriptor, VectorDataType>>();
 
@@ -39,7 +38,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         protected PrimitiveTestSetup(PrimitiveTestSetupProfile profile)
         {
             Throw.ForNull(profile);
-            this.profile = profile;
             output = new OutputDefinition();
             dataProcessDefinition = new DataProcessDefinition();
             autoAnalysis = new AutoAnalysisSetup();
@@ -53,7 +51,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         protected PrimitiveTestSetup(PrimitiveTestSetup x)
         {
             Throw.ForNull(x);
-            profile = (PrimitiveTestSetupProfile)x.profile.Clone();
             output = (OutputDefinition)x.output.Clone();
             dataProcessDefinition = (DataProcessDefinition)x.dataProcessDefinition.Clone();
             autoAnalysis = (AutoAnalysisSetup)x.autoAnalysis.Clone();
@@ -63,17 +60,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
 
         // --- PUBLISHED PROPERTIES ---
 
-        public PrimitiveTestSetupProfile Profile
-        {
-            get { return profile; }
-        }
-
-
-        public virtual AutoAnalysisSetup.Binding AutoAnalysisBinding
-        {
-            get { return autoAnalysis.Bound; }
-            set { autoAnalysis.Bound = value; }
-        }
+        public abstract AutoAnalysisSetup.Binding AutoAnalysisBinding { get; set; }
 
 
         /// <summary>
@@ -137,14 +124,8 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         /// </summary>
         public VectorDataType GetNamedVector(string name)
         {
-            foreach (KeyValuePair<DatumDescriptor, VectorDataType> pair in namedVectors)
-            {
-                if (pair.Key.Name == name)
-                {
-                    return pair.Value;
-                }
-            }
-            return null;
+            int index = IndexOfNamedVector(name);
+            return index < 0 ? null : namedVectors[index].Value;
         }
 
 
@@ -261,15 +242,24 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         protected void AddNamedVector(DatumDescriptor descriptor, VectorDataType data)
         {
             Throw.ForNullArgs(descriptor, data);
-            for (int i = 0; i < namedVectors.Count; ++i)
+            KeyValuePair<DatumDescriptor, VectorDataType> pair = new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data);
+            int index = IndexOfNamedVector(descriptor.Name);
+            if (index < 0)
             {
-                if (namedVectors[i].Key.Name == descriptor.Name)
-                {
-                    namedVectors[i] = new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data);
-                    return;
-                }
+                namedVectors.Add(pair);
             }
-            namedVectors.Add(new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data));
+            else
+            {
+                namedVectors[index] = pair;
+            }
+        }
+
+
+        // --- PRIVATE METHODS ---
+
+        private int IndexOfNamedVector(string name)
+        {
+            return namedVectors.FindIndex(pair => pair.Key.Name == name);
         }
     }
 }

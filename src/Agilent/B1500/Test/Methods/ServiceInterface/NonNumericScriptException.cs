@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.Nls;
 
 namespace Agilent.B1500.Test.Methods.ServiceInterface
@@ -13,12 +12,7 @@ namespace Agilent.B1500.Test.Methods.ServiceInterface
         // --- CONSTRUCTORS ---
 
         public NonNumericScriptException(string script)
-            : this(script, null)
-        {
-        }
-
-        public NonNumericScriptException(string script, Exception inner)
-            : base("The script does not evaluate to a number: " + script, inner)
+            : base("The script does not evaluate to a number: " + script)
         {
             this.script = script;
         }

@@ -1,5 +1,3 @@
-using System;
-
 namespace Agilent.B1500.Test.Methods.ServiceInterface
 {
     /// <summary>
@@ -11,11 +9,6 @@ namespace Agilent.B1500.Test.Methods.ServiceInterface
 
         public NonResourceDescriptorScriptException(string script)
             : base(script)
-        {
-        }
-
-        public NonResourceDescriptorScriptException(string script, Exception inner)
-            : base(script, inner)
         {
         }
     }

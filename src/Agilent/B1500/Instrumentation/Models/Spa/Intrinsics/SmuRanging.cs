@@ -26,7 +26,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
             /// </summary>
             public static IDescriptor FindInSet(string text)
             {
-                return Find(Set, text);
+                return DescriptorFinder.Find(text, Set);
             }
         }
 
@@ -47,18 +47,8 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Intrinsics
             /// </summary>
             public static IDescriptor FindInSet(string text)
             {
-                return Find(Set, text);
+                return DescriptorFinder.Find(text, Set);
             }
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptor Find(IDescriptorSet set, string text)
-        {
-            for (int index = 0; index < set.Count; index++)
-                if (set[index].ToString() == text)
-                    return set[index];
-            return null;
         }
     }
 }

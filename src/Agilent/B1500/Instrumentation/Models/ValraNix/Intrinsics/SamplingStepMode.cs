@@ -21,10 +21,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
         /// </summary>
         public static IDescriptor FindInSet(string text)
         {
-            for (int index = 0; index < Set.Count; index++)
-                if (Set[index].ToString() == text)
-                    return Set[index];
-            return null;
+            return DescriptorFinder.Find(text, Set);
         }
     }
 }

@@ -21,10 +21,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics
         /// </summary>
         public static IDescriptor FindInLoci(string text)
         {
-            for (int index = 0; index < Loci.Count; index++)
-                if (Loci[index].ToString() == text)
-                    return Loci[index];
-            return null;
+            return DescriptorFinder.Find(text, Loci);
         }
     }
 }

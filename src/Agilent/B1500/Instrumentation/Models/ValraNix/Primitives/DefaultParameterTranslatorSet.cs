@@ -32,22 +32,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         public IDescriptor TranslateImRange(string text)
         {
-            return Find(SmuIMonitorSetup.Ranges, text);
+            return DescriptorFinder.Find(text, SmuIMonitorSetup.Ranges);
         }
 
         public IDescriptor TranslateVmRange(string text)
         {
-            return Find(SmuVMonitorSetup.Ranges, text);
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptor Find(IDescriptorSet set, string text)
-        {
-            for (int index = 0; index < set.Count; index++)
-                if (set[index].ToString() == text)
-                    return set[index];
-            return null;
+            return DescriptorFinder.Find(text, SmuVMonitorSetup.Ranges);
         }
     }
 }

@@ -83,11 +83,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                for (int i = 0; i < Set.Count; i++)
-                {
-                    if (Set[i].ToString() == value) return Set[i];
-                }
-                return null;
+                return DescriptorFinder.Find(value, Set);
             }
         }
 

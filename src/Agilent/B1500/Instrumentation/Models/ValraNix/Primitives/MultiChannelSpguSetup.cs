@@ -84,8 +84,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     units.Add(spguBias.SpguDscr);
                 }
             }
-            pulse.Sequence.Align(Context, units.ToArray());
-            outputImpedance.Sequence.Align(Context, units.ToArray());
+            SpguDescriptor[] spgus = units.ToArray();
+            pulse.Sequence.Align(Context, spgus);
+            outputImpedance.Sequence.Align(Context, spgus);
         }
     }
 }

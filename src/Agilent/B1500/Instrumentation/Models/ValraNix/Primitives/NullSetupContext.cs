@@ -3,24 +3,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary>
     /// A context with no instrument: a mainframe without model name and no installed unit.
     /// </summary>
-    public class NullSetupContext : ISetupContext
+    public class NullSetupContext : SetupContext
     {
-        // --- PRIVATE FIELDS ---
-
-        private readonly InstrumentConfiguration configuration;
-
         // --- CONSTRUCTORS ---
 
         public NullSetupContext()
+            : base(new InstrumentConfiguration(new MainFrame(string.Empty, false), new ModuleMap()))
         {
-            configuration = new InstrumentConfiguration(new MainFrame(string.Empty, false), new ModuleMap());
-        }
-
-        // --- PUBLISHED PROPERTIES ---
-
-        public InstrumentConfiguration Configuration
-        {
-            get { return configuration; }
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                return FindIn(Set, value);
+                return DescriptorFinder.Find(value, Set);
             }
         }
 
@@ -68,7 +68,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                return FindIn(Set, value);
+                return DescriptorFinder.Find(value, Set);
             }
         }
 
@@ -198,28 +198,13 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         // --- INTERNAL METHODS ---
 
         /// <summary>
-        /// The member of the set whose text is the value; null if none.
-        /// </summary>
-        internal static IDescriptor FindIn(IDescriptorSet set, string value)
-        {
-            for (int i = 0; i < set.Count; i++)
-            {
-                if (set[i].ToString() == value)
-                {
-                    return set[i];
-                }
-            }
-            return null;
-        }
-
-        /// <summary>
         /// The member of the options that reads as the value; SetupException if none,
         /// ArgumentNullException for null.
         /// </summary>
         internal static IDescriptor Option(IDescriptor value, IDescriptorSet options)
         {
             Throw.ForNull(value);
-            IDescriptor option = FindIn(options, value.ToString());
+            IDescriptor option = DescriptorFinder.Find(value.ToString(), options);
             if (option == null)
             {
                 throw new SetupException(string.Format("{0} is not an option.", value));

@@ -1,3 +1,5 @@
+using System;
+using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
 using Agilent.B1500.ObjectModels;
@@ -75,6 +77,40 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// </summary>
         public virtual void SetUp()
         {
+        }
+
+        // --- INTERNAL METHODS ---
+
+        /// <summary>
+        /// The unit as a unit of kind T: ArgumentNullException for null, ArgumentException for
+        /// another kind of unit.
+        /// </summary>
+        internal static T AsUnit<T>(ResourceDescriptor resDscr) where T : ResourceDescriptor
+        {
+            Throw.ForNull(resDscr);
+            T unit = resDscr as T;
+            if (unit == null)
+            {
+                throw new ArgumentException();
+            }
+            return unit;
+        }
+
+        // --- PROTECTED METHODS ---
+
+        /// <summary>
+        /// The member of the set equal to the value; ArgumentException when there is none,
+        /// ArgumentNullException for null.
+        /// </summary>
+        protected static IDescriptor OneOf(IDescriptorSet set, IDescriptor value)
+        {
+            Throw.ForNull(value);
+            int index = set.IndexOf(value);
+            if (index < 0)
+            {
+                throw new ArgumentException();
+            }
+            return set[index];
         }
 
         // --- PROTECTED PROPERTIES ---

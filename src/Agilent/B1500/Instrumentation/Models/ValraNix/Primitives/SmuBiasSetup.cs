@@ -113,16 +113,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         // --- PROTECTED PROPERTIES ---
 
         /// <summary>
-        /// The largest magnitude of the source and base values.
-        /// </summary>
-        protected abstract double SourceLimit { get; }
-
-        /// <summary>
-        /// The largest magnitude of the compliance.
-        /// </summary>
-        protected abstract double ComplianceLimit { get; }
-
-        /// <summary>
         /// The pulse last associated, null if none (a copy has none).
         /// </summary>
         protected SmuPulseSetup AssociatedPulse

@@ -95,19 +95,18 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             set { RangeRatingCoeff = new IntegralQualifiedDouble(value); }
         }
 
-        /// <summary>
-        /// The I name of the SMU.
-        /// </summary>
-        public override string DatumName
-        {
-            get { return IName; }
-        }
-
         // --- PUBLISHED METHODS ---
 
         public override object Clone()
         {
             return new SmuIMonitorSetup(this);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override bool OfCurrent
+        {
+            get { return true; }
         }
     }
 }

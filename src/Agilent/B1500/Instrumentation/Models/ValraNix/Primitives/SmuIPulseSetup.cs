@@ -37,9 +37,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PROTECTED PROPERTIES ---
 
-        protected override double SourceLimit
+        protected override bool OfCurrent
         {
-            get { return SmuIBiasSetup.MaxCurrent; }
+            get { return true; }
         }
     }
 }

@@ -56,16 +56,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         public override ResourceDescriptor ResDscr
         {
             get { return SmuDscr; }
-            set
-            {
-                Throw.ForNull(value);
-                SmuDescriptor smuDscr = value as SmuDescriptor;
-                if (smuDscr == null)
-                {
-                    throw new ArgumentException();
-                }
-                SmuDscr = smuDscr;
-            }
+            set { SmuDscr = Setup.AsUnit<SmuDescriptor>(value); }
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             : base(context, smuDscr)
         {
             rangingMode = SmuRanging.Mode.Auto;
-            this.rangeBoundary = Find(RangeBoundaries, rangeBoundary);
+            this.rangeBoundary = DescriptorFinder.Find(rangeBoundary, RangeBoundaries);
             adcType = Adc.HighResolution;
         }
 
@@ -97,7 +97,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// <summary>
         /// The name of the measured datum.
         /// </summary>
-        public abstract string DatumName { get; }
+        public string DatumName
+        {
+            get { return QuantityName; }
+        }
 
         // --- PROTECTED METHODS ---
 
@@ -108,7 +111,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         protected IDescriptor CheckOption(IDescriptor value, IDescriptorSet options, string name)
         {
             Throw.ForNull(value);
-            IDescriptor option = Find(options, value.ToString());
+            IDescriptor option = DescriptorFinder.Find(value.ToString(), options);
             if (option == null)
             {
                 throw new SetupException(string.Format("{0} of {1}: {2} is not an option.",
@@ -128,20 +131,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 set.Add(new Descriptor(name));
             }
             return set;
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptor Find(IDescriptorSet options, string name)
-        {
-            for (int i = 0; i < options.Count; i++)
-            {
-                if (options[i].ToString() == name)
-                {
-                    return options[i];
-                }
-            }
-            return null;
         }
     }
 }

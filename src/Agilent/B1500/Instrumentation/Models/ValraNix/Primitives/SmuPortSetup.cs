@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives;
@@ -49,16 +48,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         public override ResourceDescriptor ResDscr
         {
             get { return SmuDscr; }
-            set
-            {
-                Throw.ForNull(value);
-                SmuDescriptor dscr = value as SmuDescriptor;
-                if (dscr == null)
-                {
-                    throw new ArgumentException();
-                }
-                SmuDscr = dscr;
-            }
+            set { SmuDscr = Setup.AsUnit<SmuDescriptor>(value); }
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
@@ -18,13 +17,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         public override ChannelUnitPortSetup CreateSetup(ISetupContext context, ResourceDescriptor resDscr)
         {
-            Throw.ForNullArgs(context, resDscr);
-            SmuDescriptor smuDscr = resDscr as SmuDescriptor;
-            if (smuDscr == null)
-            {
-                throw new ArgumentException();
-            }
-            return Create(context, smuDscr);
+            Throw.ForNull(context);
+            return Create(context, Setup.AsUnit<SmuDescriptor>(resDscr));
         }
 
         // --- PROTECTED METHODS ---

@@ -192,6 +192,26 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             get { return start; }
         }
 
+        // --- INTERNAL METHODS ---
+
+        /// <summary>
+        /// The steps per decade of a log scale (of a sweep or a sampling), the number in its name
+        /// (e.g. 25 for "LOG25"), 10 when it has none.
+        /// </summary>
+        internal static int StepsPerDecade(IDescriptor scale)
+        {
+            string digits = string.Empty;
+            foreach (char c in scale.ToString())
+            {
+                if (char.IsDigit(c))
+                {
+                    digits += c;
+                }
+            }
+            int steps;
+            return int.TryParse(digits, out steps) && steps > 0 ? steps : 10;
+        }
+
         // --- PRIVATE METHODS ---
 
         private int CountSteps()
@@ -211,24 +231,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 return 1;
             }
             return (int)Math.Floor(Math.Abs(span / stepWidth.Value) + 1e-9) + 1;
-        }
-
-        /// <summary>
-        /// The steps per decade of a log scale, the number in its name (e.g. 25 for "LOG25"), 10
-        /// when it has none.
-        /// </summary>
-        private static int StepsPerDecade(IDescriptor scale)
-        {
-            string digits = string.Empty;
-            foreach (char c in scale.ToString())
-            {
-                if (char.IsDigit(c))
-                {
-                    digits += c;
-                }
-            }
-            int steps;
-            return int.TryParse(digits, out steps) && steps > 0 ? steps : 10;
         }
     }
 }

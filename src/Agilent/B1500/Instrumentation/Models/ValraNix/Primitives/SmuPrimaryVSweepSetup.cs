@@ -19,16 +19,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
         }
 
-        // --- PUBLISHED PROPERTIES ---
-
-        /// <summary>
-        /// The V name of the SMU.
-        /// </summary>
-        public override string DatumName
-        {
-            get { return VName; }
-        }
-
         // --- PUBLISHED METHODS ---
 
         public override object Clone()
@@ -54,19 +44,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PROTECTED PROPERTIES ---
 
-        protected override double SourceLimit
+        protected override bool OfCurrent
         {
-            get { return SmuVBiasSetup.MaxVoltage; }
-        }
-
-        protected override double ComplianceLimit
-        {
-            get { return SmuVBiasSetup.MaxCurrent; }
-        }
-
-        protected override double DefaultCompliance
-        {
-            get { return SmuVBiasSetup.DefaultCompliance; }
+            get { return false; }
         }
     }
 }

@@ -88,12 +88,5 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             get { return enabled; }
             set { enabled = value; }
         }
-
-        // --- PROTECTED PROPERTIES ---
-
-        /// <summary>
-        /// The largest magnitude of the pulse base.
-        /// </summary>
-        protected abstract double SourceLimit { get; }
     }
 }

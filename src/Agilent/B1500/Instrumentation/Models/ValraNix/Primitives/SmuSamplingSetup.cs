@@ -40,7 +40,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                return PrimaryIvSweepSetup.FindIn(Set, value);
+                return DescriptorFinder.Find(value, Set);
             }
         }
 
@@ -235,25 +235,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             {
                 return index * interval.Value;
             }
-            return interval.Value * Math.Pow(10.0, (double)index / SamplesPerDecade());
-        }
-
-        /// <summary>
-        /// The samples per decade of a log scale, the number in its name (e.g. 25 for "LOG25"),
-        /// 10 when it has none.
-        /// </summary>
-        private int SamplesPerDecade()
-        {
-            string digits = string.Empty;
-            foreach (char c in scale.ToString())
-            {
-                if (char.IsDigit(c))
-                {
-                    digits += c;
-                }
-            }
-            int n;
-            return int.TryParse(digits, out n) && n > 0 ? n : 10;
+            return interval.Value * Math.Pow(10.0, (double)index / SmuPrimarySweepSetup.StepsPerDecade(scale));
         }
     }
 }

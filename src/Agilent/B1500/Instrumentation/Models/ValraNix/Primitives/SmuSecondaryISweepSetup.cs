@@ -27,16 +27,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
         }
 
-        // --- PUBLISHED PROPERTIES ---
-
-        /// <summary>
-        /// The I name of the SMU.
-        /// </summary>
-        public override string DatumName
-        {
-            get { return IName; }
-        }
-
         // --- PUBLISHED METHODS ---
 
         public override object Clone()
@@ -62,19 +52,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PROTECTED PROPERTIES ---
 
-        protected override double SourceLimit
+        protected override bool OfCurrent
         {
-            get { return SmuIBiasSetup.MaxCurrent; }
-        }
-
-        protected override double ComplianceLimit
-        {
-            get { return SmuIBiasSetup.MaxVoltage; }
-        }
-
-        protected override double DefaultCompliance
-        {
-            get { return SmuIBiasSetup.DefaultCompliance; }
+            get { return true; }
         }
     }
 }

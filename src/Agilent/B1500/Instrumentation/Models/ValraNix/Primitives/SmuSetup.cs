@@ -1,4 +1,6 @@
+using System;
 using Agilent.B1500.DataModels;
+using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
@@ -6,11 +8,24 @@ using Agilent.B1500.Test.Methods.PrimitiveTest;
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
     /// <summary>
-    /// The base of the setups that belong to one SMU: holds the SMU and checks the values set
+    /// The base of the setups that belong to one SMU: holds the SMU, says whether the setup is of
+    /// a current or a voltage (which gives its limits and datum name) and checks the values set
     /// against a range.
     /// </summary>
     public abstract class SmuSetup : Setup
     {
+        // --- CONSTANTS ---
+
+        /// <summary>
+        /// The largest voltage an SMU forces or limits at.
+        /// </summary>
+        public const double MaxVoltage = 200.0;
+
+        /// <summary>
+        /// The largest current an SMU forces or limits at.
+        /// </summary>
+        public const double MaxCurrent = 1.0;
+
         // --- PRIVATE FIELDS ---
 
         private SmuDescriptor smuDscr;
@@ -45,6 +60,37 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             }
         }
 
+        // --- PROTECTED PROPERTIES ---
+
+        /// <summary>
+        /// True when the setup forces or measures a current, false for a voltage.
+        /// </summary>
+        protected abstract bool OfCurrent { get; }
+
+        /// <summary>
+        /// The largest magnitude of a forced value: of a current or of a voltage.
+        /// </summary>
+        protected double SourceLimit
+        {
+            get { return OfCurrent ? MaxCurrent : MaxVoltage; }
+        }
+
+        /// <summary>
+        /// The largest magnitude of the compliance, a limit on the other quantity.
+        /// </summary>
+        protected double ComplianceLimit
+        {
+            get { return OfCurrent ? MaxVoltage : MaxCurrent; }
+        }
+
+        /// <summary>
+        /// The SMU's name of the datum: its I name for a current, its V name for a voltage.
+        /// </summary>
+        protected string QuantityName
+        {
+            get { return OfCurrent ? smuDscr.IName : smuDscr.VName; }
+        }
+
         // --- PROTECTED METHODS ---
 
         /// <summary>
@@ -55,6 +101,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         {
             return CheckRange(value, min, max, name, smuDscr.ToString());
         }
+
+        // --- INTERNAL METHODS ---
 
         /// <summary>
         /// Range check shared by the SMU setups and the setups without an SMU.
@@ -69,22 +117,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                     name, owner, value.Value, min, max));
             }
             return value;
-        }
-
-        /// <summary>
-        /// The V name of the SMU, the name of a voltage it forces or measures.
-        /// </summary>
-        protected string VName
-        {
-            get { return ((SpaSmuDescriptor)smuDscr).VName; }
-        }
-
-        /// <summary>
-        /// The I name of the SMU, the name of a current it forces or measures.
-        /// </summary>
-        protected string IName
-        {
-            get { return ((SpaSmuDescriptor)smuDscr).IName; }
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
     /// <summary>
     /// The base of the SMU sweeps: compliance and power compliance, the datum name and the
-    /// bias and pulse that follow the sweep. A power compliance of 0 (the default) is off.
+    /// bias that follows the sweep. A power compliance of 0 (the default) is off.
     /// </summary>
     public abstract class SmuSweepSetup : SmuSetup
     {
@@ -29,19 +29,19 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         private IQualifiedDouble compliance;
         private IQualifiedDouble powerCompliance;
         private SmuBiasSetup bias;
-        private SmuPulseSetup pulse;
 
         // --- CONSTRUCTORS ---
 
         protected SmuSweepSetup(ISetupContext context, SmuDescriptor smuDscr)
             : base(context, smuDscr)
         {
-            compliance = new FullScaleQualifiedDouble(DefaultCompliance);
+            compliance = new FullScaleQualifiedDouble(
+                OfCurrent ? SmuIBiasSetup.DefaultCompliance : SmuVBiasSetup.DefaultCompliance);
             powerCompliance = new FullScaleQualifiedDouble(0.0);
         }
 
         /// <summary>
-        /// The copy follows no bias and no pulse.
+        /// The copy follows no bias.
         /// </summary>
         protected SmuSweepSetup(SmuSweepSetup x)
             : base(x)
@@ -86,7 +86,10 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// The name of the forced datum: the V name of a voltage sweep, the I name of a current
         /// sweep.
         /// </summary>
-        public abstract string DatumName { get; }
+        public string DatumName
+        {
+            get { return QuantityName; }
+        }
 
         // --- PUBLISHED METHODS ---
 
@@ -114,31 +117,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             powerCompliance = Check(new FullScaleQualifiedDouble(value), 0.0, MaxPowerCompliance, "Power compliance");
         }
 
-        // --- PROTECTED PROPERTIES ---
-
-        /// <summary>
-        /// The largest magnitude of the forced values.
-        /// </summary>
-        protected abstract double SourceLimit { get; }
-
-        /// <summary>
-        /// The largest magnitude of the compliance.
-        /// </summary>
-        protected abstract double ComplianceLimit { get; }
-
-        /// <summary>
-        /// The compliance of a new sweep.
-        /// </summary>
-        protected abstract double DefaultCompliance { get; }
-
-        /// <summary>
-        /// The pulse that the sweep last took as its timing, null if none.
-        /// </summary>
-        protected SmuPulseSetup AssociatedPulse
-        {
-            get { return pulse; }
-        }
-
         // --- PROTECTED METHODS ---
 
         /// <summary>
@@ -153,12 +131,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
 
         /// <summary>
-        /// Makes the sweep output as pulses with the timing of the given pulse.
+        /// Takes the pulse whose timing the pulsed sweep outputs with; the pulse setup carries
+        /// that timing itself, so the sweep only refuses null.
         /// </summary>
         protected void AssociatePulse(SmuPulseSetup value)
         {
             Throw.ForNull(value);
-            pulse = value;
         }
 
         /// <summary>

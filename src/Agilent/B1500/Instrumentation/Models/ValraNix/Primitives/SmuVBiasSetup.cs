@@ -11,8 +11,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     {
         // --- CONSTANTS ---
 
-        public const double MaxVoltage = 200.0;
-        public const double MaxCurrent = 1.0;
         public const double DefaultCompliance = 0.1;
 
         // --- CONSTRUCTORS ---
@@ -59,14 +57,9 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PROTECTED PROPERTIES ---
 
-        protected override double SourceLimit
+        protected override bool OfCurrent
         {
-            get { return MaxVoltage; }
-        }
-
-        protected override double ComplianceLimit
-        {
-            get { return MaxCurrent; }
+            get { return false; }
         }
     }
 }

@@ -43,19 +43,18 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             get { return Ranges; }
         }
 
-        /// <summary>
-        /// The V name of the SMU.
-        /// </summary>
-        public override string DatumName
-        {
-            get { return VName; }
-        }
-
         // --- PUBLISHED METHODS ---
 
         public override object Clone()
         {
             return new SmuVMonitorSetup(this);
+        }
+
+        // --- PROTECTED PROPERTIES ---
+
+        protected override bool OfCurrent
+        {
+            get { return false; }
         }
     }
 }

@@ -17,28 +17,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// </summary>
         public static class OutputImpedanceMode
         {
-            public static readonly IDescriptor Low;
-            public static readonly IDescriptor Open;
-            public static readonly IDescriptorSet Set;
+            public static readonly IDescriptor Low = new Descriptor("50OHM");
+            public static readonly IDescriptor Open = new Descriptor("OPEN");
 
-            static OutputImpedanceMode()
-            {
-                DescriptorSet set = new DescriptorSet();
-                set.Add(Low = new Descriptor("50OHM"));
-                set.Add(Open = new Descriptor("OPEN"));
-                Set = set;
-            }
+            public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Low, Open });
 
             /// <summary>
             /// The mode whose name is the given text, or null.
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                for (int i = 0; i < Set.Count; i++)
-                {
-                    if (Set[i].ToString() == value) return Set[i];
-                }
-                return null;
+                return DescriptorFinder.Find(value, Set);
             }
         }
 
@@ -78,16 +67,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         public virtual IDescriptor Impedance
         {
             get { return impedance; }
-            set
-            {
-                Throw.ForNull(value);
-                int index = OutputImpedanceMode.Set.IndexOf(value);
-                if (index < 0)
-                {
-                    throw new System.ArgumentException();
-                }
-                impedance = OutputImpedanceMode.Set[index];
-            }
+            set { impedance = OneOf(OutputImpedanceMode.Set, value); }
         }
 
         // --- PUBLISHED METHODS ---

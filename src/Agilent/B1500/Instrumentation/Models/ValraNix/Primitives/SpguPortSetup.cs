@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
@@ -43,15 +42,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         public override ResourceDescriptor ResDscr
         {
             get { return SpguDscr; }
-            set
-            {
-                SpguDescriptor spgu = value as SpguDescriptor;
-                if (value != null && spgu == null)
-                {
-                    throw new ArgumentException();
-                }
-                SpguDscr = spgu;
-            }
+            set { SpguDscr = AsUnit<SpguDescriptor>(value); }
         }
 
         // --- PUBLISHED METHODS ---

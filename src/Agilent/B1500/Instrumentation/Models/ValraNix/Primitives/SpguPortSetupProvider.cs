@@ -1,4 +1,3 @@
-using System;
 using Agilent.B1500.Instrumentation.Models.Generic.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
@@ -19,12 +18,8 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         public override ChannelUnitPortSetup CreateSetup(ISetupContext context, ResourceDescriptor resDscr)
         {
-            Throw.ForNullArgs(context, resDscr);
-            if (!CanCreate(resDscr))
-            {
-                throw new ArgumentException();
-            }
-            return Create(context, (SpguDescriptor)resDscr);
+            Throw.ForNull(context);
+            return Create(context, Setup.AsUnit<SpguDescriptor>(resDscr));
         }
 
         // --- PROTECTED METHODS ---

@@ -17,28 +17,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// </summary>
         public static class SpguPulseType
         {
-            public static readonly IDescriptor TwoLevel;
-            public static readonly IDescriptor ThreeLevel;
-            public static readonly IDescriptorSet Set;
+            public static readonly IDescriptor TwoLevel = new Descriptor("2LEVEL");
+            public static readonly IDescriptor ThreeLevel = new Descriptor("3LEVEL");
 
-            static SpguPulseType()
-            {
-                DescriptorSet set = new DescriptorSet();
-                set.Add(TwoLevel = new Descriptor("2LEVEL"));
-                set.Add(ThreeLevel = new Descriptor("3LEVEL"));
-                Set = set;
-            }
+            public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { TwoLevel, ThreeLevel });
 
             /// <summary>
             /// The pulse type whose name is the given text, or null.
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                for (int i = 0; i < Set.Count; i++)
-                {
-                    if (Set[i].ToString() == value) return Set[i];
-                }
-                return null;
+                return DescriptorFinder.Find(value, Set);
             }
         }
 
@@ -106,16 +95,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         public virtual IDescriptor PulseType
         {
             get { return pulseType; }
-            set
-            {
-                Throw.ForNull(value);
-                int index = SpguPulseType.Set.IndexOf(value);
-                if (index < 0)
-                {
-                    throw new System.ArgumentException();
-                }
-                pulseType = SpguPulseType.Set[index];
-            }
+            set { pulseType = OneOf(SpguPulseType.Set, value); }
         }
 
         public SpguPulseSourceSetup Primary

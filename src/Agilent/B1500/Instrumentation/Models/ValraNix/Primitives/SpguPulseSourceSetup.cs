@@ -1,5 +1,4 @@
 using Agilent.B1500.DataModels;
-using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest;
 
@@ -178,13 +177,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         private IQualifiedDouble Check(IQualifiedDouble value, double min, double max, string name)
         {
-            Throw.ForNull(value);
-            if (!(value.Value >= min && value.Value <= max))
-            {
-                throw new SetupException(string.Format("{0} of {1}: {2} is out of the range {3} to {4}.",
-                    name, spguDscr.VName, value.Value, min, max));
-            }
-            return value;
+            return SmuSetup.CheckRange(value, min, max, name, spguDscr.VName);
         }
     }
 }

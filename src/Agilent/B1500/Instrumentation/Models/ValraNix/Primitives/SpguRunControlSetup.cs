@@ -16,28 +16,17 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         /// </summary>
         public static class RunType
         {
-            public static readonly IDescriptor Continuous;
-            public static readonly IDescriptor Burst;
-            public static readonly IDescriptorSet Set;
+            public static readonly IDescriptor Continuous = new Descriptor("CONTINUOUS");
+            public static readonly IDescriptor Burst = new Descriptor("BURST");
 
-            static RunType()
-            {
-                DescriptorSet set = new DescriptorSet();
-                set.Add(Continuous = new Descriptor("CONTINUOUS"));
-                set.Add(Burst = new Descriptor("BURST"));
-                Set = set;
-            }
+            public static readonly IDescriptorSet Set = new DescriptorSet(new IDescriptor[] { Continuous, Burst });
 
             /// <summary>
             /// The run type whose name is the given text, or null.
             /// </summary>
             public static IDescriptor FindInSet(string value)
             {
-                for (int i = 0; i < Set.Count; i++)
-                {
-                    if (Set[i].ToString() == value) return Set[i];
-                }
-                return null;
+                return DescriptorFinder.Find(value, Set);
             }
         }
 

@@ -5,7 +5,5 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
     /// </summary>
     public interface IHsAdcAveragingScript
     {
-        // --- PUBLISHED PROPERTIES ---
-        string CoeffScript { get; set; }
     }
 }

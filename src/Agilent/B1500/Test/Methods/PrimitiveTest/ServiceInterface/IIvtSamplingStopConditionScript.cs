@@ -12,15 +12,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 
         IDescriptor Enable { get; set; }
 
-        string EnableScript { get; set; }
-
-        IDescriptorSet Enables { get; }
-
         IQualifiedDouble EnableDelay { get; set; }
-
-        string EnableDelayScript { get; set; }
-
-        IQualifiedDouble[] EnableDelays { get; }
 
         IDescriptor Name { get; set; }
 
@@ -32,18 +24,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 
         string ThresholdScript { get; set; }
 
-        PhysicalUnit Unit { get; }
-
         IDescriptor Event { get; set; }
 
         string EventScript { get; set; }
 
-        IDescriptorSet Events { get; }
-
         IQualifiedDouble EventCount { get; set; }
-
-        string EventCountScript { get; set; }
-
-        IQualifiedDouble[] EventCounts { get; }
     }
 }

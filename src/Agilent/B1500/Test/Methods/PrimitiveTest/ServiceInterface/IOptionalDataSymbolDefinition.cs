@@ -5,10 +5,5 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
     /// </summary>
     public interface IOptionalDataSymbolDefinition
     {
-        // --- PUBLISHED PROPERTIES ---
-
-        string IndexDataSymbol { get; set; }
-
-        string TimeStampSymbol { get; set; }
     }
 }

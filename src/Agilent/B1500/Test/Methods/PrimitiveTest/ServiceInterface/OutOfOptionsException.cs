@@ -1,4 +1,3 @@
-using System.Text;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Nls;
 
@@ -17,7 +16,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
         /// The post output "MID" is not one of START, STOP.
         /// </summary>
         protected OutOfOptionsException(string setting, string value, IDescriptorSet options)
-            : base(string.Format("The {0} \"{1}\" is not one of {2}.", setting, value, Join(options)))
+            : base(string.Format("The {0} \"{1}\" is not one of {2}.", setting, value, string.Join(", ", options)))
         {
             Value = value;
             Options = options;
@@ -35,22 +34,5 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
         /// The allowed options.
         /// </summary>
         public IDescriptorSet Options { get; private set; }
-
-
-        // --- PRIVATE METHODS ---
-
-        private static string Join(IDescriptorSet options)
-        {
-            StringBuilder text = new StringBuilder();
-            for (int i = 0; options != null && i < options.Count; i++)
-            {
-                if (i > 0)
-                {
-                    text.Append(", ");
-                }
-                text.Append(options[i].ToString());
-            }
-            return text.ToString();
-        }
     }
 }

@@ -1,6 +1,5 @@
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
-using Agilent.B1500.Test.Methods.PrimitiveTest;
 
 namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
 {
@@ -51,7 +50,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
         public virtual IDescriptor Channel1
         {
             get { return channel1; }
-            set { channel1 = Check(value); }
+            set { channel1 = OneOf(SemiconductorRelayState.Set, value); }
         }
 
         /// <summary>
@@ -60,7 +59,7 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
         public virtual IDescriptor Channel3
         {
             get { return channel3; }
-            set { channel3 = Check(value); }
+            set { channel3 = OneOf(SemiconductorRelayState.Set, value); }
         }
 
         // --- PUBLISHED METHODS ---
@@ -68,19 +67,6 @@ namespace Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface
         public override object Clone()
         {
             return new SelectorSemiconductorRelaySetup(this);
-        }
-
-        // --- PRIVATE METHODS ---
-
-        private static IDescriptor Check(IDescriptor value)
-        {
-            Throw.ForNull(value);
-            int index = SemiconductorRelayState.Set.IndexOf(value);
-            if (index < 0)
-            {
-                throw new System.ArgumentException();
-            }
-            return SemiconductorRelayState.Set[index];
         }
     }
 }
