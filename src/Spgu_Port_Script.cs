@@ -210,9 +210,9 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 }
                 catch (ArgumentException)
                 {
-                    // Text that fails to translate or parse is kept, untranslated, through the
-                    // SpguDscrScript setter, which trims it and parses it again.
-                    SpguDscrScript = s;
+                    // Text that fails to parse is kept, after the package-level translation only,
+                    // through the SpguDscrScript setter, which trims it and parses it again.
+                    SpguDscrScript = translations["Measurement.Port.Unit"].Translate(s);
                 }
             }
         }

@@ -119,6 +119,23 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
+        public void PackageIO_KeepsTheSettingsOfAnSpguChannel()
+        {
+            IvSweepTestSetup setup = new IvSweepTestSetup(FourSmus());
+            Channels(setup).AddSpgu();
+            Channels(setup).AssignChannels();
+            setup.Function.Preset(Setup.GlobalContext);
+            SpguPulseScript pulse = (SpguPulseScript)setup.Function.Spgu.Pulse.Sequence[0];
+            pulse.Primary.Peak = new FullScaleQualifiedDouble(2.5);
+            pulse.Primary.WidthScript = "W";
+            IvSweepTestSetup copy = new IvSweepTestSetup();
+            copy.PackageIO = setup.PackageIO;
+            SpguPulseScript copied = (SpguPulseScript)copy.Function.Spgu.Pulse.Sequence[0];
+            Assert.Equal(2.5, copied.Primary.Peak.Value);
+            Assert.Equal("W", copied.Primary.WidthScript);
+        }
+
+        [Fact]
         public void OnSave_AssignsChannels_AndDropsChannelErrors()
         {
             SavingSweepSetup setup = new SavingSweepSetup(FourSmus());
