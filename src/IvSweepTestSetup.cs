@@ -316,10 +316,9 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
         //Overriders PrimitiveTestSetup.CreateTestDataStream
         protected override TestDataStream CreateTestDataStream()
         {
-            // The stream is sized by the primary sweep's sample count for each secondary step.
+            // The stream is sized by the primary sweep's sample count.
             return new TestDataStream(this.function.GetData(),
-                                      this.function.Sweep.Primary.Sweep.SampleCount *
-                                      (this.function.Sweep.Secondary.Sweep.Enabled ? this.function.Sweep.Secondary.Sweep.Count : 1));
+                                      this.function.Sweep.Primary.Sweep.SampleCount);
         }
         
         

@@ -54,7 +54,7 @@ namespace Stubs
                     PrimitiveTestProvider provider = providers[args[at + 1] == "sweep" ? 0 : 1];
                     PrimitiveTestSetup setup = provider.CreateSetup();
                     using (FileStream stream = File.Create(args[at + 2]))
-                        setup.WritePackageImage(stream);
+                        setup.Save(stream);
                     Console.WriteLine("{0}: new {1} setup written", args[at + 2], provider.Profile.Name);
                     return 0;
                 }

@@ -1,8 +1,9 @@
 // STAND-IN for the instrument (the parameter analyzer, not available here). It fills the run's
 // data stream with samples computed from the evaluated setup: the forced values of the sweep,
 // bias or sampled-bias settings, and the measured ones of a fixed resistor R from each channel to
-// ground as the device under test (I = V/R of a forced V, V = I*R of a forced I), until the
-// stream takes no more (its sample count or its stop condition).
+// ground as the device under test (I = V/R of a forced V, V = I*R of a forced I), one curve of
+// the stream's sample count per secondary step (one curve for I/V-t), until the curves are done
+// or the stream's stop condition fires.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,14 +39,16 @@ namespace Stubs
         /// <summary>The number of samples written by the last Fill.</summary>
         public int Written { get; private set; }
 
-        /// <summary>Writes samples (one value per datum, in the stream's order) until the stream takes no more.</summary>
+        /// <summary>Writes the curves' samples (one value per datum, in the stream's order) until they are done or the stream stops.</summary>
         public void Fill(TestDataStream stream)
         {
             MultiChannelSmuMonitorSetup monitor = sweep != null ? (MultiChannelSmuMonitorSetup)sweep.Function.Monitor
                                                                 : sampling.Function.Monitor;
             string indexName = sweep != null ? sweep.Function.Sweep.IndexName : sampling.Function.Sampling.IndexName;
-            bool more = stream.SampleCount > 0;
-            for (Written = 0; more; Written++)
+            SmuSecondarySweepSetup secondary = sweep != null ? sweep.Function.Sweep.Secondary.Sweep : null;
+            int samples = stream.SampleCount * (secondary != null && secondary.Enabled ? secondary.Count : 1);
+            bool more = true;
+            for (Written = 0; more && Written < samples; Written++)
             {
                 int n = Written;
                 forces.Clear();

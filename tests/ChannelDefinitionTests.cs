@@ -250,7 +250,7 @@ namespace PrimitiveTest.ValraNix.Tests
         [Fact]
         public void IvtSampling_GnduVsuVmuModeRules_Throw()
         {
-            IvtSamplingChannelDefinition def = Sampling(Context(new ModuleMap("SMU1", "SMU2", "GNDU", "VSU1", "VMU1")), "GNDU", "VSU1", "VMU1");
+            IvtSamplingChannelDefinition def = Sampling(Context(new ModuleMap(2, 0)), "GNDU", "VSU1", "VMU1");
             Assert.Equal(IvtMode.I, def[3].Mode);                                // a VMU row starts in I
             def.AssignChannels();
 

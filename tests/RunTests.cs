@@ -1,14 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Scripting;
+using Agilent.B1500.Test.Methods.PrimitiveTest;
 using Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface;
 using Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix;
 using Agilent.B1500.Transport.ServiceInterface;
 using Xunit;
 using EnableMode = Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix.IvtSamplingStopConditionScript.EnableMode;
-using SweepFunc = Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix.IvSweepSmuChannelAssignment.OutputFunction;
+using Package = Agilent.B1500.Transport.PrimitiveTestSetup;
 
 namespace PrimitiveTest.ValraNix.Tests
 {
@@ -18,8 +20,9 @@ namespace PrimitiveTest.ValraNix.Tests
         private static void FourSmus() { Setup.GlobalContext = new SetupContext(new InstrumentConfiguration(new MainFrame("MODEL-X", true), new ModuleMap(4, 2))); }
         private static double[] Values(IQualifiedDouble[] vector) { return vector.Select(v => v.Value).ToArray(); }
         private static IIvtSamplingStopConditionScript Stop(IvtSamplingTestSetup setup) { return ((IIvtSamplingTestSetup)setup).StopConditionScript; }
+        private static VectorDataType Named(PrimitiveTestSetup setup, string name) { return setup.NamedVectors.Single(pair => pair.Key.Name == name).Value; }
 
-        // The instrument: writes at most `most` samples, value(sample, datum name) each, until the stream ends.
+        // The instrument: writes `most` samples, value(sample, datum name) each, unless the stream stops first.
         private static Action<TestDataStream> Writing(int most, Func<int, string, double> value)
         {
             return stream =>
@@ -45,21 +48,24 @@ namespace PrimitiveTest.ValraNix.Tests
             return setup;
         }
 
-        // Runs with I1 = values(sample); the number of samples the stream took.
-        private static int Run(IvtSamplingTestSetup setup, Func<int, double> values) { return setup.Run(new ScriptContext(), Writing(100, (s, n) => values(s))).Count; }
+        // Runs the 10 samples with I1 = values(sample); the number of samples the stream took.
+        private static int Run(IvtSamplingTestSetup setup, Func<int, double> values) { return setup.Run(new ScriptContext(), Writing(10, (s, n) => values(s))).CreateChunk().DataSamples.Length; }
 
         [Fact]
-        public void IvSweepRun_PrimaryIsOneCurve_SecondaryOneValuePerCurve_OthersOneVectorPerCurve()
+        public void IvSweepRun_OfImportedPackage_PrimaryIsOneCurve_SecondaryOneValuePerCurve_OthersOneVectorPerCurve()
         {
             FourSmus();
-            IvSweepTestSetup setup = new IvSweepTestSetup(Setup.GlobalContext);
-            setup.Function.Sweep.Primary.VSweep.StepWidth = new FullScaleQualifiedDouble(0.1);   // 0..1: 11 points
-            setup.Function.Sweep.Secondary.VSweep.StepCount = new FullScaleQualifiedDouble(3);
-            ((IvSweepSmuChannelAssignment)((IvSweepChannelDefinition)((IIvSweepTestSetup)setup).ChannelDefinition)[1]).Function = SweepFunc.SecondarySweep;
-            TestDataStream stream = setup.Run(new ScriptContext(),
-                Writing(100, (s, name) => name == "V1" ? s : name == "V2" ? 100 + s : 1000 + s));
-            Assert.Equal(33, stream.Count);
-            VectorDataType primary = setup.GetNamedVector("V1"), secondary = setup.GetNamedVector("V2"), current = setup.GetNamedVector("I1");
+            IvSweepTestProvider provider = new IvSweepTestProvider();
+            Package package;
+            provider.CreateSetup().Export(out package);
+            package.CreateTestParameterPack().AddParameter("Channel.Func", 1, "VAR2");            // SMU2 steps
+            package.CreateTestParameterPack().AddParameter("Measurement.Primary.Step", 0, 0.1);  // 0..1: 11 points
+            package.CreateTestParameterPack().AddParameter("Measurement.Secondary.Count", 0, "N");
+            PrimitiveTestSetup setup = provider.CreateSetup(package);
+            ScriptContext variables = new ScriptContext();
+            variables.Add(new Constant("N", 3.0));
+            Assert.Equal(11, setup.Run(variables, Writing(33, (s, name) => name == "V1" ? s : name == "V2" ? 100 + s : 1000 + s)).SampleCount);
+            VectorDataType primary = Named(setup, "V1"), secondary = Named(setup, "V2"), current = Named(setup, "I1");
             Assert.Equal(1, primary.Vectors.Count);
             Assert.Equal(Enumerable.Range(0, 11).Select(k => (double)k), Values(primary.Vectors[0]));
             Assert.Equal(3, secondary.Vectors.Count);
@@ -77,22 +83,23 @@ namespace PrimitiveTest.ValraNix.Tests
             FourSmus();
             IvtSamplingTestSetup setup = new IvtSamplingTestSetup(Setup.GlobalContext);
             setup.Function.Sampling.Count = new FullScaleQualifiedDouble(5);
-            Assert.False(setup.Run(new ScriptContext(), Writing(3, (s, n) => s + 0.5)).Ended);
-            IQualifiedDouble[] vector = setup.GetNamedVector("I1").Vectors[0];
+            setup.Run(new ScriptContext(), Writing(3, (s, n) => s + 0.5));
+            IQualifiedDouble[] vector = Named(setup, "I1").Vectors[0];
             Assert.Equal(new[] { 0.5, 1.5, 2.5, double.NaN, double.NaN }, Values(vector));
             Assert.Equal(new[] { true, true, true, false, false }, vector.Select(v => v.IsValid));
         }
 
         [Fact]
-        public void StopCondition_EndsRunAtFirstHit_OrRunsOutWhenDisabled()
+        public void StopCondition_EndsRunAtTheEventCountsHit_OrAtOnceOnNaN_OrRunsOutWhenDisabled()
         {
-            IvtSamplingTestSetup setup = Sampling("Val > Th", 2.5);
-            TestDataStream stream = setup.Run(new ScriptContext(), Writing(100, (s, n) => s));
-            Assert.True(stream.Stopped);
-            Assert.Equal(new[] { 0.0, 1, 2, 3, double.NaN }, Values(setup.GetNamedVector("I1").Vectors[0]).Take(5));   // 3 > 2.5
+            Func<int, double> everyOther = s => s % 2 == 1 ? 3.0 : 0.0;        // hits at 1, 3, 5 ...
+            IvtSamplingTestSetup setup = Sampling("Val > Th", 2.5, 2);
+            Assert.Equal(4, Run(setup, everyOther));
+            Assert.Equal(new[] { 0.0, 3, 0, 3, double.NaN }, Values(Named(setup, "I1").Vectors[0]).Take(5));
+            Assert.Equal(3, Run(setup, s => s == 2 ? double.NaN : 0.0));
 
             Stop(setup).Enable = EnableMode.Disable;
-            Assert.Equal(10, Run(setup, s => s));
+            Assert.Equal(10, Run(setup, everyOther));
         }
 
         [Fact]
@@ -104,20 +111,15 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
-        public void StopCondition_EventCountNeedsThatManyHits_ButNaNEndsAtOnce()
-        {
-            Func<int, double> everyOther = s => s % 2 == 1 ? 3.0 : 0.0;        // hits at 1, 3, 5 ...
-            Assert.Equal(2, Run(Sampling("Val > Th", 2.5), everyOther));
-            Assert.Equal(4, Run(Sampling("Val > Th", 2.5, 2), everyOther));
-            Assert.Equal(3, Run(Sampling("Val > Th", 2.5, 2), s => s == 2 ? double.NaN : 0.0));
-        }
-
-        [Fact]
         public void StopCondition_EnableDelaySkipsTheSamplesBeforeIt()
         {
             IvtSamplingTestSetup setup = Sampling("Val > Th", 2.5);
-            Stop(setup).EnableDelay = new FullScaleQualifiedDouble(0.005);     // the samples at 0, 2 and 4 ms are skipped
-            Assert.Equal(4, Run(setup, s => 10.0));                              // the hit at 6 ms
+            // Samples each 2 ms: the first hit counted is the first sample at or after the delay.
+            foreach (KeyValuePair<double, int> delay in new Dictionary<double, int> { { 0.005, 4 }, { 0.004, 3 }, { 0.0, 1 }, { double.NaN, 1 }, { 1.0, 10 } })
+            {
+                Stop(setup).EnableDelay = new FullScaleQualifiedDouble(delay.Key);
+                Assert.Equal(delay.Value, Run(setup, s => 10.0));
+            }
         }
 
         [Fact]

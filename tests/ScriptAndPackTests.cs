@@ -60,9 +60,6 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Equal("say \"hi\"", context.EvaluateAsString("\"say \"\"hi\"\"\""));
             // As HrAdcScript does: the string, then resolved in the set (case and blanks ignored).
             Assert.Same(Modes[2], DescriptorResolver.Resolve(context.EvaluateAsString("\" plc \""), Modes));
-            Assert.Same(Modes[2], context.EvaluateAsDescriptor("\"PLC\"", Modes));
-            // A test variable holding the text.
-            Assert.Same(Modes[1], context.EvaluateAsDescriptor("Name", Modes));
         }
 
         [Fact]
@@ -86,24 +83,20 @@ namespace PrimitiveTest.ValraNix.Tests
         {
             IScriptContext context = NewContext();
 
-            NonNumericScriptException e = Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("\"AUTO\""));
-            Assert.Equal("\"AUTO\"", e.Script);
+            Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("\"AUTO\""));
             Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("Name"));
             Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("Name + 1"));
             Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("Vx * 2"));
             Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("(Vd + 1"));
             Assert.Throws<NonNumericScriptException>(() => context.EvaluateAsNumeric("Vd 2"));
             Assert.Throws<NonStringScriptException>(() => context.EvaluateAsString("Vd"));
-            Assert.Throws<NonDescriptorScriptException>(() => context.EvaluateAsDescriptor("Vd", Modes));
         }
 
         [Fact]
         public void UnknownDescriptorThrowsUnresolvedDescriptorException()
         {
-            IScriptContext context = NewContext();
-
             UnresolvedDescriptorException e = Assert.Throws<UnresolvedDescriptorException>(
-                () => context.EvaluateAsDescriptor("\"FAST\"", Modes));
+                () => DescriptorResolver.Resolve("FAST", Modes));
             Assert.Equal("FAST", e.Value);
             Assert.Throws<UnresolvedDescriptorException>(() => DescriptorResolver.Resolve(null, Modes));
 
@@ -211,7 +204,7 @@ namespace PrimitiveTest.ValraNix.Tests
             pack.AddParameter("Number", 0, 1e-3);
             pack.AddParameter("Number", 1, double.NaN);
             pack.AddParameter("Number", 2, -0.1);
-            pack.AddParameter("Flag", true);
+            pack.AddParameter("Flag", 0, true);
 
             MemoryStream stream = new MemoryStream();
             package.WriteXml(stream);

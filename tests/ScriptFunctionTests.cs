@@ -1,6 +1,7 @@
 using Agilent.B1500.DataModels;
 using Agilent.B1500.Instrumentation.Models.Spa.Functions.ServiceInterface;
 using Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface;
+using Agilent.B1500.Instrumentation.Models.ValraNix.Intrinsics;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives;
 using Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterface;
 using Agilent.B1500.Scripting;
@@ -94,6 +95,7 @@ namespace PrimitiveTest.ValraNix.Tests
             f.Sweep.Primary.VSweep.StartScript = "-Vd";
             f.Sweep.Primary.VSweep.StopScript = "Vd*2";
             f.Sweep.Primary.VSweep.Compliance = new FullScaleQualifiedDouble(0.05);
+            f.Sweep.Primary.VSweep.Locus = SweepMode.Double;
             SmuVBiasScript gate = ((SmuIvBiasScript)f.Bias.Sequence[2]).VBias;
             gate.SourceScript = "Vg+0.5";
             ((SmuIvBiasScript)f.Bias.Sequence[1]).VBias.Source = new FullScaleQualifiedDouble(0.7);
@@ -121,6 +123,7 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Equal("-Vd", g.Sweep.Primary.VSweep.StartScript);
             Assert.Equal("Vd*2", g.Sweep.Primary.VSweep.StopScript);
             Assert.Equal(0.05, g.Sweep.Primary.VSweep.Compliance.Value);
+            Assert.Same(SweepMode.Double, g.Sweep.Primary.VSweep.Locus);
             Assert.Equal("Vg+0.5", ((SmuIvBiasScript)g.Bias.Sequence[2]).VBias.SourceScript);
             Assert.Equal(0.7, ((SmuIvBiasScript)g.Bias.Sequence[1]).VBias.Source.Value);
             Assert.Equal("State", g.SelectorRelay.Channel1Script);
@@ -198,7 +201,7 @@ namespace PrimitiveTest.ValraNix.Tests
             pulse.PulseTypeScript = "\"4LEVEL\"";
             SpguPulseTypeOutOfOptionsException type =
                 Assert.Throws<SpguPulseTypeOutOfOptionsException>(() => pulse.Evaluate(context));
-            Assert.Equal("4LEVEL", type.Value);
+            Assert.Contains("\"4LEVEL\"", type.Message);
             Assert.Contains(spgu1.VName, type.Message);
             Assert.Equal(SpguPulseSetup.SpguPulseType.TwoLevel, pulse.PulseType);
 
@@ -206,7 +209,7 @@ namespace PrimitiveTest.ValraNix.Tests
             impedance.ImpedanceScript = "\"1MOHM\"";
             SpguOutputImpedanceModeOutOfOptionsException mode =
                 Assert.Throws<SpguOutputImpedanceModeOutOfOptionsException>(() => impedance.Evaluate(context));
-            Assert.Equal("1MOHM", mode.Value);
+            Assert.Contains("\"1MOHM\"", mode.Message);
             Assert.Equal(SpguOutputImpedanceSetup.OutputImpedanceMode.Low, impedance.Impedance);
 
             // The run type is not a script: a known name switches the mode, an unknown one keeps it.
@@ -235,30 +238,10 @@ namespace PrimitiveTest.ValraNix.Tests
             SelectorSemiconductorRelayOutOfOptionsException e =
                 Assert.Throws<SelectorSemiconductorRelayOutOfOptionsException>(() => relay.Evaluate(context));
             Assert.Contains("CH 3", e.Message);
-            Assert.Equal("HALF", e.Value);
+            Assert.Contains("\"HALF\"", e.Message);
             // Channel 1 is resolved before channel 3 fails.
             Assert.Equal(SemiconductorRelayState.Close, relay.Channel1);
             Assert.Equal(SemiconductorRelayState.Open, relay.Channel3);
-        }
-
-        [Fact]
-        public void IvSweepClone_IsDeepCopy()
-        {
-            IvSweepScriptFunction f = IvSweepScriptFunction.CreateMinimum(FourSmus());
-            f.Sweep.Primary.VSweep.StopScript = "Vd";
-            IvSweepScriptFunction c = (IvSweepScriptFunction)f.Clone();
-
-            Assert.Equal("Vd", c.Sweep.Primary.VSweep.StopScript);
-            Assert.Same(c.Sweep.Primary.VSweep, c.Sweep.Primary.Sweep);
-            c.Sweep.Primary.VSweep.Stop = new FullScaleQualifiedDouble(5.0);
-            c.Sweep.Primary.Sweep = c.Sweep.Primary.ISweep;
-            c.Bias.Sequence.RemoveAt(0);
-            ((SmuIvBiasScript)c.Bias.Sequence[0]).VBias.SourceScript = "Vg";
-
-            Assert.Same(f.Sweep.Primary.VSweep, f.Sweep.Primary.Sweep);
-            Assert.Equal("Vd", f.Sweep.Primary.VSweep.StopScript);
-            Assert.Equal(3, f.Bias.Sequence.Count);
-            Assert.Null(((SmuIvBiasScript)f.Bias.Sequence[1]).VBias.SourceScript);
         }
 
         private static SpguPulseScript AddSpgu1(MultiChannelBiasScript bias, MultiChannelSpguScript spgu)

@@ -49,51 +49,20 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
-        public void PrimarySweep_PackUnpack_KeepsScriptForOneValueAndNumberForAnother()
-        {
-            SmuPrimaryVSweepScript sweep = new SmuPrimaryVSweepScript();
-            sweep.StartScript = "Vs";
-            sweep.Stop = Q(2.0);
-            sweep.Locus = SweepMode.Double;
-            ParameterPack package = new ParameterPack();
-            sweep.Pack(package);
-
-            SmuPrimaryVSweepScript copy = new SmuPrimaryVSweepScript();
-            copy.Unpack(package);
-            Assert.Equal("Vs", copy.StartScript);
-            Assert.Null(copy.StopScript);
-            Assert.Equal(2.0, copy.Stop.Value);
-            Assert.Same(SweepMode.Double, copy.Locus);
-            Assert.False(copy.StepCount.IsValid);
-
-            copy.Evaluate(Context(new Constant("Vs", 1.0)));
-            Assert.Equal(1.0, copy.Start.Value);
-            Assert.Equal("Vs", copy.StartScript);
-            Assert.Equal(202, copy.SampleCount); // 2 * (|2 - 1| / 0.01 + 1)
-        }
-
-        [Fact]
         public void UnknownModeScripts_RaiseTheirOutOfOptionsExceptions()
         {
             SmuIMonitorScript monitor = new SmuIMonitorScript();
             monitor.RangingModeScript = "R";
-            SmuImRangingModeOutOfOptionsException ranging = Assert.Throws<SmuImRangingModeOutOfOptionsException>(
-                () => monitor.Evaluate(Context(new Constant("R", "SOMETIMES"))));
-            Assert.Equal("SOMETIMES", ranging.Value);
+            Assert.Throws<SmuImRangingModeOutOfOptionsException>(() => monitor.Evaluate(Context(new Constant("R", "SOMETIMES"))));
             Assert.Same(SmuRanging.Mode.Auto, monitor.RangingMode);
 
             SmuSamplingScript sampling = new SmuSamplingScript();
             sampling.ScaleScript = "\"LOG7\"";
-            SmuSamplingModeOutOfOptionsException scale = Assert.Throws<SmuSamplingModeOutOfOptionsException>(
-                () => sampling.Evaluate(Context()));
-            Assert.Equal("LOG7", scale.Value);
-            Assert.Same(SmuSamplingMode.Set, scale.Options);
+            Assert.Throws<SmuSamplingModeOutOfOptionsException>(() => sampling.Evaluate(Context()));
 
             AdcScript adc = new AdcScript();
             adc.HrAdc.ModeScript = "\"FAST\"";
-            HrAdcIntegModeOutOfOptionsException mode = Assert.Throws<HrAdcIntegModeOutOfOptionsException>(
-                () => adc.Evaluate(Context()));
-            Assert.Equal("FAST", mode.Value);
+            Assert.Throws<HrAdcIntegModeOutOfOptionsException>(() => adc.Evaluate(Context()));
         }
 
         [Fact]
@@ -176,20 +145,6 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
-        public void Sampling_GetSampleCount_IsThePositionOfTheFirstSampleAtOrAfterTheTime()
-        {
-            SmuSamplingScript sampling = new SmuSamplingScript();
-            sampling.IntervalScript = "T";
-            sampling.CountScript = "N";
-            sampling.Evaluate(Context(new Constant("T", 2e-3), new Constant("N", 10.0)));
-
-            Assert.Equal(4, sampling.GetSampleCount(Q(5e-3)));   // after 0, 2 and 4 ms: the one at 6 ms
-            Assert.Equal(1, sampling.GetSampleCount(Q(0.0)));
-            Assert.Equal(1, sampling.GetSampleCount(Q(double.NaN)));
-            Assert.Equal(11, sampling.GetSampleCount(Q(1.0)));   // none that late
-        }
-
-        [Fact]
         public void AdcModeScript_SelectsTheModeAndCarriesTheCoefficientScriptOver()
         {
             AdcScript adc = new AdcScript();
@@ -200,7 +155,6 @@ namespace PrimitiveTest.ValraNix.Tests
             Assert.Same(HrAdcIntegTimeSetup.IntegrationMode.Plc, adc.HrAdc.Mode);
             Assert.Equal("K", adc.HrAdc.Plc.CoeffScript);
             Assert.Equal(5.0, adc.HrAdc.Plc.Coeff.Value);
-            Assert.Equal(5.0, adc.HrAdc.Plc.CommittedCoeff.Value);
             Assert.Equal("M", adc.HrAdc.ModeScript);
         }
 

@@ -78,30 +78,17 @@ namespace PrimitiveTest.ValraNix.Tests
             Package sweep = Export(new IvSweepTestSetup(Setup.GlobalContext));
             sweep.CreateTestParameterPack().AddParameter("Measurement.Primary.Start", 0, 1e6);   // beyond the source limit
             PackageImportFailureException e = Assert.Throws<PackageImportFailureException>(() => new IvSweepTestSetup().Import(sweep));
-            Assert.Equal("I/V Sweep", e.PackageName);
             Assert.IsType<Agilent.B1500.Instrumentation.Models.Spa.Primitives.ServiceInterface.SetupException>(e.InnerException);
 
             Package sampling = Export(new IvtSamplingTestSetup(Setup.GlobalContext));
             sampling.CreateTestParameterPack().AddParameter("Measurement.Bias.Source", 0, 1e6);
-            Assert.Equal("I/V-t Sampling", Assert.Throws<PackageImportFailureException>(() => new IvtSamplingTestSetup().Import(sampling)).PackageName);
+            Assert.Throws<PackageImportFailureException>(() => new IvtSamplingTestSetup().Import(sampling));
         }
 
         [Fact]
-        public void PackageIO_RoundTripsTheSettings_IncludingTheStopCondition()
+        public void PackageIO_RoundTripsTheStopCondition()
         {
-            IvSweepTestSetup setup = new IvSweepTestSetup(FourSmus());
-            setup.Function.Sweep.Primary.VSweep.StopScript = "Vd";
-            Bias(setup.Function, "SMU2").VBias.Source = new FullScaleQualifiedDouble(0.7);
-            Channels(setup)[1].VName = "Vg";
-            Channels(setup)[2].IName = "Ig";
-            IvSweepTestSetup copy = new IvSweepTestSetup();
-            copy.PackageIO = setup.PackageIO;
-            Assert.Equal("Vd", copy.Function.Sweep.Primary.VSweep.StopScript);
-            Assert.Equal(0.7, Bias(copy.Function, "SMU2").VBias.Source.Value);
-            Assert.Equal("Vg", Channels(copy)[1].VName);
-            Assert.Equal("Ig", Channels(copy)[2].IName);
-
-            IvtSamplingTestSetup sampling = new IvtSamplingTestSetup(Setup.GlobalContext);
+            IvtSamplingTestSetup sampling = new IvtSamplingTestSetup(FourSmus());
             sampling.Evaluate(new ScriptContext());                            // the stop condition's names fill
             IIvtSamplingStopConditionScript stop = ((IIvtSamplingTestSetup)sampling).StopConditionScript;
             stop.Enable = IvtSamplingStopConditionScript.EnableMode.Enable;
@@ -143,10 +130,10 @@ namespace PrimitiveTest.ValraNix.Tests
             setup.CallOnSave();
             Assert.Contains("Ig", Names(setup.Function.GetData()));
 
-            ((IvSweepSmuChannelAssignment)Channels(setup)[2]).Function = SweepFunc.PrimarySweep;  // two VAR1
+            Channels(setup)[2].IName = "I1";                                 // I1 twice
             setup.CallOnSave();
             // The export after OnSave checks the channels again, so Save itself reports the error.
-            Assert.Throws<SoleOutputFunctionException>(() => setup.Save(new MemoryStream()));
+            Assert.Throws<DuplicateChannelDataNameException>(() => setup.Save(new MemoryStream()));
         }
 
         [Fact]
@@ -182,13 +169,27 @@ namespace PrimitiveTest.ValraNix.Tests
         public void Clone_IsBoundToItsOwnFunction()
         {
             IvSweepTestSetup setup = new IvSweepTestSetup(FourSmus());
+            IvSweepScriptFunction f = setup.Function;
+            f.Sweep.Primary.VSweep.StopScript = "Vd";
             IvSweepTestSetup clone = (IvSweepTestSetup)setup.Clone();
-            clone.Function.Sweep.Primary.VSweep.Stop = new FullScaleQualifiedDouble(2.0);
-            Assert.Equal(1.0, setup.Function.Sweep.Primary.VSweep.Stop.Value);
+            IvSweepScriptFunction c = clone.Function;
+            Assert.Equal("Vd", c.Sweep.Primary.VSweep.StopScript);
+            Assert.Same(c.Sweep.Primary.VSweep, c.Sweep.Primary.Sweep);
+            c.Sweep.Primary.VSweep.Stop = new FullScaleQualifiedDouble(5.0);
+            c.Sweep.Primary.Sweep = c.Sweep.Primary.ISweep;
+            Bias(c, "SMU2").VBias.SourceScript = "Vg";
+            c.Bias.Sequence.RemoveAt(0);
+            Assert.Same(f.Sweep.Primary.VSweep, f.Sweep.Primary.Sweep);
+            Assert.Equal("Vd", f.Sweep.Primary.VSweep.StopScript);
+            Assert.Null(Bias(f, "SMU2").VBias.SourceScript);
+            Assert.Equal(3, f.Bias.Sequence.Count);
 
+            clone = (IvSweepTestSetup)setup.Clone();
             Channels(clone)[1].IName = "Ix";
-            clone.Evaluate(new ScriptContext());
-            setup.Evaluate(new ScriptContext());
+            ScriptContext variables = new ScriptContext();
+            variables.Add(new Constant("Vd", 1.0));
+            clone.Evaluate(variables);
+            setup.Evaluate(variables);
             Assert.Contains("Ix", Names(clone.Function.GetData()));
             Assert.DoesNotContain("Ix", Names(setup.Function.GetData()));
 

@@ -13,15 +13,5 @@ namespace Agilent.B1500.DataModels
         private PhysicalUnit()
         {
         }
-
-        // --- PUBLISHED METHODS ---
-
-        /// <summary>
-        /// The symbol: empty.
-        /// </summary>
-        public override string ToString()
-        {
-            return string.Empty;
-        }
     }
 }

@@ -60,32 +60,6 @@ namespace Agilent.B1500.Scripting
         /// </summary>
         public IDescriptor EvaluateAsDescriptor(string text)
         {
-            DescriptorSet known = new DescriptorSet();
-            foreach (IdentifiableScriptObject item in items.Values)
-            {
-                Constant constant = item as Constant;
-                if (constant != null && constant.Value is IDescriptor)
-                {
-                    known.Add((IDescriptor)constant.Value);
-                }
-            }
-            try
-            {
-                return EvaluateAsDescriptor(text, known);
-            }
-            catch (UnresolvedDescriptorException)
-            {
-                throw new NonDescriptorScriptException(text);
-            }
-        }
-
-        /// <summary>
-        /// A descriptor held by a name, or a string resolved in the set (UnresolvedDescriptorException
-        /// when it names none); otherwise NonDescriptorScriptException.
-        /// </summary>
-        public IDescriptor EvaluateAsDescriptor(string text, IDescriptorSet set)
-        {
-            Throw.ForNull(set);
             object value = TryEvaluate(text);
             IDescriptor descriptor = value as IDescriptor;
             if (descriptor != null)
@@ -97,7 +71,23 @@ namespace Agilent.B1500.Scripting
             {
                 throw new NonDescriptorScriptException(text);
             }
-            return DescriptorResolver.Resolve(name, set);
+            DescriptorSet known = new DescriptorSet();
+            foreach (IdentifiableScriptObject item in items.Values)
+            {
+                Constant constant = item as Constant;
+                if (constant != null && constant.Value is IDescriptor)
+                {
+                    known.Add((IDescriptor)constant.Value);
+                }
+            }
+            try
+            {
+                return DescriptorResolver.Resolve(name, known);
+            }
+            catch (UnresolvedDescriptorException)
+            {
+                throw new NonDescriptorScriptException(text);
+            }
         }
 
         // --- INTERNAL METHODS ---

@@ -20,7 +20,5 @@ namespace Agilent.B1500.Transport
         void AddParameter(string key, string value);
 
         void AddParameter(string key, double value);
-
-        void AddParameter(string key, bool value);
     }
 }

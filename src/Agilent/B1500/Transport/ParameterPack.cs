@@ -54,14 +54,6 @@ namespace Agilent.B1500.Transport
             AddParameter(key, 0, value);
         }
 
-        /// <summary>
-        /// Adds at index 0.
-        /// </summary>
-        public void AddParameter(string key, bool value)
-        {
-            AddParameter(key, 0, value);
-        }
-
         // --- PRIVATE METHODS ---
 
         /// <summary>

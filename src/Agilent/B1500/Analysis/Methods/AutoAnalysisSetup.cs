@@ -38,11 +38,6 @@ namespace Agilent.B1500.Analysis.Methods
         public Binding Bound
         {
             get { return bound; }
-            set
-            {
-                Throw.ForNull(value);
-                bound = value;
-            }
         }
 
 

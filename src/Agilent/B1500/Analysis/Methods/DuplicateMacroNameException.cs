@@ -12,12 +12,6 @@ namespace Agilent.B1500.Analysis.Methods
         public DuplicateMacroNameException(string name)
             : base("The operation macro name '" + name + "' is used more than once.")
         {
-            Name = name;
         }
-
-
-        // --- PUBLISHED PROPERTIES ---
-
-        public string Name { get; private set; }
     }
 }

@@ -33,14 +33,6 @@ namespace Agilent.B1500.Analysis.Methods
         }
 
 
-        // --- PUBLISHED PROPERTIES ---
-
-        public IList<string> Names
-        {
-            get { return names; }
-        }
-
-
         // --- PUBLISHED METHODS ---
 
         public object Clone()

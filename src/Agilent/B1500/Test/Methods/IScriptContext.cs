@@ -36,12 +36,5 @@ namespace Agilent.B1500.Test.Methods
         /// NonDescriptorScriptException.
         /// </summary>
         IDescriptor EvaluateAsDescriptor(string text);
-
-        /// <summary>
-        /// A descriptor held by a name of this context, or a string resolved in the set (an
-        /// unknown string throws UnresolvedDescriptorException); otherwise
-        /// NonDescriptorScriptException.
-        /// </summary>
-        IDescriptor EvaluateAsDescriptor(string text, IDescriptorSet set);
     }
 }

@@ -9,8 +9,8 @@ namespace Agilent.B1500.Transport.ServiceInterface
 {
     /// <summary>
     /// The stream that the instrument fills during a run, one sample (a value per datum) at a
-    /// time. It ends when it holds SampleCount samples or when its stop condition fires on a
-    /// sample; that sample is kept.
+    /// time, one curve of SampleCount samples after another. It takes samples until its stop
+    /// condition fires on one; that sample is kept.
     /// </summary>
     public class TestDataStream
     {
@@ -51,7 +51,7 @@ namespace Agilent.B1500.Transport.ServiceInterface
 
 
         /// <summary>
-        /// The most samples the stream takes.
+        /// The number of samples of one curve.
         /// </summary>
         public int SampleCount
         {
@@ -59,44 +59,17 @@ namespace Agilent.B1500.Transport.ServiceInterface
         }
 
 
-        /// <summary>
-        /// The number of samples written so far.
-        /// </summary>
-        public int Count
-        {
-            get { return samples.Count; }
-        }
-
-
-        /// <summary>
-        /// True when the stop condition fired.
-        /// </summary>
-        public bool Stopped
-        {
-            get { return stopped; }
-        }
-
-
-        /// <summary>
-        /// True when the stream takes no more samples.
-        /// </summary>
-        public bool Ended
-        {
-            get { return stopped || samples.Count >= sampleCount; }
-        }
-
-
         // --- PUBLISHED METHODS ---
 
         /// <summary>
-        /// Adds one sample (one value per datum, in the order of Data) and returns true while the
-        /// stream takes more. Throws InvalidOperationException once the stream has ended and
+        /// Adds one sample (one value per datum, in the order of Data) and returns false once the
+        /// stop condition has fired. Throws InvalidOperationException after that and
         /// ArgumentException when the sample does not have one value per datum.
         /// </summary>
         public bool Write(IQualifiedDouble[] sample)
         {
             Throw.ForNullItem(sample);
-            if (Ended)
+            if (stopped)
             {
                 throw new InvalidOperationException("The data stream has ended.");
             }
@@ -106,11 +79,8 @@ namespace Agilent.B1500.Transport.ServiceInterface
             }
 
             samples.Add((IQualifiedDouble[])sample.Clone());
-            if (stopCondition.Check(sample))
-            {
-                stopped = true;
-            }
-            return !Ended;
+            stopped = stopCondition.Check(sample);
+            return !stopped;
         }
 
 

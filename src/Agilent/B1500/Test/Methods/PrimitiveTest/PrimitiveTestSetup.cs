@@ -120,20 +120,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
 
 
         /// <summary>
-        /// The vector of the named datum from the last run, or null.
-        /// </summary>
-        public VectorDataType GetNamedVector(string name)
-        {
-            int index = IndexOfNamedVector(name);
-            return index < 0 ? null : namedVectors[index].Value;
-        }
-
-
-        /// <summary>
         /// Runs the setup: assigns the channels, evaluates the scripts against the context,
         /// collects the data of the bound function, creates the data stream and hands it to the
-        /// instrument, which writes samples until the stream ends (its sample count or its stop
-        /// condition); then turns the measured samples into named vectors. Returns the filled
+        /// instrument, which writes its curves into it until they are done or the stream's stop
+        /// condition fires; then turns the measured samples into named vectors. Returns the filled
         /// stream.
         /// </summary>
         public TestDataStream Run(IScriptContext context, Action<TestDataStream> instrument)
@@ -243,7 +233,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
         {
             Throw.ForNullArgs(descriptor, data);
             KeyValuePair<DatumDescriptor, VectorDataType> pair = new KeyValuePair<DatumDescriptor, VectorDataType>(descriptor, data);
-            int index = IndexOfNamedVector(descriptor.Name);
+            int index = namedVectors.FindIndex(item => item.Key.Name == descriptor.Name);
             if (index < 0)
             {
                 namedVectors.Add(pair);
@@ -252,14 +242,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest
             {
                 namedVectors[index] = pair;
             }
-        }
-
-
-        // --- PRIVATE METHODS ---
-
-        private int IndexOfNamedVector(string name)
-        {
-            return namedVectors.FindIndex(pair => pair.Key.Name == name);
         }
     }
 }

@@ -54,15 +54,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Functions
         // --- PUBLISHED METHODS ---
 
         /// <summary>
-        /// The mode of the monitor part, which decides whether the monitors and converters are
-        /// used.
-        /// </summary>
-        public IvtSamplingMonitorSetup.Modes SwitchMonitorMode()
-        {
-            return monitor.Mode;
-        }
-
-        /// <summary>
         /// The names of the measured data, in the order of the data stream: the sampling source's
         /// data, then the monitors' data.
         /// </summary>

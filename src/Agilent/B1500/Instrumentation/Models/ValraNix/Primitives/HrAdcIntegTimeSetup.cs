@@ -5,8 +5,7 @@ using Agilent.B1500.Test.Methods.PrimitiveTest;
 namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 {
     /// <summary>
-    /// Integration time of the high-resolution converter in one mode: a coefficient (1 by default)
-    /// and the coefficient last committed by CommitSetting.
+    /// Integration time of the high-resolution converter in one mode: a coefficient (1 by default).
     /// </summary>
     public abstract class HrAdcIntegTimeSetup : IHrAdcIntegTimeSetup, ICloneable
     {
@@ -14,14 +13,12 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         protected HrAdcIntegTimeSetup()
         {
             coeff = new FullScaleQualifiedDouble(1.0);
-            committedCoeff = coeff;
         }
 
         protected HrAdcIntegTimeSetup(HrAdcIntegTimeSetup x)
         {
             Throw.ForNull(x);
             coeff = x.coeff;
-            committedCoeff = x.committedCoeff;
         }
 
         // --- PUBLISHED PROPERTIES ---
@@ -38,24 +35,16 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
             }
         }
 
-        /// <summary>
-        /// The coefficient as of the last CommitSetting (the initial coefficient before any).
-        /// </summary>
-        public IQualifiedDouble CommittedCoeff
-        {
-            get { return committedCoeff; }
-        }
-
         // --- PUBLISHED METHODS ---
         public abstract object Clone();
 
         // --- PROTECTED METHODS ---
         /// <summary>
-        /// Makes the current coefficient the committed one.
+        /// Called once the coefficient is evaluated; Coeff is the setting in use, so nothing more
+        /// is kept.
         /// </summary>
         protected void CommitSetting()
         {
-            committedCoeff = coeff;
         }
 
         // --- NESTED TYPES ---
@@ -89,6 +78,5 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PRIVATE FIELDS ---
         private IQualifiedDouble coeff;
-        private IQualifiedDouble committedCoeff;
     }
 }

@@ -41,18 +41,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
                 units.Add(SpguDescriptor.Parse("SPGU" + index));
         }
 
-        /// <summary>
-        /// The units of the given names, e.g. "SMU1", "VSU1", "VMU1", "GNDU", "SPGU1". A name that
-        /// is no unit name throws ArgumentException.
-        /// </summary>
-        public ModuleMap(params string[] unitNames)
-            : this()
-        {
-            Throw.ForNullItem(unitNames);
-            foreach (string name in unitNames)
-                units.Add(ParseUnit(name));
-        }
-
         // --- PUBLISHED PROPERTIES ---
 
         public SpguDescriptorSet SpguDescriptors

@@ -7,7 +7,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary>
     /// Creates the bias setups of SPGUs: a voltage pulse bias for each.
     /// </summary>
-    public class SpguBiasSetupProvider : ChannelUnitBiasSetupProvider
+    public abstract class SpguBiasSetupProvider : ChannelUnitBiasSetupProvider
     {
         // --- PUBLISHED METHODS ---
 
@@ -24,9 +24,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PROTECTED METHODS ---
 
-        protected virtual ChannelUnitBiasSetup Create(ISetupContext context, SpguDescriptor spguDscr)
-        {
-            return new SpguVBiasSetup(context, spguDscr, new SpguVPulseBiasSetup());
-        }
+        protected abstract ChannelUnitBiasSetup Create(ISetupContext context, SpguDescriptor spguDscr);
     }
 }

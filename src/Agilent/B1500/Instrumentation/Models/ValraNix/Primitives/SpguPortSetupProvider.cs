@@ -7,7 +7,7 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
     /// <summary>
     /// Creates the port setups of SPGUs.
     /// </summary>
-    public class SpguPortSetupProvider : ChannelUnitPortSetupProvider
+    public abstract class SpguPortSetupProvider : ChannelUnitPortSetupProvider
     {
         // --- PUBLISHED METHODS ---
 
@@ -24,9 +24,6 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
 
         // --- PROTECTED METHODS ---
 
-        protected virtual ChannelUnitPortSetup Create(ISetupContext context, SpguDescriptor spguDscr)
-        {
-            return new SpguPortSetup(context, spguDscr);
-        }
+        protected abstract ChannelUnitPortSetup Create(ISetupContext context, SpguDescriptor spguDscr);
     }
 }

@@ -72,27 +72,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives
         }
 
         /// <summary>
-        /// Appends a new setup of the given SPGU and returns it.
-        /// </summary>
-        public T Add(ISetupContext context, SpguDescriptor spguDscr)
-        {
-            Throw.ForNullArgs(context, spguDscr);
-            T item = Create(context, spguDscr);
-            items.Add(item);
-            return item;
-        }
-
-        /// <summary>
         /// Removes the given setup; false when it is not in the sequence.
         /// </summary>
         public bool Remove(T setup)
         {
             return items.Remove(setup);
-        }
-
-        public void Clear()
-        {
-            items.Clear();
         }
 
         /// <summary>

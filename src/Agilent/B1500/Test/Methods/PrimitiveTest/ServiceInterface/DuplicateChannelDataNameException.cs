@@ -1,11 +1,9 @@
-using Agilent.B1500.Nls;
-
 namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
 {
     /// <summary>
     /// Raised when a data name (I name or V name) of a channel is used twice.
     /// </summary>
-    public class DuplicateChannelDataNameException : NlsException
+    public class DuplicateChannelDataNameException : ChannelDefinitionException
     {
         // --- CONSTRUCTORS ---
 

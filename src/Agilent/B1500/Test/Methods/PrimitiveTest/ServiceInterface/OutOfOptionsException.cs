@@ -18,21 +18,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
         protected OutOfOptionsException(string setting, string value, IDescriptorSet options)
             : base(string.Format("The {0} \"{1}\" is not one of {2}.", setting, value, string.Join(", ", options)))
         {
-            Value = value;
-            Options = options;
         }
-
-
-        // --- PUBLISHED PROPERTIES ---
-
-        /// <summary>
-        /// The text that matched no option.
-        /// </summary>
-        public string Value { get; private set; }
-
-        /// <summary>
-        /// The allowed options.
-        /// </summary>
-        public IDescriptorSet Options { get; private set; }
     }
 }

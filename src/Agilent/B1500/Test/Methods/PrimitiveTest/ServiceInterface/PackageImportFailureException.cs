@@ -14,12 +14,6 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ServiceInterface
         public PackageImportFailureException(string packageName, Exception innerException)
             : base("The package '" + packageName + "' could not be imported.", innerException)
         {
-            PackageName = packageName;
         }
-
-
-        // --- PUBLISHED PROPERTIES ---
-
-        public string PackageName { get; private set; }
     }
 }

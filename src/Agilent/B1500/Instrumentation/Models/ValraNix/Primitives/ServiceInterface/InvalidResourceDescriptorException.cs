@@ -8,23 +8,11 @@ namespace Agilent.B1500.Instrumentation.Models.ValraNix.Primitives.ServiceInterf
     /// </summary>
     public class InvalidResourceDescriptorException : NlsException
     {
-        // --- PRIVATE FIELDS ---
-
-        private readonly IResourceDescriptor descriptor;
-
         // --- CONSTRUCTORS ---
 
         public InvalidResourceDescriptorException(IResourceDescriptor descriptor)
             : base(string.Format("The unit {0} is not installed.", descriptor))
         {
-            this.descriptor = descriptor;
-        }
-
-        // --- PUBLISHED PROPERTIES ---
-
-        public IResourceDescriptor Descriptor
-        {
-            get { return descriptor; }
         }
     }
 }
