@@ -758,7 +758,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     {
                         AgPrim.ChannelUnitBiasSetup setup2 = seq[index2];
                         if (setup2 != null && setup2.ResDscr.Equals(setup1.ResDscr))
+                        {
                             seq.Remove(setup2);
+                            index2--;
+                        }
                     }
                 }
             }            
@@ -782,7 +785,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     {
                         AgPrim.SmuIvMonitorSetup setup2 = seq[index2] as AgPrim.SmuIvMonitorSetup;
                         if (setup2 != null && setup2.SmuDscr.Equals(setup1.SmuDscr))
+                        {
                             seq.Remove(setup2);
+                            index2--;
+                        }
                     }
                 }
             }            
@@ -806,7 +812,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     {
                         AgPrim.SpguOutputImpedanceSetup setup2 = seq1[index2];
                         if (setup2 != null && setup2.SpguDscr.Equals(setup1.SpguDscr))
+                        {
                             seq1.Remove(setup2);
+                            index2--;
+                        }
                     }
                 }
             }
@@ -826,7 +835,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     {
                         AgPrim.SpguPulseSetup setup2 = seq2[index2];
                         if (setup2 != null && setup2.SpguDscr.Equals(setup1.SpguDscr))
+                        {
                             seq2.Remove(setup2);
+                            index2--;
+                        }
                     }
                 }
             }            

@@ -57,8 +57,8 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 Set = set;
 
                 DescriptorSet pulseSet = new DescriptorSet();
-                pulseSet.Add(IPulse = new Descriptor("IPULSE"));
-                pulseSet.Add(VPulse = new Descriptor("VPULSE"));
+                pulseSet.Add(IPulse);
+                pulseSet.Add(VPulse);
                 PulseSet = pulseSet;
 
                 // ISet groups the current-forcing modes and VSet the voltage-forcing modes.

@@ -444,9 +444,9 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
 		/// </summary>
 		public void CollectData( DatumDescriptorSet collection )
 		{
-			// Nothing is collected while disabled, while the name is still a script, or while no
-			// name is set, because the datum cannot be resolved yet.
-			if ( !enable || nameScript != null || name == String.Empty )
+			// Nothing is collected while disabled or while no name is set; a name script counts by
+			// the name that its last evaluation gave.
+			if ( !enable || name == String.Empty )
 			{
 				return;
 			}
@@ -478,6 +478,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
 			// The order matters: the enable and name scripts must settle the monitored datum
 			// before Inspect verifies it and TryParseMonitoringData reads it through CollectData.
 			EvaluateEnableScript( context );
+			if ( !enable )
+			{
+				return;
+			}
 			EvaluateEnableDelayScript( context );
 			// A name script that is already a valid datum name is taken literally and cleared, so
 			// it is never evaluated as an expression.

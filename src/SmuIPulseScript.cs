@@ -251,11 +251,17 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 }
                 else
                 {
-                    // Unlike period and duration, a rejected base value is not caught, so its
-                    // SetupException reaches the caller.
                     double pulseBase = PulseBase.Value;
                     par.GetValue(ref pulseBase);
-                    PulseBase = new FullScaleQualifiedDouble(pulseBase);
+
+                    try
+                    {
+                        PulseBase = new FullScaleQualifiedDouble(pulseBase);
+                    }
+                    catch(SetupException)
+                    {
+                        PulseBaseScript = pulseBase.ToString();
+                    }
                 }
             }
         }

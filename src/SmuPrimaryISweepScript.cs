@@ -258,10 +258,11 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
 			{
 				try
 				{
-					// Text the base accepts as a power compliance is applied as a value and never
-					// stored as a script. Only text rejected with ArgumentException is kept, for
+					// Text the base accepts as a power compliance is applied as a value and clears
+					// the script. Only text rejected with ArgumentException is kept, for
 					// evaluation at run time.
 					base.ParseAsPowerCompliance(value);
+					powerComplianceScript = null;
 				}
 				catch (ArgumentException)
 				{
@@ -565,11 +566,9 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     }
                     catch (SetupException)
                     {
-                        // A numeric value the setup rejects is kept as text through the script
-                        // setter. That setter parses it again and stores it as a script only if
-                        // parsing fails, so the limit is deferred to evaluation instead of being
-                        // lost.
-                        PowerComplianceScript = powerComplianceVal.ToString();
+                        // A numeric value the setup rejects is kept as script text, so the limit
+                        // is deferred to evaluation instead of being lost.
+                        powerComplianceScript = powerComplianceVal.ToString();
                     }
 				}
 			}

@@ -149,10 +149,11 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix {
       set {
         try {
 
-          // A value that parses as a fixed power compliance is applied to the base and leaves any
-          // existing script in place. Only text that fails to parse with ArgumentException is kept
+          // A value that parses as a fixed power compliance is applied to the base and clears any
+          // existing script. Only text that fails to parse with ArgumentException is kept
           // as a script.
           base.ParseAsPowerCompliance(value);
+          powerComplianceScript = null;
         }
         catch (System.ArgumentException) {
           powerComplianceScript = value;
@@ -387,7 +388,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix {
             catch (SetupException) {
               // A value the base rejects is kept as a script text instead of failing the whole
               // unpack, so the rest of the package still loads.
-              PowerComplianceScript = paramValue.ToString();
+              powerComplianceScript = paramValue.ToString();
             }
           }
         }

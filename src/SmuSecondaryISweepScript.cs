@@ -174,14 +174,14 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
             {
                 return powerComplianceScript;
             }
-            // Text that ParseAsPowerCompliance accepts is applied there, and only text it rejects
-            // with ArgumentException is stored as a script. Storing null never clears an existing
-            // script, because null is only stored if parsing throws.
+            // Text that ParseAsPowerCompliance accepts is applied there and clears the script; only
+            // text it rejects with ArgumentException, null among it, is stored as the script.
             set
             {
                 try
                 {
                     ParseAsPowerCompliance(value);
+                    powerComplianceScript = null;
                 }
                 catch (ArgumentException)
                 {
@@ -336,7 +336,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     }
                     catch (SetupException)
                     {
-                        PowerComplianceScript = powerComplianceValue.ToString();
+                        powerComplianceScript = powerComplianceValue.ToString();
                     }
                 }
             }

@@ -239,6 +239,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 try
                 {
                     ParseAsPowerCompliance(value);
+                    powerComplianceScript = null;
                 }
                 catch (ArgumentException)
                 {
@@ -427,7 +428,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     {
                         // A number the base setter rejects is kept as script text, so the value
                         // survives the round trip and is checked again at Evaluate.
-                        this.PowerComplianceScript = value.ToString();
+                        this.powerComplianceScript = value.ToString();
                     }
                 }
             }

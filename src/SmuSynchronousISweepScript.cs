@@ -173,6 +173,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 try
                 {
                     ParseAsPowerCompliance(value);
+                    powerComplianceScript = null;
                 }
                 catch (ArgumentException)
                 {
@@ -356,7 +357,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     {
                         // A number the base setter rejects is kept as script text, so it is
                         // checked again at Evaluate and not lost.
-                        this.PowerComplianceScript = value.ToString();
+                        this.powerComplianceScript = value.ToString();
                     }
                 }
             }

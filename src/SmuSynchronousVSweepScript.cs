@@ -109,9 +109,10 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 try
                 {
                     // If the text parses as a power compliance it is stored as a number and the
-                    // script is left as it was. Only text the parser rejects with
+                    // script is cleared. Only text the parser rejects with
                     // ArgumentException is kept as a script.
                     base.ParseAsPowerCompliance(value);
+                    powerComplianceScript = null;
                 }
                 catch (ArgumentException)
                 {
@@ -256,7 +257,7 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                     }
                     catch (SetupException)
                     {
-                        PowerComplianceScript = value.ToString();
+                        powerComplianceScript = value.ToString();
                     }
                 }
             }

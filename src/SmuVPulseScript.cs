@@ -188,7 +188,14 @@ namespace Agilent.B1500.Test.Methods.PrimitiveTest.ValraNix
                 {
                     double value = PulseBase.Value;
                     pulseBaseParameter.GetValue(ref value);
-                    PulseBase = new FullScaleQualifiedDouble(value);
+                    try
+                    {
+                        PulseBase = new FullScaleQualifiedDouble(value);
+                    }
+                    catch (SetupException)
+                    {
+                        PulseBaseScript = value.ToString();
+                    }
                 }
             }
         }

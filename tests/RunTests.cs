@@ -123,6 +123,26 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
+        public void StopCondition_ScriptsDecideEnableAndMonitoredDatum()
+        {
+            FourSmus();
+            IvtSamplingTestSetup setup = new IvtSamplingTestSetup(Setup.GlobalContext);
+            IvtSamplingStopConditionScript stop = (IvtSamplingStopConditionScript)Stop(setup);
+            ScriptContext context = new ScriptContext();
+            context.Add(new Constant("E", "DISABLE"));
+            context.Add(new Constant("M", "I1"));
+            stop.EnableScript = "E";
+            setup.Evaluate(context);                       // disabled: no monitored name is asked for
+
+            stop.EnableScript = "\"ENABLE\"";
+            stop.NameScript = "M";
+            setup.Evaluate(context);
+            DatumDescriptorSet data = new DatumDescriptorSet();
+            stop.CollectData(data);
+            Assert.Equal("I1", data.Single().Name);
+        }
+
+        [Fact]
         public void StopCondition_UnknownNameEventOrEnable_RaiseOutOfOptions()
         {
             IvtSamplingTestSetup setup = Sampling("Val > Th", 0.0);

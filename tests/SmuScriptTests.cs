@@ -117,6 +117,37 @@ namespace PrimitiveTest.ValraNix.Tests
         }
 
         [Fact]
+        public void PowerComplianceNumberText_ClearsTheScript_AndPackedNumbersBeyondTheLimitsLoadAsScripts()
+        {
+            // Text that is a number, or OFF, is a fixed value and replaces the script set before.
+            SmuPrimaryVSweepScript primary = new SmuPrimaryVSweepScript();
+            primary.PowerComplianceScript = "P";
+            primary.PowerComplianceScript = "2";
+            Assert.Null(primary.PowerComplianceScript);
+            Assert.True(primary.PowerCompliant);
+            SmuSecondaryISweepScript secondary = new SmuSecondaryISweepScript();
+            secondary.PowerComplianceScript = "P";
+            secondary.PowerComplianceScript = "OFF";
+            Assert.Null(secondary.PowerComplianceScript);
+
+            // A packed number that the setup refuses loads as a script and fails when evaluated.
+            IParameterPack pack = new Agilent.B1500.Transport.PrimitiveTestSetup("I/V Sweep").CreateTestParameterPack();
+            pack.AddParameter("Measurement.Primary.PowerCompliance", 0, 25.0);   // beyond 20 W
+            pack.AddParameter("Measurement.Secondary.PowerCompliance", 0, 25.0);
+            pack.AddParameter("Measurement.Pulse.Base", 0, 1000.0);              // beyond 200 V
+            SmuPrimaryISweepScript primaryI = new SmuPrimaryISweepScript();
+            primaryI.Unpack(pack);
+            Assert.Equal("25", primaryI.PowerComplianceScript);
+            SmuSecondaryVSweepScript secondaryV = new SmuSecondaryVSweepScript();
+            secondaryV.Unpack(pack);
+            Assert.Equal("25", secondaryV.PowerComplianceScript);
+            SmuVPulseScript pulse = new SmuVPulseScript();
+            pulse.Unpack(pack);
+            Assert.Equal("1000", pulse.PulseBaseScript);
+            Assert.Throws<SetupException>(() => pulse.Evaluate(Context()));
+        }
+
+        [Fact]
         public void SecondarySweep_StopFollowsStartWidthAndCount_AndRefusesAStopBeyondTheLimit()
         {
             SecondaryIvSweepScript secondary = new SecondaryIvSweepScript();
